@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.Events;
+using System;
+using Object = UnityEngine.Object;
+
+public class BlendTreeCopyPaste : MonoBehaviour
+{
+
+}

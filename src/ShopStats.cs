@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class ShopStats : MonoBehaviour {
+    // Start is called before the first frame update
+    void Start() {
+
+    }
+
+    // Update is called once per frame
+    void Update() {
+
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using com.ootii.Messages;
+
+public class ShowAchievementsButton : MonoBehaviour
+{
+	public void OnClick()
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace almost
+{
+    /// <summary>
+    /// Legend list for the pie chart.
+    /// </summary>
+    public class ChartDataList : ListAdapter<ChartData>
+    {
+    }
+}

@@ -1,0 +1,20 @@
+using Opsive.UltimateCharacterController.Inventory;
+using UnityEngine;
+
+namespace almost
+{
+    /// <summary>
+    /// A guide that carries a weapon.
+    /// </summary>
+    public class NPCGangsta : NPCGuide
+    {
+        public ItemType weapon;
+        /// <summary>
+        /// Passes the weapon to the behavior tree variable "weapon" at start.
+        /// </summary>
+        void Start()
+        {
+            behaviorTree.SetVariableValue("weapon", weapon);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace almost
+{
+    public class ShopValueAdapter : ListAdapter<ShopValue>
+    {
+    }
+}

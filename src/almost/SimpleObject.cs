@@ -1,0 +1,10 @@
+namespace almost
+{
+    /// <summary>
+    /// A base object with no extra behaviour.
+    /// </summary>
+    public class SimpleObject : BaseObject<ItemData>
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace almost
+{
+    public class StaffListAdapter : ListAdapter<StaffData>
+    {
+        public StaffApp app;
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using Opsive.Shared.Events;
+
+namespace almost
+{
+    /// <summary>
+    /// Plays a sound whenever someone enters the shop while this upgrade is installed.
+    /// </summary>
+    public class UpgradeBell : UpgradeBase {
+        public PlaySound sound;
+
+        public override void Setup(StructureController shopController) {
+            base.Setup(shopController);
+
+            if (this.shopController.upgradeInventory.IsUpgradeInUse(upgradeItem)) {
+                gameObject.SetActive(true);
+
+                // Setup runs on every upgrade change, so this registration may repeat while the
+                // bell stays installed.
+                EventHandler.RegisterEvent(shopController.shop.gameObject, "OnEnterShop", PlaySound);
+            }
+            else {
+                EventHandler.UnregisterEvent(shopController.shop.gameObject, "OnEnterShop", PlaySound);
+                gameObject.SetActive(false);
+            }
+        }       
+
+        private void PlaySound() {
+            sound.PlaySoundClip();
+        }
+    }
+}

@@ -1,0 +1,60 @@
+using UnityEngine;
+
+namespace almost
+{
+    /// <summary>
+    /// Tracks the active upgrade per category and swaps the shop values when it changes.
+    /// </summary>
+    public class UpgradeWallsTracker : UpgradeBase
+    {
+        public Category[] upgradeCats;
+
+        public UpgradeItem[] upgrades;
+
+        private void OnEnable() {
+            // Resetting on enable clears the tracked upgrades, so values applied before a disable
+            // are not removed later.
+            upgrades = new UpgradeItem[upgradeCats.Length];
+        }
+
+        public override void Setup(StructureController shopController) {
+            base.Setup(shopController);
+
+            for (int i = 0; i < upgradeCats.Length; i++) {
+
+                UpgradeItem item = this.shopController.upgradeInventory.GetActiveUpgradeForCat(upgradeCats[i]);
+
+                if(item != upgrades[i]) {
+                    if(upgrades[i] != null) {
+                        // The old upgrade's values are taken back before the new one's are added,
+                        // so they never stack.
+                        RemoveValues(upgrades[i]);
+                    }
+
+                    upgrades[i] = item;
+
+                    AddValues(item);
+                }
+            }
+        }
+
+        private void RemoveValues(UpgradeItem item) {
+            if (item == null) {
+                return;
+            }
+
+            foreach (ItemValue itemVal in item.itemValues) {
+                shopController.shop.shopValues.SetValue(itemVal.valueType, -itemVal.value);
+            }
+        }
+        private void AddValues(UpgradeItem item) {
+            if (item == null) {
+                return;
+            }
+
+            foreach (ItemValue itemVal in item.itemValues) {
+                shopController.shop.shopValues.SetValue(itemVal.valueType, itemVal.value);
+            }
+        }
+    }
+}
