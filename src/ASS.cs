@@ -41,7 +41,7 @@ public static class ASS {
         ES3.Save<T>(group + "_" + key, data, settings);
     }
 
-    public static T Load<T>(string group, string key, T defaultData) {
+    public static T Load<T>(string group, string key, T defaultData = default) {
         return ES3.Load<T>(group + "_" + key, defaultData, settings);
     }
 

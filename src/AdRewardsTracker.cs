@@ -1,6 +1,7 @@
 using almost.WF;
 using com.ootii.Messages;
 using UnityEngine;
+using almost;
 
 /// <summary>
 /// Holds the pending cash while a rewarded ad for adID plays, then pays it out and resets it to 0.

@@ -1,9 +1,6 @@
 using BehaviorDesigner.Runtime.Tasks;
 using BehaviorDesigner.Runtime;
-using UnityUtils;
 using UnityEngine;
-using UnityParticleProFogAreas;
-using UnityStandardAssets.Characters.ThirdPerson;
 using UnityEngine.AI;
 using almost;
 

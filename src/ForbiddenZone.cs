@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Opsive.Shared.Events;
+using EventHandler = Opsive.Shared.Events.EventHandler;
 using BehaviorDesigner.Runtime;
 using DarkTonic.MasterAudio;
 

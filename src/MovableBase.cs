@@ -228,7 +228,7 @@ public class MovableBase : MonoBehaviour, IMovable
     /// </summary>
     /// <param name="go">The GameObject that started the movement.</param>
     /// <param name="instant">Should the movement start immediately?</param>
-    public virtual void StartMove(GameObject go, bool instant)
+    public virtual void StartMove(GameObject go, bool instant = false)
     {
         // Kinematic with no gravity, so the item follows the cursor position instead of falling.
         rigid.isKinematic = true;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Opsive.UltimateCharacterController.Character;
-using LordaDex.Screenshoter;
 using Opsive.Shared.Input;
 using Opsive.Shared.Game;
 using Opsive.UltimateCharacterController.Character.Abilities;

@@ -47,7 +47,7 @@ public class ScanForCustomers : Action
 
 				// Takes only unfinished customers who are walking and have no LastSample, and
 				// returns the first match in overlap order.
-				if (npc != null && !npc.isFinished && npc.state == NPC.State.Walking && npc.LastSample == null) {
+				if (npc != null && !npc.isFinished && npc.state == NPCCustomer.State.Roaming && npc.LastSample == null) {
 					return npc.gameObject;
 				}
 			}

@@ -1,8 +1,6 @@
 using BehaviorDesigner.Runtime.Tasks;
 using BehaviorDesigner.Runtime;
-using UnityUtils;
 using UnityEngine;
-using UnityParticleProFogAreas;
 using Opsive.Shared.Game;
 using almost;
 using System.Collections.Generic;

@@ -61,6 +61,6 @@ public class ShowInventoryHUD : Ability
     {
         // Keeps only entries whose Item is a ShopItem with a use other than Nothing. An empty list
         // gives an empty list.
-        return inventory.FindAll((i) => i.Item as ShopItem != null && (i.Item as ShopItem).use != ShopItem.Use.Nothing).ToList();
+        return inventory.FindAll((i) => i.Item as ShopItem != null && (i.Item as ShopItem).use != ShopItem.Use.None).ToList();
     }
 }

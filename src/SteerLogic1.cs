@@ -182,7 +182,7 @@ public class SteerLogic1 : MonoBehaviour
 			{
 				// If a car is in front, stop smoothly but quickly
 				if ((hit.distance < rayLength * 0.4f && IsCarSideways(myCar, foundCar) == true) ||
-					(hit.distance < rayLength * 0.4f && foundCar.carDirection == SCD.STRAIGHT && myCar.carDirection != SCD.STRAIGHT) ||
+					(hit.distance < rayLength * 0.4f && foundCar.carDirection == CarAI.Direction.Forward && myCar.carDirection != CarAI.Direction.Forward) ||
 					(hit.distance < rayLength * 0.3f && IsCarInFrontAndSameDirection(myCar, foundCar) == true) ||
 					(hit.distance < rayLength * 0.3f && myCar.rigbody.velocity.sqrMagnitude > foundCar.rigbody.velocity.sqrMagnitude))
 				{
@@ -212,7 +212,7 @@ public class SteerLogic1 : MonoBehaviour
 			if (foundCar != null)
 			{
 				// If hit car is sideway
-				if (hit.distance > rayLength * 0.3f && IsCarSideways(myCar, foundCar) == true && IsCarInFront(myCar, foundCar) == true && myCar.carDirection != SCD.STRAIGHT)
+				if (hit.distance > rayLength * 0.3f && IsCarSideways(myCar, foundCar) == true && IsCarInFront(myCar, foundCar) == true && myCar.carDirection != CarAI.Direction.Forward)
 				{
 					// Brakes only beyond 30% of the ray (1.5 of 5) for a sideways car ahead while
 					// this car turns. At 5 units this gives Lerp(-1.5, 0, 5/20) = -1.125.
@@ -247,7 +247,7 @@ public class SteerLogic1 : MonoBehaviour
 		// units, and this car turning.
 		if (avoidSpeedInput < -1f || myCar.stop == true)
 		{
-			if (closestCarDistance < 5f && closestCar != null && closestCar.currentSpeed <= 0f && myCar.carDirection != SCD.STRAIGHT)
+			if (closestCarDistance < 5f && closestCar != null && closestCar.currentSpeed <= 0f && myCar.carDirection != CarAI.Direction.Forward)
 			{
 				print("Tie breaker " + name);
 
@@ -335,7 +335,7 @@ public class SteerLogic1 : MonoBehaviour
 
 		// Within 30° either way or beyond 150° opposed, and both cars going straight.
 		if (carAngle < 30 || carAngle > 150)
-			if (car1.carDirection == SCD.STRAIGHT && car2.carDirection == SCD.STRAIGHT)
+			if (car1.carDirection == CarAI.Direction.Forward && car2.carDirection == CarAI.Direction.Forward)
 				return true;
 
 		return false;

@@ -16,4 +16,9 @@ public static class UnityExtensions
             action(rectTransform.gameObject);
         }
     }
+
+    public static bool IsDestroyed(this UnityEngine.Object obj)
+    {
+        return obj == null;
+    }
 }

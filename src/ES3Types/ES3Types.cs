@@ -136,7 +136,7 @@ namespace ES3Types
 						instance.status = reader.Read<almost.ShopLightData.Status>();
 						break;
 					case "type":
-						instance.type = reader.Read<IShopLight.Type>();
+						instance.type = reader.Read<almost.IShopLight.Type>();
 						break;
 					default:
 						reader.Skip();

@@ -29,12 +29,12 @@ namespace almost
                 UltimateCharacterLocomotion cc = player.GetCachedComponent<UltimateCharacterLocomotion>();
                 if (cc != null)
                 {
-                    Opsive.UltimateCharacterController.Objects.CharacterAbilities.CarryObject carryObject = cc.GetAbility<Opsive.UltimateCharacterController.Objects.CharacterAbilities.CarryObject>();
+                    CarryObject carryObject = cc.GetAbility<CarryObject>();
                     // The IMovable is looked up twice; both lookups must return the same component
                     // for the check to match the start.
-                    if (carryObject != null && carryObject.CanStartAbility(bo.GetComponent<Opsive.UltimateCharacterController.Objects.CharacterAbilities.IMovable>()))
+                    if (carryObject != null && carryObject.CanStartAbility(bo.GetComponent<IMovable>()))
                     {
-                        carryObject.StartAbility(bo.GetComponent<Opsive.UltimateCharacterController.Objects.CharacterAbilities.IMovable>(), false);
+                        carryObject.StartAbility(bo.GetComponent<IMovable>(), false);
                     }
                 }
             }

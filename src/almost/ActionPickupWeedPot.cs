@@ -1,6 +1,5 @@
 using UnityEngine;
 using Opsive.UltimateCharacterController.Character;
-using Opsive.UltimateCharacterController.Objects.CharacterAbilities;
 using Opsive.Shared.Game;
 
 namespace almost

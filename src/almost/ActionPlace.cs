@@ -28,7 +28,7 @@ namespace almost
             UltimateCharacterLocomotion cc = player.GetCachedComponent<UltimateCharacterLocomotion>();
             if (cc != null)
             {
-                Opsive.UltimateCharacterController.Objects.CharacterAbilities.DropObject dropObject = cc.GetAbility<Opsive.UltimateCharacterController.Objects.CharacterAbilities.DropObject>();
+                DropObject dropObject = cc.GetAbility<DropObject>();
                 // DropObject starts only if the ability itself also allows it.
                 if (dropObject != null && dropObject.CanStartAbility())
                 {

@@ -1,7 +1,6 @@
 using Opsive.UltimateCharacterController.Character;
 using Opsive.UltimateCharacterController.Camera;
 using UnityEngine;
-using Opsive.UltimateCharacterController.Objects.CharacterAbilities;
 using Opsive.Shared.Events;
 
 namespace almost

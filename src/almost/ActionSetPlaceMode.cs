@@ -1,4 +1,3 @@
-using Opsive.UltimateCharacterController.Objects.CharacterAbilities;
 using Opsive.UltimateCharacterController.Character;
 using UnityEngine;
 

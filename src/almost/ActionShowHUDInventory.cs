@@ -23,7 +23,7 @@ namespace almost
         public virtual List<InventoryItem> Filter(List<InventoryItem> inventory)
 		{
 			// Shows only shop items whose usage is not NONE.
-			return inventory.FindAll(i => (i.Item as ShopItem) != null && (i.Item as ShopItem).use != ShopItemsDatabase.Usage.NONE).ToList();
+			return inventory.FindAll(i => (i.Item as ShopItem) != null && (i.Item as ShopItem).use != BI.Use.None).ToList();
 		}
 	}
 }

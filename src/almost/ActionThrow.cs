@@ -26,7 +26,7 @@ namespace almost
 			if (cc != null) {
 				foreach (Use use in cc.GetAbilities<Use>()) {
 					// Only the Use abilities bound to the throw action are started.
-					if (use.ActionID == (int)PlayerController.Actions.Throw) {
+					if (use.ActionID == (cc.GetAbility<ThrowObject>()?.ActionID ?? 69)) {
 						use.StartAbility();
 					}
 				}

@@ -223,7 +223,7 @@ namespace almost
         /// simpleQuality is a percentage, 0 to 100; weed turns it into the 0 to 1 scale, so 70
         /// becomes 0.7.
         /// </summary>
-        public virtual void Add(BI item, int simpleQuality, int quantity)
+        public virtual void Add(BI item, int simpleQuality, int quantity = 1)
         {
             if(item == null)
             {

@@ -130,7 +130,7 @@ namespace almost
 			}
 		}
 
-		public BaseObject<LT> InstantiateAttachment<LT>(BaseObject<DT> bo, ItemData item, Transform parent) where LT : ItemData, new()
+		public BaseObject<LT> InstantiateAttachment<LT>(BaseObject<DT> bo, LT item, Transform parent) where LT : ItemData, new()
 		{
 			if (item.Item == null || item.Item.Prefab == null)
 				return null;

@@ -25,7 +25,7 @@ namespace almost {
 
             if (customer != null)
             {
-                if (customer.state == NPC.State.Default && customer.atTheBeach == false && beachManager.IsOpen && beachManager.ShouldGoToBeach(customer))
+                if (customer.state == NPCCustomer.State.Roaming && customer.atTheBeach == false && beachManager.IsOpen && beachManager.ShouldGoToBeach(customer))
                 {
                     customer.GoToWaypoint(beachPoint);
                 }

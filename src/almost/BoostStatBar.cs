@@ -22,7 +22,7 @@ namespace almost
             valueText.color = item.color;
         }
 
-        public void RefreshViews(BoostData boost, float freq)
+        public void RefreshViews(BoostData boost, float freq = 0)
         {
             if (boost.valueType != item)
                 return;

@@ -36,7 +36,7 @@ namespace almost
             valueText.color = item.color;
             progressBar.color = item.color;
         }
-        public void UpdateValue(Stat.Type statType, int newValue, int maxValue, float updateFreq)
+        public void UpdateValue(Stat.Type statType, int newValue, int maxValue, float updateFreq = 0)
         {
             if (item.type == statType)
             {

@@ -3,7 +3,6 @@ using UnityEngine;
 using DG.Tweening;
 using System;
 using Opsive.Shared.Events;
-using Solis;
 using EventHandler = Opsive.Shared.Events.EventHandler;
 
 namespace almost

@@ -17,7 +17,7 @@ namespace almost
             InstantiateAttachmentList<SpotData>(bo, dt.placedItems);
         }
 
-        public void AddItems(BaseObject<DisplayData> display, InventoryItem inventoryItem, PlacementSpot spot, GameObject character)
+        public void AddItems(BaseObject<DisplayData> display, InventoryItem inventoryItem, PlacementSpot spot, GameObject character = null)
         {
             SpotData sd = new SpotData
             {

@@ -165,7 +165,7 @@ namespace almost
         public int AddMerch(InventoryItem inventoryItem, GameObject character)
         {
             int merchCount = 0;
-            for (int ii = 0; ii < placementSpots.Length; ii++)
+            for (int ii = 0; ii < placementSpots.Count; ii++)
             {
                 if (placementSpots[ii].IsAvailable && inventoryItem.Quantity > 0)
                 {

@@ -53,7 +53,7 @@ namespace almost
         {
             // A parent category moves on to its first subcategory, announced on the app object; a
             // parent category with no subcategories changes nothing.
-            if(cat.categoryType == Category.CategoryType.Parent)
+            if(cat.categoryType == Category.Type.Parent)
             {
                 lastPCat = cat as ParentCategory;
                 if(lastPCat != null && lastPCat.subCategories.Count > 0)

@@ -65,7 +65,7 @@ namespace almost
 				joints = joints.OrderBy(x => (x.Item as JointItem).THC).ToList();
 				// A customer outside the shop and not at the counter counts as success without
 				// receiving anything.
-				if ((!customer.InShop && customer.state != NPCCustomer.State.ArriveAtCounter)
+				if ((!customer.InShop && customer.state != NPCCustomer.State.AtRegister)
 					|| customer.OnSampleGot(joints[0]))
                 {
 					return TaskStatus.Success;

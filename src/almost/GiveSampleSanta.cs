@@ -34,7 +34,7 @@ namespace almost
             }
 			// Same rule as GiveSample: a customer away from the shop and counter counts as
 			// success.
-			if ((!customer.InShop && customer.state != NPCCustomer.State.ArriveAtCounter)
+			if ((!customer.InShop && customer.state != NPCCustomer.State.AtRegister)
 				|| customer.OnSampleGot(sample))
             {
 				return TaskStatus.Success;

@@ -348,7 +348,7 @@ public class HUDSlidingInventory : SlidingInventory<InventoryItem>, IActionProvi
         inventory = playerInventory.ActiveInventory;
         // A locked category of type Category is passed as the parent category. Any other locked
         // category is passed as the subcategory.
-        if (lockedCategory != null && lockedCategory.categoryType == Category.Type.Category)
+        if (lockedCategory != null && lockedCategory.categoryType == Category.Type.Parent)
             Setup(inventory, lockedCategory as ParentCategory, null);
         else
             Setup(inventory, null, lockedCategory);
@@ -403,7 +403,7 @@ public class HUDSlidingInventory : SlidingInventory<InventoryItem>, IActionProvi
 
             // Items with a use are equipped unless the panel was opened for a target; otherwise
             // the item goes to the target or the select callback.
-            if (selectedItem.Item.use != BI.Use.Nothing && target == null) {
+            if (selectedItem.Item.use != BI.Use.None && target == null) {
                 TryEquip();
             }
             else {
@@ -419,7 +419,7 @@ public class HUDSlidingInventory : SlidingInventory<InventoryItem>, IActionProvi
 
     public void TryEquip()
     {
-        if(selectedItem != null && selectedItem.Item.use != BI.Use.Nothing)
+        if(selectedItem != null && selectedItem.Item.use != BI.Use.None)
         {
             // The item remembers the container it was taken from before the equip ability starts.
             selectedItem.inventoryContainer = inventory;

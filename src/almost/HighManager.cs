@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using AC;
 using PixelCrushers.DialogueSystem;
 using Opsive.UltimateCharacterController.Demo.Utility;
 using Opsive.UltimateCharacterController.Items;
@@ -54,7 +53,7 @@ namespace almost
             {
                 // High events need Hard difficulty or above, which depends on the order of the
                 // enum.
-                return Singleton<GameSettingManager>.Instance.Difficulty >= GameSettingManager.DifficultyType.Hard;
+                return Singleton<GameSettingManager>.Instance.Difficulty >= Setting.Difficulty.Trippy;
             }
         }
 

@@ -61,7 +61,7 @@ namespace almost
         {
             // A parent category selects its first subcategory unless ignoreSubcat is set; a
             // subcategory replaces only lastSubCat.
-            if (cat.categoryType == CategoryType.Parent)
+            if (cat.categoryType == Category.Type.Parent)
             {
                 lastPCat = cat as ParentCategory;
                 if (!ignoreSubcat && lastPCat != null && lastPCat.subCategories.Count > 0)

@@ -113,7 +113,7 @@ namespace almost
 
             // Choosing a parent category clears the subcategory; choosing a subcategory keeps the
             // current parent.
-            if (category.categoryType == CategoryType.ParentCategory)
+            if (category.categoryType == Category.Type.Parent)
             {
                 parentCat = category;
                 subCat = null;
@@ -162,7 +162,7 @@ namespace almost
 
         }
 
-        public virtual void SortInventory(SortBy sortBy, bool ascending)
+        public virtual void SortInventory(SortBy sortBy, bool ascending = false)
         {
             this.ascending = ascending;
             currentSort = sortBy;

@@ -1,11 +1,9 @@
-using Ninja.UiHelper;
 using Opsive.Shared.Events;
 using Opsive.Shared.Inventory;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using DG.Tweening;
-using Ninja.Props;
 
 namespace almost
 {

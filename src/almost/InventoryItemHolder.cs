@@ -1,5 +1,3 @@
-using Ninja.UI;
-using Ninja.UiHelper;
 using Opsive.Shared.Events;
 using Opsive.Shared.Inventory;
 using UnityEngine;

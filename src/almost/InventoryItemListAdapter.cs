@@ -1,4 +1,3 @@
-using Ninja.UiHelper;
 using Opsive.Shared.Inventory;
 using UnityEngine;
 

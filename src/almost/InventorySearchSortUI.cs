@@ -1,4 +1,3 @@
-using Ninja.UiHelper;
 using UnityEngine;
 
 namespace almost

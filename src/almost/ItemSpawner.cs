@@ -36,7 +36,7 @@ namespace almost
                         var joint = go.GetComponent<JointObject>();
                         if (joint != null)
                         {
-                            joint.Init(null, new ItemData { Item = item, position = go.transform.position, rotation = go.transform.rotation, quality = 1f }, null);
+                            joint.Init((Shop)null, new ItemData { Item = item, position = go.transform.position, rotation = go.transform.rotation, quality = 1f }, null);
                             joint.DropWithPhysics();
                         }
                     });
@@ -62,7 +62,7 @@ namespace almost
                         var merch = go.GetComponent<MerchObject>();
                         if (merch != null)
                         {
-                            merch.Init(null, new ItemData { Item = item, position = go.transform.position, rotation = go.transform.rotation, quality = 1f }, null);
+                            merch.Init((Shop)null, new ItemData { Item = item, position = go.transform.position, rotation = go.transform.rotation, quality = 1f }, null);
                             (merch.m_Movable as MovableCarry).DropWithPhysics(true);
                             (merch.m_Movable as MovableCarry).CancelPhysics(2f);
                             // Each dildo despawns after 5 to 14 whole seconds.
@@ -89,7 +89,7 @@ namespace almost
                         var merch = go.GetComponent<MerchObject>();
                         if (merch != null)
                         {
-                            merch.Init(null, new ItemData { Item = item, position = go.transform.position, rotation = go.transform.rotation, quality = 1f }, null);
+                            merch.Init((Shop)null, new ItemData { Item = item, position = go.transform.position, rotation = go.transform.rotation, quality = 1f }, null);
                             // Looked up as a component here, so merch without MovableCarry stays
                             // where it was created.
                             var carry = go.GetComponent<MovableCarry>();

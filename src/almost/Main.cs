@@ -2,6 +2,7 @@ using BehaviorDesigner.Runtime;
 using CodeStage.AntiCheat.ObscuredTypes;
 using DG.Tweening;
 using Opsive.Shared.Events;
+using EventHandler = Opsive.Shared.Events.EventHandler;
 using Opsive.Shared.Game;
 using Opsive.Shared.Inventory;
 using Opsive.UltimateCharacterController.Character;

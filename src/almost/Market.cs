@@ -64,7 +64,7 @@ namespace almost
             foreach (var item in db.GetAllItems())
             {
                 // Only visible ShopItems of type Item are sold; other database items are skipped.
-                if (item is ShopItem && (item as ShopItem).type == ShopItem.Type.Item && !(item as ShopItem).hidden)
+                if (item is ShopItem && (item as ShopItem).type == ShopItem.Type.Shop && !(item as ShopItem).hidden)
                 {
                     var ii = new MarketInventoryItem(item);
                     // Every catalogue entry is added at quality 100 with the large quantity set by

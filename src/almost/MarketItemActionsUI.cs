@@ -1,4 +1,3 @@
-using Invector;
 using Opsive.Shared.Events;
 using UnityEngine;
 using UnityEngine.UI;

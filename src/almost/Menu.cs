@@ -36,7 +36,7 @@ namespace almost
             EventHandler.UnregisterEvent("OnLoadedSlot", LoadGame);
         }
 
-        public void Show(bool isShow, bool isTitle)
+        public void Show(bool isShow, bool isTitle = false)
         {
             this.isTitle = isTitle;
 

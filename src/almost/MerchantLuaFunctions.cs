@@ -3,6 +3,7 @@ using System.Linq;
 using DarkTonic.MasterAudio;
 
 using Opsive.Shared.Events;
+using EventHandler = Opsive.Shared.Events.EventHandler;
 using Opsive.Shared.Utility;
 using Opsive.UltimateCharacterController.Items.Actions;
 using Opsive.UltimateCharacterController.Traits;

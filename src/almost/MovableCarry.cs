@@ -202,7 +202,7 @@ namespace  almost
             {
                 Parent(true);
                 moveState = MoveState.Carried;
-                carryObjectAbility.SetItemStateIndexParameter((int) ItemState.Idle);
+                carryObjectAbility.SetItemStateIndexParameter(0, 0);
             }
             else
             {
@@ -234,7 +234,7 @@ namespace  almost
             return base.CanStop(go);
         }
 
-        public override void StartMove(GameObject go, bool instant)
+        public override void StartMove(GameObject go, bool instant = false)
         {
             base.StartMove(go, instant);
             // Must match the unregister in StopMove; StopMove leaves early when not moving, so the
@@ -367,7 +367,7 @@ namespace  almost
             });
         }
 
-        public void CancelPhysics(float delay)
+        public void CancelPhysics(float delay = 0)
         {
             // A zero delay runs at once; otherwise the rigidbody may be destroyed before the
             // callback, hence the null check.

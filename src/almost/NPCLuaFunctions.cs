@@ -2,6 +2,7 @@ using System;
 using DarkTonic.MasterAudio;
 
 using Opsive.Shared.Events;
+using EventHandler = Opsive.Shared.Events.EventHandler;
 using Opsive.Shared.Utility;
 using Opsive.UltimateCharacterController.Items.Actions;
 using Opsive.UltimateCharacterController.Traits;

@@ -286,7 +286,7 @@ namespace almost {
                     return reqInventory;
                 case Stat.Type.SkillSell:
                     // Sellers draw from the shop's inventory, not their own.
-                    ShopItemInventory sh = shop.shopInventory;
+                    ShopInventory sh = shop.shopInventory;
                     for(int i = 0; i < sh.Inventory.Count; i++) {
                         InventoryItem ii = sh.Inventory[i];
                         if(ii.quantity > 0 && ii.Item as StrainItem != null && (ii.Item as StrainItem).weed == null) {

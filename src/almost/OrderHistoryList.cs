@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Ninja.UiHelper;
 
 namespace almost
 {

@@ -10,7 +10,7 @@ namespace almost
         /// <summary>
         /// Effects spawn under this manager's transform unless a parent is given.
         /// </summary>
-        public Transform Spawn(string fxName, Vector3 position, float despawnIn)
+        public Transform Spawn(string fxName, Vector3 position, float despawnIn = 0)
         {
             return Spawn(fxName, position, Quaternion.identity, despawnIn, transform);
         }

@@ -111,7 +111,7 @@ namespace almost
         }
      }
 
-     public void PlantWeed(InventoryItem inventoryItem, float delay)
+     public void PlantWeed(InventoryItem inventoryItem, float delay = 0)
      {
         (this.Manager as PotManager).PlantSeed(this, inventoryItem.Item as StrainItem, delay);
 
@@ -119,7 +119,7 @@ namespace almost
         inventoryItem.Quantity--;
      }
 
-     public void AddSupplement(InventoryItem inventoryItem, float delay)
+     public void AddSupplement(InventoryItem inventoryItem, float delay = 0)
      {
 
         SupplementData sd = new SupplementData

@@ -1,5 +1,6 @@
 using DarkTonic.MasterAudio;
 using Opsive.Shared.Events;
+using Opsive.Shared.Game;
 using Opsive.Shared.Inventory;
 using Opsive.UltimateCharacterController.Inventory;
 using Opsive.UltimateCharacterController.VisualScripting;
@@ -32,7 +33,7 @@ namespace almost
                 // Active only from December 14 to 31 by the local clock, above level 4, and with
                 // difficulty not Off.
                 return System.DateTime.Now.Month == 12 && System.DateTime.Now.Day >= 14 && System.DateTime.Now.Day <= 31
-                    && Singleton<Main>.Instance.Level > 4 && Singleton<GameSettingManager>.Instance.Difficulty > GameSettingManager.Diff.Off;
+                    && Singleton<Main>.Instance.Level > 4 && Singleton<GameSettingManager>.Instance.Difficulty > Setting.Difficulty.Chill;
             }
         }
 
@@ -101,7 +102,7 @@ namespace almost
                 // Male customers use hats 0 to 1 and female customers hats 2 to 3, so hats and
                 // offset need four entries each.
                 var index = UnityEngine.Random.Range(0, 2);
-                if (npc.gender == BotNames.Gender.Female)
+                if (npc.gender == NPC.Gender.Female)
                 {
                     index = UnityEngine.Random.Range(2, 4);
                 }

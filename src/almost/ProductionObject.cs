@@ -2,6 +2,7 @@ namespace almost
 {
    using DarkTonic.MasterAudio;
    using Opsive.Shared.Events;
+   using EventHandler = Opsive.Shared.Events.EventHandler;
    using System;
    using System.Collections.Generic;
    using UnityEngine;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using Oyedoyin.FluidFabric;
 
 namespace almost
 {

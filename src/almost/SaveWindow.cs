@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 using Opsive.Shared.Events;
+using EventHandler = Opsive.Shared.Events.EventHandler;
 
 namespace almost
 {

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Opsive.Shared.Events;
+using EventHandler = Opsive.Shared.Events.EventHandler;
 
 namespace almost
 {

@@ -26,7 +26,7 @@ namespace almost
             base.OnSetup(data);
             InstantiateChildren();
             Reconfigure();
-            if (Data.GetItem<ComponentItem>().function == ComponentItem.Function.WaterTank)
+            if (Data.GetItem<ComponentItem>().function == ComponentItem.Function.Water)
             {
                 GrowSetup.WaterComponent = Data;
                 // Capacity is stored as the setup's full refill amount; AddWater copies it into
@@ -60,7 +60,7 @@ namespace almost
                 childComponents[i].OnBroke();
             }            
 
-            if (itemData.GetItem<ComponentItem>().function == ComponentItem.Function.WaterTank)
+            if (itemData.GetItem<ComponentItem>().function == ComponentItem.Function.Water)
             {
                 GrowSetup.WaterComponent = null;
                 GrowSetup.WaterCapacity = 0;
@@ -127,7 +127,7 @@ namespace almost
         {      
             // Water values are cleared only while the setup still points at this part's data, so a
             // replacement tank already registered is left alone.
-            if (itemData.GetItem<ComponentItem>().function == ComponentItem.Function.WaterTank && GrowSetup != null && GrowSetup.WaterComponent == Data)
+            if (itemData.GetItem<ComponentItem>().function == ComponentItem.Function.Water && GrowSetup != null && GrowSetup.WaterComponent == Data)
             {
                 GrowSetup.WaterComponent = null;
                 GrowSetup.WaterCapacity = 0;

@@ -1,4 +1,5 @@
 using Opsive.Shared.Events;
+using Opsive.UltimateCharacterController.Items.Actions;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using DG.Tweening;
 using Opsive.Shared.Events;
+using EventHandler = Opsive.Shared.Events.EventHandler;
 using Opsive.Shared.Game;
 
 namespace almost

@@ -1,5 +1,6 @@
 using System;
 using Opsive.Shared.Events;
+using EventHandler = Opsive.Shared.Events.EventHandler;
 using UnityEngine;
 
 namespace almost {

@@ -1,4 +1,5 @@
 using Opsive.Shared.Events;
+using EventHandler = Opsive.Shared.Events.EventHandler;
 using Opsive.Shared.Game;
 using System;
 using UnityEngine;

@@ -69,7 +69,7 @@ namespace almost {
             if (purchase != null && respect > 0 && (time - purchase.purchaseTime) > minTime + (minTime * 0.5f) * (npc.npcData.group as NPCGroupCustomers).minShopLevel) {
                 return true;
             }
-            if ((npc.LastSample != null && npc.npcData.group.groupType == NPCGroupCreator.NPCGroupID.Customers) || Random.Range(0f, 1f) < 0.3f) {
+            if ((npc.LastSample != null && npc.npcData.group is NPCGroupCustomers) || Random.Range(0f, 1f) < 0.3f) {
                 return true;
             }
             return false;
@@ -97,7 +97,7 @@ namespace almost {
             if (npc.ForceEnterShop) return true;
             // Popularity sums the group-specific value and the general value at index -1.
             int popularity = shop.shopValues.GetValue(Value.Type.Popularity, (int)npc.npcData.group.groupType) + shop.shopValues.GetValue(Value.Type.Popularity, -1);
-            if (npc.dealResult == NPCCustomer.FinishDeal.Done) {
+            if (npc.dealResult == NPCCustomer.DealResult.None) {
                 if ((IsACustomer(npc) && IsGoToShop(shop, npc) && popularity >= (npc.npcData.group as NPCGroupCustomers).minPop) || (npc.LikedSample && popularity >= (npc.npcData.group as NPCGroupCustomers).minPop && IsInterestedInShop(shop, npc))) {
                     return true;
                 }

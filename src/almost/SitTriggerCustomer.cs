@@ -31,7 +31,7 @@ namespace almost
             // A customer must also be past chillCooldown since they last chilled.
             if (customer != null && Singleton<TM>.Instance.Time - customer.LastChilled > chillCooldown)
             {
-                if(customer.state == NPC.State.Chilling|| customer.state==NPC.State.Idle || customer.dealResult==NPCCustomer.DealResult.Success)
+                if(customer.state == NPCCustomer.State.Finished|| customer.state==NPCCustomer.State.Roaming || customer.dealResult==NPCCustomer.DealResult.Success)
                 {
                     // Finished customers with a successful purchase and a bong use
                     // merchProbability. Unfinished ones use emptyProbability, and only when

@@ -28,7 +28,7 @@ namespace almost
             {
                 // Same date, level and difficulty gate as PresentSpawner.
                 return System.DateTime.Now.Month == 12 && System.DateTime.Now.Day >= 14 && System.DateTime.Now.Day <= 31
-                    && Singleton<Main>.Instance.Level > 4 && Singleton<GameSettingManager>.Instance.Difficulty > GameSettingManager.Diff.Off;
+                    && Singleton<Main>.Instance.Level > 4 && Singleton<GameSettingManager>.Instance.Difficulty > Setting.Difficulty.Chill;
             }
         }
 

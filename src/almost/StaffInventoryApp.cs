@@ -68,7 +68,7 @@ namespace almost
         /// </summary>
         protected override void OnCategoryChanged( Category cat ) {
             Debug.Log( "OnCategory Changed " + cat );
-            if ( cat.categoryType == Category.CategoryType.Parent ) {
+            if ( cat.categoryType == Category.Type.Parent ) {
                 lastPCat = cat as ParentCategory;
                 if ( lastPCat != null && lastPCat.subCategories.Count > 0 ) {
                     lastSubCat = lastPCat.subCategories[0];

@@ -4,7 +4,6 @@ using Opsive.Shared.Events;
 using Opsive.UltimateCharacterController.Inventory;
 using Opsive.UltimateCharacterController.Traits;
 using UnityEngine;
-using static almost.StaffManager;
 
 namespace almost
 {

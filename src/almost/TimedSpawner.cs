@@ -167,7 +167,7 @@ namespace almost
             return null;
         }
 
-        public virtual void SetupObjectLogic(GameObject go, RandomSpawnLocation location)
+        public virtual void SetupObjectLogic(GameObject go, RandomSpawnLocation location = null)
         {
             // Counted here, not in SpawnRandom, so subclasses that reject an object must decrement
             // it themselves.

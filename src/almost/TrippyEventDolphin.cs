@@ -6,7 +6,6 @@ using Opsive.UltimateCharacterController.Character;
 using Opsive.UltimateCharacterController.AddOns.Swimming;
 using Opsive.UltimateCharacterController.Items.Actions;
 using Opsive.UltimateCharacterController.Character.Abilities;
-using NWH.WaterPro;
 using NWH.DWP2.WaterObjects;
 using Opsive.Shared.Game;
 using Opsive.UltimateCharacterController.Character.Abilities.Items;

@@ -169,7 +169,7 @@ namespace almost
             obj.IsPickedUp = false;
 
             // The pickup is detached from its spawn parent and then re-initialised under the maze.
-            obj.Init(null, obj.itemData, mazeObject.transform);
+            obj.Init((Shop)null, obj.itemData, mazeObject.transform);
 
             return obj;
         }

@@ -61,7 +61,7 @@ namespace almost {
             high = tracker.High;
 
             // Nothing is offered before load, while an event runs, or below Realistic difficulty.
-            if (!isReady || activeEvents.Count > 0 || Singleton<GameSettingManager>.Instance.Difficulty < GameDifficulty.Realistic) {
+            if (!isReady || activeEvents.Count > 0 || Singleton<GameSettingManager>.Instance.Difficulty < Setting.Difficulty.Average) {
                 return;
             }
 

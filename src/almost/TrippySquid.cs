@@ -3,7 +3,6 @@ namespace almost {
     using AmazingAssets.AdvancedDissolve;
     using BehaviorDesigner.Runtime;
     using DG.Tweening;
-    using JetBrains.Annotations;
     using Opsive.Shared.Game;
     using Opsive.UltimateCharacterController.Character;
     using Opsive.UltimateCharacterController.Character.Abilities;

@@ -29,7 +29,7 @@ namespace almost
                 // difficulty except Easy.
                 if (System.DateTime.Now.Month == 11 && System.DateTime.Now.Day >= 20 && System.DateTime.Now.Day <= 30 && Main.Instance.Level > 4)
                 {
-                    return GameSettingManager.Instance.Difficulty != GameSettings.Difficulty.Easy;
+                    return GameSettingManager.Instance.Difficulty != Setting.Difficulty.Chill;
                 }
 
                 return false;

@@ -12,7 +12,7 @@ namespace almost
     {
         public Setting setting;
         public Setting autoScale;
-        public UI.CanvasScaler canvasScaler;
+        public UnityEngine.UI.CanvasScaler canvasScaler;
 
         private void Start()
         {
@@ -20,11 +20,11 @@ namespace almost
             // setting.
             if (autoScale.Value == 1)
             {
-                canvasScaler.uiScaleMode = UI.CanvasScaler.ScaleMode.ScaleWithScreenSize;
+                canvasScaler.uiScaleMode = UnityEngine.UI.CanvasScaler.ScaleMode.ScaleWithScreenSize;
                 return;
             }
 
-            canvasScaler.uiScaleMode = UI.CanvasScaler.ScaleMode.ConstantPixelSize;
+            canvasScaler.uiScaleMode = UnityEngine.UI.CanvasScaler.ScaleMode.ConstantPixelSize;
             // The size value is a percent added to one half, e.g. 50 gives 0.5 + 0.5 = 1.0 and 100
             // gives 1.5.
             canvasScaler.scaleFactor = 0.5f + setting.Value * 0.01f;
@@ -45,11 +45,11 @@ namespace almost
             {
                 if (autoScale.Value == 1)
                 {
-                    canvasScaler.uiScaleMode = UI.CanvasScaler.ScaleMode.ScaleWithScreenSize;
+                    canvasScaler.uiScaleMode = UnityEngine.UI.CanvasScaler.ScaleMode.ScaleWithScreenSize;
                     return;
                 }
 
-                canvasScaler.uiScaleMode = UI.CanvasScaler.ScaleMode.ConstantPixelSize;
+                canvasScaler.uiScaleMode = UnityEngine.UI.CanvasScaler.ScaleMode.ConstantPixelSize;
                 canvasScaler.scaleFactor = 0.5f + setting.Value * 0.01f;
             }
         }

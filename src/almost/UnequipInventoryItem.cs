@@ -1,4 +1,5 @@
 using Opsive.Shared.Events;
+using Opsive.Shared.Game;
 using Opsive.UltimateCharacterController.Character.Abilities;
 using Opsive.UltimateCharacterController.Character.Inventory;
 using Opsive.UltimateCharacterController.Items;

@@ -1,4 +1,3 @@
-using Ninja.UiHelper;
 using Opsive.Shared.Events;
 using UnityEngine;
 using UnityEngine.UI;

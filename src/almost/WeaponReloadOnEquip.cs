@@ -1,6 +1,7 @@
 using Opsive.Shared.Game;
 using Opsive.UltimateCharacterController.Character;
 using Opsive.UltimateCharacterController.Character.Abilities;
+using Opsive.UltimateCharacterController.Items.Actions;
 using UnityEngine;
 
 namespace almost

@@ -786,7 +786,7 @@ namespace almost
             MasterAudio.PlaySound3DAtTransformAndForget("weedInteract", this.transform);
         }
 
-        public void AddWater(bool showFX, float delay)
+        public void AddWater(bool showFX = false, float delay = 0)
         {
             if (Pot != null)
             {
@@ -848,7 +848,7 @@ namespace almost
 
         // Harvesting
 
-        public bool Harvest(bool discard)
+        public bool Harvest(bool discard = false)
         {
             if ((Manager as GrowManager).HarvestWeed(this, discard))
             {

@@ -31,7 +31,7 @@ namespace almost.WF
             }
         }
         
-        public void PlayAnimation(AnimationAsset animationAsset, float pause)
+        public void PlayAnimation(AnimationAsset animationAsset, float pause = 0)
         {
             // Restarting cancels the current routine, so only one animation drives the renderer.
             StopAllCoroutines();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FullSerializer;
 using com.ootii.Messages;
 
 namespace almost.WF

@@ -18,7 +18,7 @@ namespace almost.WF
         /// <summary>
         /// A size of 0 returns an empty container.
         /// </summary>
-        public ShelfContainer GenerateShelfGrid(Transform shelfParent, int size)
+        public ShelfContainer GenerateShelfGrid(Transform shelfParent, int size = 3)
         {
             //get required size
             Bounds bounds = new Bounds();

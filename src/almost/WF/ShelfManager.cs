@@ -5,8 +5,6 @@ using UnityEngine;
 
 namespace almost.WF
 {
-    using almost.Economy;
-    using almost.Serializables;
 
     public class ShelfManager : MonoBehaviour 
     {

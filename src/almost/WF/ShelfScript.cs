@@ -76,7 +76,7 @@ namespace almost.WF
         }
 
         //methods
-        public ShelfScript Setup(MR mr, ShelfData data)
+        public ShelfScript Setup(MR mr, ShelfData data = null)
         {
             // A null data hides the whole shelf, and SetupShelf is skipped because it writes into
             // Data.

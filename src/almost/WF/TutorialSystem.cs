@@ -1,6 +1,5 @@
 using UnityEngine;
 using com.ootii.Messages;
-using WordGame;
 
 namespace almost.WF
 {

@@ -2,7 +2,6 @@ using com.ootii.Messages;
 using UnityEngine;
 using UnityEngine.UI;
 using Doozy.Engine.UI;
-using Doozy.Engine.UI.Animation;
 
 namespace almost.WF
 {

@@ -24,11 +24,11 @@ namespace almost.WF
             return database.FirstOrDefault(a => a.ID == itemID) as T;
         }
 
-        public ShelfItem GetRandomShelf(int level)
+        public ShelfItem GetRandomShelf(int level = 0)
         {
             // Only free regular shelves are candidates; the level argument is not used in the
             // filter.
-            var options = shelves.FindAll(a => a.type == ShelfItem.ShelfType.Regular && a.price == 0).ToList();
+            var options = shelves.FindAll(a => a.type == Type.Shelf && a.price == 0).ToList();
             if (options.Count > 0)
             {
                 return options[Random.Range(0, options.Count)];
@@ -40,7 +40,7 @@ namespace almost.WF
 
         public static ProductItem GetProductLevel(int level)
         {
-            return database.FirstOrDefault(a => a.type == WFItem.Type.Product && a.level == level) as ProductItem;
+            return database.FirstOrDefault(a => a.type == Type.Product && a.level == level) as ProductItem;
         }
 
         /// <summary>

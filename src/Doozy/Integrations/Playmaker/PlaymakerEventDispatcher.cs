@@ -1,6 +1,3 @@
-using Doozy.Runtime.Common.Attributes;
-using Doozy.Runtime.Signals;
-using HutongGames.PlayMaker;
 using UnityEngine;
 
 // ReSharper disable once CheckNamespace

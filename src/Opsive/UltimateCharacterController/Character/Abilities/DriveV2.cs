@@ -95,7 +95,7 @@ namespace Opsive.UltimateCharacterController.Character.Abilities
             return base.CanStartAbility();
         }
 
-        public void StartAbility(IDriveSource driveSource, bool isTeleport)
+        public void StartAbility(IDriveSource driveSource, bool isTeleport = false)
         {
             m_DriveSource = driveSource;
             m_TeleportEnterExit = isTeleport;

@@ -31,7 +31,7 @@ namespace Opsive.UltimateCharacterController.AddOns.Swimming.Demo
         public void OnWillRenderObject()
         {
             if (waterBase) {
-                waterBase.WaterTileBeingRendered(transform, Camera.current);
+                waterBase.WaterTileBeingRendered(transform, UnityEngine.Camera.current);
             }
         }
     }

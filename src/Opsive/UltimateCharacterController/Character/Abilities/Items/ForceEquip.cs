@@ -63,7 +63,7 @@ namespace Opsive.UltimateCharacterController.Character.Abilities.Items
             if (itemSetIndex == -1) { return false; }
             return m_EquipUnequipItemAbility.StartEquipUnequip(itemSetIndex,forceEquip: true);
         }
-        public bool ForceUnequipItem(Item item, bool instant)
+        public bool ForceUnequipItem(Item item, bool instant = false)
         {
             if (m_ItemSetManager.GetItemSetIndex(item, m_ItemSetCategoryIndex) == -1) { return false; }
 

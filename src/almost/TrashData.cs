@@ -1,0 +1,7 @@
+namespace almost
+{
+    [System.Serializable]
+    public class TrashData : ItemData
+    {
+    }
+}

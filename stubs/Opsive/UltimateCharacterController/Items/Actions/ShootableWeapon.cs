@@ -1,0 +1,65 @@
+// Stand-in for Opsive's ShootableWeapon, ThrowableItem and the shootable perspective properties: fire spawns the projectile through SpawnProjectile and counts the clip; nothing is simulated.
+using Opsive.Shared.Game;
+using Opsive.UltimateCharacterController.Character.Abilities.Items;
+using UnityEngine;
+
+namespace Opsive.UltimateCharacterController.Items.Actions
+{
+    public interface IShootableWeaponPerspectiveProperties
+    {
+        Transform FirePointLocation { get; set; }
+    }
+
+    public class ShootableWeaponProperties : MonoBehaviour, IShootableWeaponPerspectiveProperties
+    {
+        [SerializeField] protected Transform m_FirePointLocation;
+        public Transform FirePointLocation { get => m_FirePointLocation; set => m_FirePointLocation = value; }
+    }
+
+    public class ShootableWeapon : UsableItem
+    {
+        [SerializeField] protected GameObject m_Projectile;
+        [SerializeField] protected float m_ProjectileFireVelocityMagnitude = 10f;
+        [SerializeField] protected bool m_WaitForCharge;
+        [SerializeField] protected float m_MinChargeLength;
+        [SerializeField] protected float m_FullChargeLength;
+        [SerializeField] protected float m_MinChargeStrength;
+        [SerializeField] protected int m_ClipSize = 1;
+        protected GameObject m_SpawnedProjectile;
+        protected float m_StartChargeTime;
+        protected bool m_Reloading;
+        protected int m_ClipRemaining;
+        protected IShootableWeaponPerspectiveProperties m_ShootableWeaponPerspectiveProperties;
+
+        public GameObject Projectile { get => m_Projectile; set => m_Projectile = value; }
+        public int ClipSize { get => m_ClipSize; set => m_ClipSize = value; }
+        public int ClipRemaining { get => m_ClipRemaining; set => m_ClipRemaining = value; }
+
+        protected override void Awake()
+        {
+            base.Awake();
+            m_ShootableWeaponPerspectiveProperties = GetComponent<IShootableWeaponPerspectiveProperties>();
+        }
+
+        public override void StartItemUse(ItemAbility useAbility) { base.StartItemUse(useAbility); m_StartChargeTime = Time.time; }
+        public override void UseItem() { base.UseItem(); Fire(1f); }
+
+        public virtual void Fire(float strength)
+        {
+            var firePoint = m_ShootableWeaponPerspectiveProperties?.FirePointLocation;
+            var position = firePoint != null ? firePoint.position : transform.position;
+            var rotation = Quaternion.LookRotation(FireDirection(position));
+            m_SpawnedProjectile = SpawnProjectile(position, rotation);
+            if (m_ClipRemaining > 0) m_ClipRemaining--;
+        }
+
+        protected virtual GameObject SpawnProjectile(Vector3 firePoint, Quaternion rotation) => m_Projectile == null ? null : ObjectPoolBase.Instantiate(m_Projectile, firePoint, rotation);
+        protected virtual Vector3 FireDirection(Vector3 firePoint) => m_CharacterTransform != null ? m_CharacterTransform.forward : transform.forward;
+        public override void RemoveConsumableItemIdentifierAmount() { m_ClipRemaining = 0; }
+    }
+
+    public class ThrowableItem : UsableItem
+    {
+        public GameObject ThrownObject { get; set; }
+    }
+}
