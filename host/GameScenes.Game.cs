@@ -33,7 +33,7 @@ public static partial class GameScenes
     /// ("WeedGameLoader": the Preloader and its steps, which load the game scene) and the game scene.</summary>
     public static void Install()
     {
-        World = null; Ready = false;
+        World = null; Ready = false; sceneExtras = null;
         SceneManager.sceneLoaded -= OnSceneLoaded;
         SceneManager.sceneLoaded += OnSceneLoaded;
     }
@@ -73,9 +73,10 @@ public static partial class GameScenes
 
     /// <summary>Starts from the loader and runs frames of 1/30 s until "OnGameReady" has fired and `settle` more seconds have run
     /// (Main.OnReady's last part runs 0.1 s later, the shops' managers 0.5 s and missions 1 s after loading); null if not ready within a minute.</summary>
-    public static GameWorld StartAndWait(float settle = 1.2f)
+    public static GameWorld StartAndWait(float settle = 1.2f, System.Action<GameWorld> onSceneLoaded = null)
     {
         StartFromLoader();
+        sceneExtras = onSceneLoaded;
         float readyAt = -1f;
         Engine.RunUntil(() =>
         {
@@ -85,6 +86,9 @@ public static partial class GameScenes
         return Ready ? World : null;
     }
 
+    /// <summary>More objects for the game scene, made right after it (a test's own part of the scene).</summary>
+    static System.Action<GameWorld> sceneExtras;
+
     static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         if (scene.name == LoaderScene) { Ready = false; BuildLoader(); }
@@ -92,6 +96,7 @@ public static partial class GameScenes
         // Registered here: the Preloader clears all events before it loads this scene.
         Opsive.Shared.Events.EventHandler.RegisterEvent("OnGameReady", () => Ready = true);
         World = BuildGame();
+        sceneExtras?.Invoke(World);
     }
 
     static T Also<T>(this T value, System.Action<T> action) { action(value); return value; }
@@ -195,6 +200,7 @@ public static partial class GameScenes
         var setting = Asset<Setting>(name);
         setting.settingType = type;
         setting.defaultValue = defaultValue;
+        setting.description = name;
         setting.useValue = titles.Length == 0;
         setting.valueRange = new Vector2(0, 100);
         setting.values = new SettingValue[titles.Length];

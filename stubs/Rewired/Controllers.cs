@@ -52,7 +52,9 @@ namespace Rewired
 
         public ControllerHelper(Player player) { this.player = player; maps = new MapHelper(); }
 
-        public Keyboard Keyboard { get; } = new Keyboard { name = "Keyboard" };
+        readonly Keyboard keyboard = new Keyboard { name = "Keyboard" };
+        public bool hasKeyboard { get; set; } = true;
+        public Keyboard Keyboard => hasKeyboard ? keyboard : null;
         public Mouse Mouse { get; } = new Mouse { name = "Mouse" };
         public IList<Joystick> Joysticks => joysticks.AsReadOnly();
         public int joystickCount => joysticks.Count;

@@ -49,7 +49,9 @@ namespace UnityEngine
         /// <summary>Destroys every object and forgets all state: a fresh engine for the next test.</summary>
         public static void Reset()
         {
-            foreach (var go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
+            // Objects that an OnDestroy makes while the rest go (a Singleton's Instance) go as well.
+            for (int pass = 0; pass < 3 && objects.Any(o => !o.destroyed); pass++)
+                foreach (var go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
             foreach (var so in assets.ToArray()) DestroyNow(so);
             objects.Clear(); behaviours.Clear(); pendingStart.Clear(); started.Clear(); coroutines.Clear();
             invokes.Clear(); destroys.Clear(); assets.Clear(); Exceptions.Clear();
@@ -380,6 +382,29 @@ namespace UnityEngine
             for (var t = type; t != null && t != typeof(Component) && t != typeof(Transform) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
             return fieldCache[type] = list.ToArray();
+        }
+
+        /// <summary>As Unity's serializer does for a new component or asset: serialized strings, arrays, lists and
+        /// [Serializable] classes that are null get an empty value, so the scripts find them set.</summary>
+        internal static void InitSerialized(object target, int depth = 0)
+        {
+            if (depth > 7) return;
+            foreach (var f in Fields(target.GetType()))
+            {
+                if (f.IsInitOnly || !Serialized(f) || f.GetValue(target) != null) continue;
+                var t = f.FieldType;
+                object value = null;
+                if (t == typeof(string)) value = "";
+                else if (t.IsArray && t.GetArrayRank() == 1) value = Array.CreateInstance(t.GetElementType(), 0);
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(t);
+                else if (t.IsClass && !t.IsAbstract && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
+                         && !t.IsGenericType && t.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    value = Activator.CreateInstance(t);
+                    InitSerialized(value, depth + 1);
+                }
+                if (value != null) f.SetValue(target, value);
+            }
         }
 
         static bool Serialized(FieldInfo f) => !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true) || f.IsDefined(typeof(SerializeReference), true));

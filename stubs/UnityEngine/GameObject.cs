@@ -55,6 +55,7 @@ namespace UnityEngine
                 foreach (var rt in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (rt != null && rt != type && !rt.IsAbstract && GetComponent(rt) == null) AddComponent(rt);
             var c = (Component)Activator.CreateInstance(type, true);
+            Engine.InitSerialized(c);
             c.gameObjectRef = this;
             components.Add(c);
             if (activeInHierarchy) Engine.Awaken(c);

@@ -15,6 +15,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            Engine.InitSerialized(so);
             so.name = "";
             Engine.assets.Add(so);
             Engine.Call(so, "Awake", null);
