@@ -67,7 +67,7 @@ namespace almost
         public override void StoreSavedGameData(int slotNumber, SavedGameData savedGameData)
         {
             var val = SaveSystem.Serialize(savedGameData);
-            ES3.Save("",key,val);
+            ES3.Save("",val,key);
         }
     }
 }

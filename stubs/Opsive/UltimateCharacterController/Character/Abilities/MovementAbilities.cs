@@ -128,7 +128,8 @@ namespace Opsive.UltimateCharacterController.Character.Abilities
             EventHandler.ExecuteEvent(m_GameObject, "OnCharacterEnteredVehicle");
         }
 
-        public override bool CanStopAbility() => m_DriveState != DriveState.Enter;
+        // A plain stop only begins the exit (WillTryStopAbility); OnExitedVehicle ends the ride with a forced stop.
+        public override bool CanStopAbility() => false;
 
         public override void WillTryStopAbility()
         {
