@@ -1,19 +1,670 @@
+using System.Collections.Generic;
+using System.Linq;
+using BehaviorDesigner.Runtime;
+using UnityEngine.AI;
+using UnityEngine.SceneManagement;
 using almost;
+using Opsive.UltimateCharacterController.Camera;
+using Opsive.UltimateCharacterController.Character;
+using Opsive.UltimateCharacterController.Character.Abilities;
+using Opsive.UltimateCharacterController.Traits;
 using UnityEngine;
+using UnityEngine.UI;
+using TwitchLib.Client.Models;
 using Xunit;
+using EventHandler = Opsive.Shared.Events.EventHandler;
 
-// Job 34's login rule, through the PasswordChecker that LoginScreen asks.
+// Jobs 34–42: the in-game computer (HighOS) and its apps.
 public class ComputerTests
 {
-    [Fact]
-    public void Job34_LoginRule_AcceptsStoredPasswordOnly()
+    // The PC as the game scene holds it: a Computer on a BO, the HighOS canvas (login, desktop, crash screen)
+    // behind a PCMonitor, the virtual mouse, and a camera controller the player's LookAtObject turns.
+    class PC { public Computer computer; public HighOS os; public LoginScreen login; public AppIcon[] icons => os.desktop.GetComponentsInChildren<AppIcon>(); }
+
+    static T UI<T>(string name, Transform parent, bool active = true) where T : Component
     {
-        var checker = new GameObject("PC").AddComponent<PasswordChecker>();
-        checker.pass = "420";
-        Assert.True(checker.UsePass("420"));
-        Assert.False(checker.UsePass("421"));
-        Assert.False(checker.UsePass(""));
-        checker.pass = "";
-        Assert.True(checker.UsePass("anything"));
+        var go = new GameObject(name, typeof(RectTransform));
+        go.SetActive(active);
+        go.transform.SetParent(parent);
+        return go.AddComponent<T>();
+    }
+
+    static PC MakePC(GameWorld w, string pass, params App[] apps)
+    {
+        w.player.AddComponent<CharacterHealth>();
+        w.player.GetComponent<UltimateCharacterLocomotion>().AddAbility<LookAtObject>();
+        var cam = new GameObject("CameraController");
+        cam.AddComponent<CameraControllerHandler>();
+        cam.AddComponent<CameraController>().Character = w.player;
+        new GameObject("VirtualMouse").AddComponent<VirtualMouse>().mouse = new GameObject("Mouse").AddComponent<Rewired.Components.PlayerMouse>();
+
+        var canvas = new GameObject("HighOS", typeof(RectTransform));
+        canvas.SetActive(false);
+        var os = canvas.AddComponent<HighOS>();
+        os.cg = canvas.AddComponent<CanvasGroup>();
+        os.screenPanel = (RectTransform)canvas.transform;
+        os.vSync = ScriptableObject.CreateInstance<Setting>();
+        os.crashScreen = UI<CrashScreen>("Crash", canvas.transform, false);
+        os.crashScreen.crashText = UI<Text>("Text", os.crashScreen.transform);
+        var login = os.loginButton = UI<LoginScreen>("Login", canvas.transform, false);
+        login.loginText = UI<Text>("Text", login.transform);
+        login.loaderImage = UI<Image>("Loader", login.transform);
+        login.passInput = UI<InputField>("Pass", login.transform);
+        login.loginButton = new GameObject("Button");
+        login.password = login.gameObject.AddComponent<PasswordChecker>();
+        login.password.pass = pass;
+        login.blurMat = new Material((Shader)null);
+        login.cg = login.gameObject.AddComponent<CanvasGroup>();
+        var desktop = os.desktop = UI<Desktop>("Desktop", canvas.transform, false);
+        desktop.apps = apps;
+        desktop.iconParent = desktop.transform;
+        desktop.background = UI<Image>("Background", desktop.transform);
+        var icon = UI<AppIcon>("IconPrefab", null);
+        icon.icon = icon.gameObject.AddComponent<Image>();
+        icon.appName = icon.gameObject.AddComponent<Text>();
+        desktop.iconPrefab = icon.gameObject;
+        foreach (var app in apps) app.transform.SetParent(desktop.transform);
+        desktop.gameObject.SetActive(true);
+        new GameObject("PCMonitor").AddComponent<PCMonitor>().highOS = os;
+
+        var pc = MakeComputer(w);
+        pc.lookTransform = pc.screenTransform = cam.transform;
+        pc.bootSpeed = 1f;
+        return new PC { computer = pc, os = os, login = login };
+    }
+
+    // A computer placed in the player's shop.
+    static Computer MakeComputer(GameWorld w)
+    {
+        var bo = new GameObject("Computer").AddComponent<BO>();
+        bo.shop = w.Home;
+        var pc = bo.gameObject.AddComponent<Computer>();
+        pc.parentBO = bo;
+        return pc;
+    }
+
+    // An app window as the desktop holds it: hidden until its icon opens it.
+    static App MakeApp(string name, int unlockLevel) => MakeApp<App>(name, unlockLevel);
+    static A MakeApp<A>(string name, int unlockLevel) where A : App
+    {
+        var app = UI<A>(name, null, false);
+        app.appName = name;
+        app.unockLevel = unlockLevel;
+        app.appNameText = UI<Text>("Title", app.transform);
+        app.appIconImage = UI<Image>("Icon", app.transform);
+        return app;
+    }
+
+
+    // An app as the desktop holds it (App and its logic on one window) on a HighOS whose session is the player's;
+    // `fields` fills the logic's UI parts before the window first wakes; Show opens it as its icon does.
+    static T OpenApp<T>(GameWorld w, System.Action<T> fields = null) where T : AppLogic
+    {
+        var app = MakeApp(typeof(T).Name, 0);
+        var logic = app.gameObject.AddComponent<T>();
+        fields?.Invoke(logic);
+        var os = new GameObject("HighOS").AddComponent<HighOS>();
+        os.m_Character = w.player;
+        os.m_PC = MakeComputer(w);
+        app.Show(os);
+        return logic;
+    }
+
+    // A list (a ListAdapter) under the window, with its row prefab H.
+    static T Rows<T, H>(Component parent) where T : Component where H : Component
+    {
+        var list = UI<T>(typeof(T).Name, parent.transform);
+        dynamic adapter = list;
+        adapter.content = (RectTransform)list.transform;
+        adapter.holderPrefab = UI<H>(typeof(H).Name, null).gameObject;
+        return list;
+    }
+
+    static T[] Many<T>(int n, Component parent) where T : Component => Enumerable.Range(0, n).Select(i => UI<T>(typeof(T).Name + i, parent.transform)).ToArray();
+
+    static MarketNotificationV3 Notice(Component parent)
+    {
+        var notice = UI<MarketNotificationV3>("Notification", parent.transform);
+        notice.text = UI<Text>("Text", notice.transform);
+        return notice;
+    }
+
+    static L List<L>(Component parent) where L : InventoryContainerUI
+    {
+        var list = Rows<L, InventoryItemHolder>(parent);
+        list.holderPrefab.GetComponent<InventoryItemHolder>().preview = list.holderPrefab.AddComponent<Image>();
+        return list;
+    }
+
+    static void InventoryUI(InventoryApp app)
+    {
+        app.primary = List<SortableInventoryUI>(app);
+        app.secondary = List<InventoryContainerUI>(app);
+        app.searchSortUI = UI<InventorySearchSortUI>("SearchSort", app.transform);
+        app.searchSortUI.searchField = UI<InventorySearchField>("Search", app.transform);
+    }
+
+    // The market window: the catalogue and cart lists, the checkout panel and the order history.
+    static void MarketUI(MarketApp a)
+    {
+        InventoryUI(a);
+        a.accBalance = a.orderTitle = UI<Text>("Title", a.transform);
+        a.history = List<InventoryContainerUI>(a);
+        a.historyContainer = UI<InventoryContainer>("History", a.transform);
+        a.historyList = Rows<OrderHistoryList, OrderHistoryHolder>(a);
+        var d = a.orderDetails = UI<MarketOrderDetailsUI>("Checkout", a.transform);
+        d.subtotalText = d.shippingText = d.destinationText = d.totalText = UI<Text>("Text", d.transform);
+        d.shipLogo = UI<Image>("Logo", d.transform);
+        d.buttons = Many<InventoryItemActionButton>(2, d);
+        d.shippingDetails = UI<MarketShippingDetailsUI>("Shipping", d.transform, false);
+        d.destinationDetails = UI<MarketDestinationDetailsUI>("Destination", d.transform, false);
+        d.notification = Notice(d);
+    }
+
+    // A pie chart with its legend, empty until given data.
+    static PieChartUI Pie(Component parent)
+    {
+        var pie = UI<PieChartUI>("Pie", parent.transform);
+        pie.chart = pie.gameObject.AddComponent<PieChart>();
+        pie.chart.container = (RectTransform)pie.transform;
+        pie.list = UI<ChartDataList>("Legend", pie.transform);
+        return pie;
+    }
+
+    static void Run(float seconds) { float end = Time.time + seconds; Engine.RunUntil(() => Time.time >= end, 0.5f); }
+
+    static PC BootToLogin(GameWorld w, params App[] apps)
+    {
+        var pc = MakePC(w, "420", apps);
+        pc.computer.Interact(w.player);
+        Engine.RunUntil(() => pc.login.gameObject.activeSelf || Time.time > 5f);
+        return pc;
+    }
+
+    [Fact]
+    public void Job34_BootAndLogIn_OpensAnUnlockedApp()
+    {
+        GameScenes.Fresh();
+        var w = GameScenes.StartAndWait();
+        var notes = MakeApp("Notes", 0);
+        var pc = BootToLogin(w, notes);
+        Assert.True(pc.os.gameObject.activeSelf);
+
+        pc.login.passInput.text = "420";
+        pc.login.TryLogin();
+        Engine.RunUntil(() => !pc.login.gameObject.activeSelf || Time.time > 20f);
+        Assert.False(pc.login.gameObject.activeSelf);
+
+        var icon = pc.icons.Single(i => i.app == notes);
+        icon.OnPointerUp(null);
+        Assert.True(notes.gameObject.activeSelf);
+        ((RectTransform)notes.transform).anchoredPosition = new Vector2(30, 40);
+        notes.Hide();
+        Engine.RunUntil(() => !notes.gameObject.activeSelf || Time.time > 30f);
+        Assert.Equal(new Vector2(30, 40), ASS.Load<Vector2>("Notes", "POS"));
+    }
+
+    [Fact]
+    public void Job34_Rules_WrongPasswordAndLockedAppAreRefused()
+    {
+        GameScenes.Fresh();
+        var w = GameScenes.StartAndWait();
+        var locked = MakeApp("Staff", 5);
+        var pc = BootToLogin(w, locked);
+
+        pc.login.passInput.text = "421";
+        pc.login.TryLogin();
+        Engine.Step(3f);
+        Assert.True(pc.login.gameObject.activeSelf);
+        Assert.Equal("WRONG PASSWORD! TRY AGAIN!", pc.login.loginText.text);
+
+        pc.icons.Single().OnPointerUp(null);
+        Engine.Step(1f);
+        Assert.False(locked.gameObject.activeSelf);
+        Assert.True(pc.os.crashScreen.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Job36_InventoryApp_MovesSellsDisposesAndSearches()
+    {
+        GameScenes.Fresh();
+        var w = GameScenes.StartAndWait();
+        var shop = w.Home.shopInventory;
+        shop.Add(w.bud, 80, 5);
+        shop.Add(w.seed, 50, 3);
+        var app = OpenApp<InventoryApp>(w, InventoryUI);
+        var bud = shop.First(w.bud, 80);
+
+        EventHandler.ExecuteEvent(app.gameObject, "MoveItem", bud, 2);
+        Assert.Equal(2, w.player.GetComponent<PlayerInventory>().Quantity(w.bud, 80));
+        int cash = w.main.Cash;
+        EventHandler.ExecuteEvent(app.gameObject, "SellItem", bud, 1);
+        Assert.Equal(cash + 80 * w.bud.Price, w.main.Cash);
+        EventHandler.ExecuteEvent(app.gameObject, "DisposeItem", bud, 2);
+        Assert.Equal(0, shop.Quantity(w.bud));
+        Assert.DoesNotContain(bud, shop.inventory);
+
+        EventHandler.ExecuteEvent(app.gameObject, "OnSearchInventory", "SEE");
+        Assert.Equal(new[] { w.seed }, app.primary.Data.Select(i => i.Item));
+    }
+
+    [Fact]
+    public void Job40_DumpsterApp_SellTheJunk_PaysAndRemovesIt()
+    {
+        GameScenes.Fresh();
+        var w = GameScenes.StartAndWait();
+        var junk = ScriptableObject.CreateInstance<ParentCategory>();
+        junk.subCategories = new List<Category>();
+        w.seed.parentCategory = junk;
+        w.Home.shopInventory.Add(w.seed, 80, 5);
+        var app = OpenApp<DumpsterApp>(w, d =>
+        {
+            InventoryUI(d);
+            d.accBalance = UI<Text>("Balance", d.transform);
+            d.notification = Notice(d);
+            var details = d.dumpsterDetails = UI<DumpsterDetails>("Details", d.transform);
+            details.main = details.gameObject;
+            details.quantityInput = UI<InputField>("Quantity", details.transform);
+            details.preview = UI<Image>("Preview", details.transform);
+            details.priceText = UI<Text>("Price", details.transform);
+            details.buttons = Many<InventoryItemActionButton>(3, details);
+        });
+        var row = UI<DumpsterItemHolder>("Row", null);
+        row.item = w.Home.shopInventory.First(w.seed, 80);
+        EventHandler.ExecuteEvent(app.gameObject, "OnClickedDI", row);
+        int cash = w.main.Cash;
+
+        app.dumpsterDetails.buttons[2].OnClick();
+        Assert.Equal(cash + 10, w.main.Cash);
+        Assert.Equal(0, w.Home.shopInventory.Quantity(w.seed));
+    }
+
+    [Fact]
+    public void Job39_StatsApp_RenamedShopIsSavedOnClose()
+    {
+        GameScenes.Fresh();
+        var w = GameScenes.StartAndWait();
+        w.player.GetComponent<ShopTracker>().currentShop = w.Home;
+        var stats = OpenApp<StatsApp>(w, a =>
+        {
+            a.shopName = UI<InputField>("Name", a.transform);
+            a.customers = UI<CustomersSection>("Customers", a.transform);
+            a.customers.pieChart = Pie(a);
+            a.customers.customerData = new List<ChartData>();
+            a.shopStats = UI<ShopStatsSection>("Stats", a.transform);
+            a.shopStats.stats = new List<ShopStat>();
+            a.expenses = UI<StatListSection>("Expenses", a.transform);
+            a.expenses.data = new List<StatData>();
+            a.upgradeSections = new ShopUpgradeSection[0];
+        });
+        Assert.Equal(w.Home.ShopName, stats.shopName.text);
+
+        stats.shopName.text = "Green Room";
+        stats.app.Hide();
+        Engine.Step(0.5f);
+        Assert.Equal("Green Room", ASS.Load(w.Home.shopID, "shopN", ""));
+    }
+
+    [Fact]
+    public void Job38_UpgradesApp_BuyUpgrade_PaysAndPutsItInUse()
+    {
+        GameScenes.Fresh();
+        var w = GameScenes.StartAndWait();
+        var structure = w.Home.structureController;
+        var sign = ScriptableObject.CreateInstance<UpgradeItem>();
+        sign.itemName = "Neon sign"; sign.price = 100;
+        sign.itemValues = new List<ItemValue>();
+        structure.availableUpgrades.Add(sign, 100, 1);
+        var look = new GameObject("SignUpgrade").AddComponent<UpgradeBase>();
+        look.upgradeItem = sign;
+        structure.upgradeObjects.Add(look);
+        var app = OpenApp<UpgradesApp>(w, a =>
+        {
+            InventoryUI(a);
+            a.notification = Notice(a);
+            a.shopName = UI<InputField>("Name", a.transform);
+            a.pieChart = Pie(a);
+            a.valueAdapter = UI<ShopValueAdapter>("Values", a.transform);
+            a.accBalance = UI<Text>("Balance", a.transform);
+        });
+        UpgradeItem used = null;
+        EventHandler.RegisterEvent<StructureController, UpgradeItem>("OnUseUpgrade", (s, u) => used = u);
+        var offer = structure.availableUpgrades.First(sign, 100);
+
+        w.main.Cash = 99;
+        EventHandler.ExecuteEvent(app.gameObject, "BuyUpgrade", offer);
+        Assert.Equal(99, w.main.Cash);
+        Assert.Null(used);
+
+        w.main.Cash = 150;
+        EventHandler.ExecuteEvent(app.gameObject, "BuyUpgrade", offer);
+        Assert.Equal(50, w.main.Cash);
+        Assert.True(structure.upgradeInventory.IsUpgradeInUse(sign));
+        Assert.Same(sign, used);
+        Assert.Same(structure, look.shopController);
+    }
+
+    [Fact]
+    public void Job41_TV_TurnsOnOffBrowsesAndSavesItsState()
+    {
+        GameScenes.Fresh();
+        var w = GameScenes.StartAndWait();
+        var go = new GameObject("TV");
+        go.SetActive(false);
+        var tv = go.AddComponent<TVObject>();
+        go.AddComponent<BoxCollider>();
+        tv.canvas = UI<Canvas>("Canvas", go.transform);
+        tv.webViewPrefab = UI<Vuplex.WebView.CanvasWebViewPrefab>("WebView", tv.canvas.transform);
+        tv.webViewPrefab.InitialUrl = "about:blank";
+        var bar = UI<TVSearchBar>("SearchBar", go.transform, false);
+        bar.webViewPrefab = tv.webViewPrefab;
+        tv.searchBar = bar.gameObject;
+        go.SetActive(true);
+        tv.OnPlace = new ObjectPlaceEvent(); tv.OnPickup = new ObjectPickupEvent();
+        var item = ScriptableObject.CreateInstance<ShopItem>();
+        item.itemName = "TV";
+        tv.Init(w.Home, new InventoryItem(item, 1, 100), null);
+        tv.PlaceObject(null);
+        Engine.Step(1f);
+        var turn = ScriptableObject.CreateInstance<ActionTurnOnTV>();
+
+        Assert.True(turn.IsAvailable(w.player, tv));
+        turn.StartAction(w.player, tv);
+        Assert.False(tv.IsOn);
+        Assert.False(tv.canvas.gameObject.activeSelf);
+        turn.StartAction(w.player, tv);
+        Assert.True(tv.canvas.gameObject.activeSelf);
+
+        bar.gameObject.SetActive(true);
+        bar.LoadYoutube();
+        Assert.Equal("www.youtube.com", tv.webViewPrefab.WebView.Url);
+        tv.OnPreSave();
+        var saved = tv.Data.GetPayload<TVData>();
+        Assert.True(saved.isOn);
+        Assert.Equal("www.youtube.com", saved.lastUrl);
+
+        var board = new GameObject("Billboard").AddComponent<BillboardObject>();
+        board.adsContainer = ScriptableObject.CreateInstance<AdsContainer>();
+        board.adsContainer.ads = new List<Advert> { new Advert { url = "https://ads.example/weed" } };
+        board.renderers = new Renderer[0];
+        Engine.Step(0.1f);
+        board.Interact(w.player);
+        Assert.Equal("https://ads.example/weed", Application.LastOpenedUrl);
+    }
+
+    [Fact]
+    public void Job42_Twitch_ConnectsAndChatCommandsAndSubsReachTheGame()
+    {
+        GameScenes.Fresh();
+        var w = GameScenes.StartAndWait();
+        var commands = new GameObject("TwitchCommands").AddComponent<TwitchCommands>();
+        var bounce = new TwitchConnect.Feature { name = "Bounce" };
+        bounce.triggers.Add(new TwitchConnect.Trigger_ChatCommand { command = "bounce" });
+        bounce.callback.AddListener(commands.Bounce);
+        var manager = new GameObject("TwitchManager").AddComponent<TwitchConnect.TwitchManager>();
+        manager.features.Add(bounce);
+        var twitcher = new GameObject("Twitcher").AddComponent<Twitcher>();
+        twitcher.botNames = new TextAsset("Nightbot");
+        twitcher.settings.spawnSubscribers = true;
+        twitcher.OnLoaded();
+
+        var app = MakeApp<TwitchApp>("Twitch", 0);
+        app.notification = Notice(app);
+        var auth = app.auth = UI<TwitchAuth>("Auth", app.transform, false);
+        auth.description = auth.oauthPanel = auth.oauthDescription = new GameObject("Panel");
+        auth.username = UI<InputField>("User", auth.transform);
+        auth.oauthStatus = auth.connectButtonText = UI<Text>("Status", auth.transform);
+        auth.connectionStatus = UI<Text>("Connection", auth.transform);
+        auth.connectButton = UI<Button>("Connect", auth.transform);
+        auth.settings = UI<TwitchSettingsPanel>("Settings", auth.transform);
+        auth.settings.settings = Many<Toggle>(7, auth);
+        var perms = auth.permissions = Rows<TwitchPermissionList, TwitchPermissionHolder>(auth);
+        var row = perms.holderPrefab.GetComponent<TwitchPermissionHolder>();
+        row.featureName = row.featureCommand = row.featureDesc = UI<Text>("Text", row.transform);
+        row.enabledToggle = UI<Toggle>("On", row.transform);
+        row.pToggles = Many<Toggle>(5, row);
+        var os = new GameObject("HighOS").AddComponent<HighOS>();
+        os.m_Character = w.player;
+        Secrets.client_oauth_token = "oauth:token";
+        Secrets.SaveSecrets();
+        app.Show(os);
+
+        auth.username.text = "StreamerBob";
+        auth.Connect();
+        var client = manager.client;
+        Assert.Equal("streamerbob", client.ConnectionCredentials.TwitchUsername);
+        client.SimulateConnected("streamerbob");
+        Assert.Equal("CONNECTED", auth.connectionStatus.text);
+        Assert.Contains(client.SentMessages, m => m.message.Contains("#bounce"));
+
+        int bounces = 0, newSub = 0;
+        TwitchLog log = null;
+        EventHandler.RegisterEvent("BounceBalls", () => bounces++);
+        EventHandler.RegisterEvent<int>("OnNewSub", id => newSub = id);
+        EventHandler.RegisterEvent<TwitchLog>("LogTwitchEvent", l => log = l);
+        client.SimulateMessageReceived(new ChatMessage { UserId = "7", Username = "viewer7", Message = "#bounce" });
+        Assert.Equal(1, bounces);
+        client.SimulateNewSubscriber(new Subscriber { UserId = "8", DisplayName = "Sub8", Channel = "streamerbob" });
+        Assert.Equal(8, newSub);
+        Assert.Equal("SUB8", log.username);
+
+        // Bounce for subscribers only, set on its row and saved.
+        var holder = perms.holders.Cast<TwitchPermissionHolder>().Single();
+        holder.OnViewer(false); holder.OnVIP(false); holder.OnMod(false); holder.OnBroadcaster(false);
+        auth.SavePermissions();
+        client.SimulateMessageReceived(new ChatMessage { UserId = "9", Username = "viewer9", Message = "#bounce" });
+        Assert.Equal(1, bounces);
+        Assert.Contains(client.SentMessages, m => m.message.StartsWith("Sorry, viewer9"));
+        client.SimulateMessageReceived(new ChatMessage { UserId = "10", Username = "sub10", Message = "#bounce", IsSubscriber = true });
+        Assert.Equal(2, bounces);
+        Assert.Contains("\"IsViewer\":false", PlayerPrefs.GetString("t212"));
+    }
+
+    [Fact]
+    public void Job35_MarketOrder_IsPaidDeliveredByDroneAndPickedUp()
+    {
+        GameScenes.Fresh();
+        var w = GameScenes.StartAndWait();
+        var prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        var box = ScriptableObject.CreateInstance<ShopItem>();
+        box.itemName = "Box";
+        box.prefab = new GameObject("BoxPrefab");
+        box.prefab.transform.SetParent(prefabs.transform);
+        box.prefab.AddComponent<MovableCarry>();
+        var package = box.prefab.AddComponent<DeliveryObject>();
+        package.indicatorSetting = ScriptableObject.CreateInstance<Setting>();
+        package.indicatorSetting.useValue = true;
+        var drone = ScriptableObject.CreateInstance<DroneItem>();
+        drone.packageItem = box;
+        drone.prefab = new GameObject("DronePrefab");
+        drone.prefab.transform.SetParent(prefabs.transform);
+        drone.prefab.AddComponent<DroneObject>().packageAnchor = drone.prefab.transform;
+        var market = Singleton<Market>.Instance;
+        market.shippingOptions[1].droneItem = drone;
+        var app = OpenApp<MarketApp>(w, MarketUI);
+        EventHandler.ExecuteEvent(market.gameObject, "SetShippingOption", market.shippingOptions[1]);
+
+        EventHandler.ExecuteEvent(app.gameObject, "MoveItem", market.inventory.GetInventoryItem(w.pot), 1);
+        EventHandler.ExecuteEvent(app.gameObject, "AddItem", market.ShoppingCart.GetInventoryItem(w.pot), 1);
+        Assert.Equal(2, market.ShoppingCart.Quantity(w.pot));
+        int total = market.Total;
+        w.main.Cash = total - 1;
+        app.orderDetails.buttons[0].OnClick();
+        Assert.Equal(total - 1, w.main.Cash);
+        Assert.Empty(Singleton<OrderSystem>.Instance.activeOrders);
+        Assert.Equal(2, market.ShoppingCart.Quantity(w.pot));
+
+        w.main.Cash = total + 5;
+        app.orderDetails.buttons[0].OnClick();
+        Assert.Equal(5, w.main.Cash);
+        Assert.Empty(market.ShoppingCart.inventory);
+        var delivery = Singleton<DeliveryManager>.Instance;
+        Engine.RunUntil(() => delivery.delivered.Count > 0 || Time.time > 120f);
+        ASS.AutoSave();
+        Assert.Single(ASS.Load<List<OrderData>>("", "OSC"));
+
+        delivery.delivered[0].Interact(w.player);
+        Assert.Equal(2, w.player.GetComponent<PlayerInventory>().ActiveInventory.Quantity(w.pot));
+    }
+
+    // The staff of the player's shop as the game scene holds them: a hireable worker (an NPCStaff from the
+    // staff pool) in the shop's NPCStaffManager, the spawner it is placed by, the stat assets; added to the game
+    // scene as it loads, so the shop's load sets the staff up. Then the staff app open on the shop's PC.
+    class Staff { public GameWorld w; public NPCStaff npc; public StaffApp app; public StaffData Data => app.shop.staffManager.dataList[0]; }
+
+    static Staff StartWithStaff()
+    {
+        var staff = new Staff();
+        GameScenes.StartFromLoader();
+        UnityEngine.Events.UnityAction<Scene, LoadSceneMode> add = (s, m) => { if (s.name == GameScenes.GameScene) staff.npc = AddStaff(GameScenes.World); };
+        SceneManager.sceneLoaded += add;
+        Engine.RunUntil(() => GameScenes.Ready || Time.time > 60f);
+        SceneManager.sceneLoaded -= add;
+        float ready = Time.time;
+        Engine.RunUntil(() => Time.time > ready + 1.2f);
+        staff.w = GameScenes.World;
+        staff.app = OpenApp<StaffApp>(staff.w, StaffUI);
+        return staff;
+    }
+
+    static NPCStaff AddStaff(GameWorld w)
+    {
+        var stats = w.game.AddComponent<StatManager>();
+        foreach (var t in new[] { Stat.Type.Levels, Stat.Type.XP, Stat.Type.Stoned, Stat.Type.SkillPromote, Stat.Type.SkillSell, Stat.Type.Time })
+        {
+            var stat = ScriptableObject.CreateInstance<Stat>();
+            stat.type = t;
+            stats.statTypes.Add(stat);
+        }
+        var root = new GameObject("Staff");
+        root.SetActive(false);
+        var spawner = root.AddComponent<NPCSpawner>();
+        spawner.npcLevels = new List<MaxNPCCount> { new MaxNPCCount { fps = 60, range = new Vector2(1, 9) } };
+        spawner.qualitySetting = GameSettingManager.Instance.GetSetting(Setting.Type.Quality);
+        root.AddComponent<WaypointManager>();
+        var settings = ScriptableObject.CreateInstance<PoolSettings>();
+        settings.npcSettings = ScriptableObject.CreateInstance<NPCGroup>();
+        var pool = root.AddComponent<NPCPool>();
+        pool.poolSettings = settings; pool.spawned = new List<NPC>(); pool.despawned = new List<NPC>();
+
+        var dave = ScriptableObject.CreateInstance<StaffItem>();
+        dave.itemName = "Dave"; dave.price = 50;
+        var go = new GameObject("StaffDude") { tag = "NPC" };
+        go.SetActive(false);
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<BehaviorTree>().ExternalBehavior = ScriptableObject.CreateInstance<ExternalBehaviorTree>();
+        go.AddComponent<UltimateCharacterLocomotion>();
+        go.AddComponent<NavMeshAgent>();
+        go.AddComponent<Animator>();
+        go.AddComponent<AttributeManager>().AddAttribute("Health", 10).MaxValue = 10;
+        go.AddComponent<StaffInventory>();
+        var npc = go.AddComponent<NPCStaff>();
+        npc.npcData = new StaffData { Item = dave };
+        npc.skillIndicator = new GameObject("SkillIndicator");
+        npc.jawTransform = go.transform;
+
+        var manager = new GameObject("NPCStaffManager").AddComponent<NPCStaffManager>();
+        manager.transform.SetParent(w.Home.managerParent.transform);
+        manager.shop = w.Home;
+        manager.staffDB = ScriptableObject.CreateInstance<ItemContainer>();
+        manager.staffDB.items = new List<BI> { dave };
+        manager.pool = pool;
+        manager.staffList.Add(npc);
+        w.Home.staffManager = manager;
+        root.SetActive(true);
+        return npc;
+    }
+
+    static void StaffUI(StaffApp a)
+    {
+        a.staffList = Rows<StaffListAdapter, StaffItemHolder>(a);
+        var row = a.staffList.holderPrefab.GetComponent<StaffItemHolder>();
+        var d = a.staffDetails = UI<StaffDetails>("Details", a.transform);
+        d.staffTitle = UI<StaffItemHolder>("Title", d.transform);
+        foreach (var h in new[] { row, d.staffTitle })
+        {
+            h.preview = h.timeProgress = UI<Image>("Image", h.transform);
+            h.staffName = h.staffLevel = UI<Text>("Text", h.transform);
+            h.selected = new GameObject("Selected");
+        }
+        d.bio = UI<Text>("Bio", d.transform);
+        d.bioParent = d.jobsParent = d.inventoryParent = new GameObject("Panel");
+        d.stats = Rows<StaffStatsAdapter, StatValueBar>(a);
+        var bar = d.stats.holderPrefab.GetComponent<StatValueBar>();
+        bar.icon = bar.progressBar = UI<Image>("Bar", bar.transform);
+        bar.valueText = UI<Text>("Value", bar.transform);
+        d.skills = UI<SkillListAdapter>("Skills", a.transform);
+        d.skills.app = a;
+        d.skills.skillpoints = UI<Text>("Points", a.transform);
+        d.jobs = UI<JobListAdapter>("Jobs", a.transform);
+        d.jobs.app = a;
+        d.inventory = UI<InventoryItemListAdapter>("Inventory", a.transform);
+        a.inventoryApp = UI<StaffInventoryApp>("StaffInventory", a.transform);
+        InventoryUI(a.inventoryApp);
+        a.inventoryApp.staffApp = a;
+        a.inventoryApp.catTab = a.inventoryApp.subTab = new GameObject("Tabs");
+        a.actionButton = UI<InventoryItemActionButton>("Action", a.transform);
+    }
+
+    [Fact]
+    public void Job37_StaffApp_HireWorkPayAndFire()
+    {
+        GameScenes.Fresh();
+        var s = StartWithStaff();
+        var w = s.w;
+        Assert.Same(s.Data, s.app.selectedStaff);
+        Assert.False(s.npc.gameObject.activeSelf);
+
+        w.main.Cash = 120;
+        s.app.Hire();
+        Assert.Equal(70, w.main.Cash);
+        Assert.True(s.Data.Data.isHired);
+        Assert.True(s.npc.gameObject.activeSelf);
+
+        s.Data.Data.startedWorkAt -= 3600f;
+        Run(61f);
+        Assert.Equal(20, w.main.Cash);
+
+        s.app.SetJob(new StatValue { type = Stat.Type.SkillSell });
+        var isSeller = new BehaviorDesigner.Runtime.Tasks.IsJob { requiredJob = Stat.Type.SkillSell, gameObject = s.npc.gameObject };
+        isSeller.OnAwake();
+        Assert.Equal(BehaviorDesigner.Runtime.Tasks.TaskStatus.Success, isSeller.OnUpdate());
+
+        EventHandler.ExecuteEvent(s.npc.gameObject, "EarnXP", 1000);
+        Assert.Equal(2, s.Data.Data.GetStat(Stat.Type.Levels).value);
+        Assert.Equal(1, s.Data.Data.points);
+        ASS.AutoSave();
+        Assert.Equal(2, ASS.Load<List<StaffData>>(w.Home.ID, w.Home.staffManager.ManagerID)[0].Data.GetStat(Stat.Type.Levels).value);
+
+        s.npc.Inventory.Add(w.joint, 90, 3);
+        s.app.Fire();
+        Assert.False(s.Data.Data.isHired);
+        Assert.Equal(3, w.Home.shopInventory.Quantity(w.joint, 90));
+    }
+
+    [Fact]
+    public void Job37_Rules_HireNeedsTheSalary_UnpaidStaffWarnsThenQuits()
+    {
+        GameScenes.Fresh();
+        var s = StartWithStaff();
+        s.w.main.Cash = 49;
+        s.app.Hire();
+        Assert.False(s.Data.Data.isHired);
+        s.w.main.Cash = 50;
+        s.app.Hire();
+        Assert.True(s.Data.Data.isHired);
+        NPCStaff warned = null, quit = null;
+        EventHandler.RegisterEvent<NPCStaff>("OnCantPayStaff", n => warned = n);
+        EventHandler.RegisterEvent<NPCStaff>("OnStaffQuit", n => quit = n);
+
+        s.Data.Data.startedWorkAt -= 3600f;
+        Run(61f);
+        Assert.Same(s.npc, warned);
+        Assert.Null(quit);
+        s.Data.Data.startedWorkAt -= 300f;
+        Run(61f);
+        Assert.Same(s.npc, quit);
+        Assert.False(s.Data.Data.isHired);
     }
 }
