@@ -33,7 +33,7 @@ namespace almost
         /// <summary>
         /// Capacity of the selected packaging item, or 0 when none is selected.
         /// </summary>
-        public int packCapacity => packs.Item == null ? 0 : (packs.Item as ShopItem).GetRealValue(Value.Type.Capacity);
+        public int packCapacity => packs?.Item == null ? 0 : (packs.Item as ShopItem).GetRealValue(Value.Type.Capacity);
 
         protected override void Start()
         {

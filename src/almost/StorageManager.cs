@@ -94,7 +94,7 @@ namespace almost
             var jars = objectList.FindAll(x => x is JarObject);
             var containers = objectList.FindAll(x => x is JarContainerObject);
             var cabinets = objectList.FindAll(x => x is JarCabinetObject);
-            var total = shop.shopInventory.TotalWeed;
+            float total = shop.shopInventory.TotalWeed;
             for (int i = 0; i < jars.Count; i++)
             {
                 // Picked-up containers are skipped and take no stock.

@@ -1,9 +1,10 @@
-// Stand-in for Opsive's EquipUnequip, EquipSwitcher and ToggleEquip: StartEquipUnequip unequips the category's current set and equips the requested one at once through the inventory, raising the will-equip/complete events, then stops.
+// Stand-in for Opsive's EquipUnequip, EquipSwitcher, ToggleEquip and Use: StartEquipUnequip unequips the category's current set and equips the requested one at once through the inventory, raising the will-equip/complete events, then stops; Use starts, updates and stops the usable actions of the equipped items.
 using System.Linq;
 using Opsive.Shared.Events;
 using Opsive.UltimateCharacterController.Inventory;
 using Opsive.UltimateCharacterController.Items;
 using UnityEngine;
+using UsableItem = Opsive.UltimateCharacterController.Items.Actions.UsableItem;
 
 namespace Opsive.UltimateCharacterController.Character.Abilities.Items
 {
@@ -119,5 +120,13 @@ namespace Opsive.UltimateCharacterController.Character.Abilities.Items
         [SerializeField] protected int m_SlotID = -1;
         public int ActionID { get => m_ActionID; set => m_ActionID = value; }
         public int SlotID { get => m_SlotID; set => m_SlotID = value; }
+        // Uses the usable actions of the items equipped in its slot (every slot when -1): starts them, updates them each frame and stops them.
+        readonly System.Collections.Generic.List<UsableItem> m_Using = new System.Collections.Generic.List<UsableItem>();
+        UsableItem[] Usable() => m_Inventory == null ? new UsableItem[0] : Enumerable.Range(0, m_Inventory.SlotCount).Where(s => m_SlotID == -1 || s == m_SlotID)
+            .Select(m_Inventory.GetActiveItem).Where(i => i != null).SelectMany(i => i.GetComponents<UsableItem>()).Where(a => a.CanUseItem(this, UseAbilityState.Start)).ToArray();
+        public override bool CanStartAbility() => base.CanStartAbility() && Usable().Length > 0;
+        protected override void AbilityStarted() { base.AbilityStarted(); m_Using.AddRange(Usable()); foreach (var a in m_Using) a.StartItemUse(this); }
+        public override void Update() { base.Update(); foreach (var a in m_Using.ToArray()) a.UseItemUpdate(); }
+        protected override void AbilityStopped(bool force) { foreach (var a in m_Using) a.StopItemUse(); m_Using.Clear(); base.AbilityStopped(force); }
     }
 }
