@@ -270,4 +270,185 @@ public class ProgressionTests
         typeof(Driveable).GetField("m_DisableColliders", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(respawner.chair, new GameObject[0]); // as Unity loads it
         return respawner;
     }
+
+    // ---- missions: round 2 (each kind of mission, the next-mission reward; forbidden zone and fall respawner) ----
+
+    [Fact]
+    public void Job10_EachMissionKind_CountsItsGameEvent_PaysAndChainsTheNextMission()
+    {
+        GameScenes.Fresh();
+        var popularity = Asset<Value>("Popularity"); popularity.type = Value.Type.Popularity;
+        var express = Asset<Value>("Express");
+        var bud = Asset<StrainItem>("Kush"); var seed = Asset<StrainItem>("KushSeed"); seed.weed = bud;
+        var joint = Asset<JointItem>("KushJoint"); var pack = Asset<ShopItem>("JointPack"); var sign = Asset<ShopItem>("Sign");
+        var neon = Asset<UpgradeItem>("Neon"); var drone = Asset<DroneItem>("Drone");
+        sign.itemValues.Add(new ItemValue { valueType = popularity, value = 30 });
+        neon.itemValues.Add(new ItemValue { valueType = popularity, value = 30 });
+        drone.itemValues.Add(new ItemValue { valueType = express });
+        var group = Asset<NPCGroup>("Hippies");
+
+        var harvest = NewMission<MissionHarvest>("Harvest", 0, Needs(bud, 20));
+        harvest.type = MissionHarvest.Type.Yield;
+        harvest.rewards[0] = new MissionReward { type = MissionReward.Type.Item, item = new InventoryItem(seed, 3, 100) };
+        var samples = NewMission<MissionSamples>("Samples", 2, Needs(joint, 1, group));
+        samples.type = MissionSamples.Type.SpecificJoint;
+        var rolling = NewMission<MissionRolling>("RollAndPack", 4, Needs(joint, 1), Needs(pack, 1));
+        rolling.type = MissionRolling.Type.SpecificJoint;
+        var smoke = NewMission<MissionSmoke>("Smoke", 8, Needs(null, 100));
+        var shipping = NewMission<MissionShipping>("Ship", 16, Reach(express, 1));
+        shipping.type = MissionShipping.Type.TimesShipped;
+        var upgrade = NewMission<MissionUpgrade>("Upgrade", 32, Needs(neon, 1));
+        upgrade.shopSpecific = true;
+        var values = NewMission<MissionValues>("Popular", 64, Reach(popularity, 60));
+        var deco = NewMission<MissionDeco>("Deco", 128, Needs(sign, 1));
+        var next = Sales("NextSale", 2, 1);
+        next.unlockable = true;
+        deco.rewards.Add(new MissionReward { type = MissionReward.Type.Mission, mission = next });
+        var w = Start(s =>
+        {
+            s.Home.missions.missions.AddRange(new Mission[] { harvest, samples, rolling, smoke, shipping, upgrade, values, deco, next });
+            var shopValues = new GameObject("ShopValues"); // the shop's values as its scene lists them
+            shopValues.SetActive(false);
+            s.Home.shopValues = shopValues.AddComponent<ShopValues>();
+            s.Home.shopValues.shopValues.Add(new ShopValue { valueType = popularity, additive = true });
+            shopValues.SetActive(true);
+        });
+        var done = new List<Mission>();
+        EventHandler.RegisterEvent<Mission>("OnMissionComplete", done.Add);
+        void Completes(Action raise, params Mission[] missions)
+        {
+            int cash = w.main.Cash;
+            done.Clear();
+            raise();
+            Assert.Equal(missions, done);
+            Assert.Equal(cash + System.Linq.Enumerable.Sum(missions, m => System.Linq.Enumerable.Sum(m.rewards, r => r.amount)), w.main.Cash);
+        }
+        w.main.XPDisabled = false;
+        w.main.EarnXP(null, 90); // level 2: MissionList activates all but the next mission
+        Assert.Equal(8, MissionManager.Instance.GetActiveMissions().Count);
+        Assert.False(next.IsActive);
+
+        Completes(() => EventHandler.ExecuteEvent("OnWeedHarvested", Arg<WeedObject>(p => { p.shop = w.Home; p.Data = new WeedData { Item = seed, quality = 0.8f, growTime = 10, growProgress = 10, growYield = 20 }; })), harvest);
+        Assert.Equal(3, w.main.Inventory.Quantity(seed));
+        Completes(() => EventHandler.ExecuteEvent("OnSampleSuccess", new InventoryItem(joint, 1, 100), Arg<NPCCustomer>(c => c.npcData = new NPCData { group = group })), samples);
+        EventHandler.ExecuteEvent("OnJointRolled", Arg<JointObject>(j => j.Data = new ItemData { Item = joint, Quality = 100 }));
+        Assert.Equal(0.5f, rolling.Progress);
+        Completes(() => EventHandler.ExecuteEvent("OnJointPacked", Arg<JointPack>(p => p.Data = new SpotData { Item = pack, quality = 1 })), rolling);
+        Completes(() => EventHandler.ExecuteEvent<BI, float>(w.player, "GetHigh", joint, 150f), smoke);
+        Completes(() => EventHandler.ExecuteEvent("OnShippedOrder", new ShippingOption { droneItem = drone }, 25), shipping);
+
+        var placed = new GameObject("Sign").AddComponent<SimpleObject>();
+        placed.Init(w.Home, new InventoryItem(sign, 1, 100), null);
+        Completes(() => EventHandler.ExecuteEvent(placed.gameObject, "PlaceObject", w.player), deco);
+        Assert.Equal(0.5f, values.Progress);
+        Assert.True(next.IsActive);
+        Completes(() => Sell(w), next);
+
+        var structure = w.Home.structureController;
+        structure.upgradeObjects.Add(new GameObject("NeonSign").AddComponent<UpgradeBase>());
+        structure.upgradeObjects[0].upgradeItem = neon;
+        structure.upgradeInventory.Add(neon, 100, 1); // bought in the upgrades app
+        Completes(() => structure.OnUseUpgrade(structure, neon), upgrade, values);
+    }
+
+    [Fact]
+    public void Job12_ForbiddenZone_KillsThePlayerWhoStaysTillTheCountdownEnds()
+    {
+        GameScenes.Fresh();
+        var w = Start();
+        var health = w.player.AddComponent<CharacterHealth>();
+        var body = w.player.AddComponent<CapsuleCollider>();
+        var zone = Arg<ForbiddenZone>(z => { z.forbiddenTag = "Player"; z.instantDeath = true; z.totalTime = 3; z.hint = "Leave"; });
+        zone.gameObject.AddComponent<KillerSpawner>();
+        zone.gameObject.SetActive(true);
+        var deaths = 0;
+        var hints = new List<string>();
+        EventHandler.RegisterEvent<GameObject, string, int>("OnPlayerDeath", (p, s, c) => deaths++);
+        EventHandler.RegisterEvent<HintData>("ShowHint", h => hints.Add(h.message));
+
+        zone.SendMessage("OnTriggerEnter", body);
+        Run(2);
+        zone.SendMessage("OnTriggerExit", body); // left in time
+        Run(3);
+        Assert.True(health.IsAlive());
+        zone.SendMessage("OnTriggerEnter", body);
+        Run(2.5f);
+        Assert.Equal(0, deaths);
+        Run(1);
+        Assert.Equal(1, deaths);
+        Assert.False(health.IsAlive());
+        Assert.Equal(new[] { "LEAVE", "LEAVE", "YOU'RE DEAD!" }, hints);
+    }
+
+    [Fact]
+    public void Job12_FallRespawner_LiftsThePlayerAndObjects_AndDespawnsTrash()
+    {
+        GameScenes.Fresh();
+        var w = Start();
+        var floor = new GameObject("Floor").AddComponent<BoxCollider>();
+        floor.size = new Vector3(100, 1, 100);
+        floor.transform.position = new Vector3(0, 50, 0);
+        var respawner = new GameObject("FallRespawner").AddComponent<FallRespawner>();
+        respawner.raycastLayers = ~0;
+        w.player.transform.position = new Vector3(3, -40, 4);
+        Fall(respawner, w.player.AddComponent<CapsuleCollider>());
+        Assert.Equal(new Vector3(3, 56, 4), w.player.transform.position);
+
+        var crate = Falling("Crate");
+        crate.attachedRigidbody.velocity = Vector3.down * 20;
+        Fall(respawner, crate);
+        Assert.Equal(new Vector3(1, 51, 2), crate.transform.position); // half a unit above the floor
+        Assert.Equal(Vector3.zero, crate.attachedRigidbody.velocity);
+
+        var trash = Falling("Trash");
+        trash.gameObject.tag = "Trash";
+        Fall(respawner, trash);
+        Engine.Step(1f / 30f);
+        Assert.True(trash == null);
+    }
+
+    static T Asset<T>(string name) where T : ScriptableObject
+    {
+        var asset = ScriptableObject.CreateInstance<T>();
+        asset.name = name;
+        return asset;
+    }
+
+    static T NewMission<T>(string name, int cash, params MissionRequirement[] needs) where T : Mission
+    {
+        var m = Asset<T>(name);
+        m.missionTitle = name;
+        m.unlockLevel = 2;
+        m.requirements.AddRange(needs);
+        m.rewards.Add(new MissionReward { type = MissionReward.Type.Cash, amount = cash });
+        return m;
+    }
+
+    static MissionRequirement Needs(BI item, int quantity, NPCGroup group = null) => new MissionRequirement { inventoryItem = new InventoryItem { Item = item, quantity = quantity }, npcGroup = group };
+
+    static MissionRequirement Reach(Value value, int amount) => new MissionRequirement { itemValue = new ItemValue { valueType = value, value = amount } };
+
+    // An object the game hands to an event or a trigger, its fields set (not yet woken).
+    static T Arg<T>(Action<T> set) where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        var c = go.AddComponent<T>();
+        set(c);
+        return c;
+    }
+
+    static void Run(float seconds) { var end = Time.time + seconds; Engine.RunUntil(() => Time.time >= end); }
+
+    static void Fall(FallRespawner respawner, Collider body) => respawner.SendMessage("OnTriggerEnter", body);
+
+    // A placed object fallen under the world: a body, a collider and its BO.
+    static Collider Falling(string name)
+    {
+        var go = new GameObject(name);
+        go.transform.position = new Vector3(1, -40, 2);
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<SimpleObject>();
+        return go.AddComponent<BoxCollider>();
+    }
 }

@@ -29,7 +29,7 @@ namespace almost
 		void OnUpgrade(StructureController shop, UpgradeItem item)
 		{
 			//do checks for shop
-			if(!shopSpecific || manager.shop == shop)
+			if(!shopSpecific || manager.shop == shop.shop)
 			{
 				// Upgrade events are wrapped as a single item so they fit the shared item checks.
 				if(MeetsCondition(new InventoryItem(){Item = item, quality = 1, quantity = 1}))
