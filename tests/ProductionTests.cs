@@ -555,4 +555,248 @@ public class ProductionTests
         ASS.AutoSave();
         Assert.Equal(1, ASS.Load<TrippyEventData>("TE", "crabs", null).s);
     }
+
+    // ---- Round 2 (packer): the automatic packer on a workstation, the bong. ----
+
+    // The packer's item and prefab (two kits a run, 4 s a run), its packaging (three joints a pack, made for THC 20), and a workstation; made before the shop loads.
+    static ShopItem packerItem, packOf3, benchItem;
+    static PackagingItem packerKits;
+    static void PackerParts(GrowingTests.Grow g)
+    {
+        var cat = ScriptableObject.CreateInstance<Category>();
+        g.w.bud.itemValues.Add(new ItemValue { valueType = g.V(Value.Type.THC), value = 20 });
+        g.w.joint.itemValues.Add(new ItemValue { valueType = g.V(Value.Type.THC), value = 20 });
+        g.w.joint.prefab = CarriedPrefab(g, "JointPrefab", typeof(JointObject));
+        packOf3 = g.Item<ShopItem>("PackOf3", cat);
+        packerKits = g.Item<PackagingItem>("Packaging", cat, (Value.Type.Capacity, 3), (Value.Type.THC, 20));
+        packerKits.makesItem = packOf3;
+        var pack = CarriedPrefab(g, "PackPrefab", typeof(JointPack)).GetComponent<JointPack>();
+        pack.jointTargets = new Transform[0]; pack.flaps = new DG.Tweening.DOTweenAnimation[0];
+        packerKits.prefab = pack.gameObject;
+        packerItem = g.Item<ShopItem>("Packer", cat, (Value.Type.Capacity, 2), (Value.Type.Speed, 4));
+        var packer = CarriedPrefab(g, "PackerPrefab", typeof(PackerObject)).GetComponent<PackerObject>();
+        packer.OnPlace = new ObjectPlaceEvent(); packer.OnPickup = new ObjectPickupEvent();
+        packer.packTargets = new List<Transform>(); packer.jointTargets = new List<Transform>();
+        for (int i = 0; i < 6; i++) { if (i < 2) packer.packTargets.Add(Child(packer.transform, "Kit" + i)); packer.jointTargets.Add(Child(packer.transform, "Joint" + i)); }
+        packer.finishedTarget = Child(packer.transform, "Out"); packer.finishedDestination = Child(packer.transform, "Tray");
+        packer.finishedIndicator = Child(packer.transform, "Done").gameObject;
+        packer.indicatorSetting = ScriptableObject.CreateInstance<Setting>();
+        packer.indicatorSetting.name = "Indicators"; packer.indicatorSetting.useValue = true; packer.indicatorSetting.defaultValue = 1;
+        packerItem.prefab = packer.gameObject;
+        var decos = ScriptableObject.CreateInstance<Category>();
+        g.shop.managerParent.GetComponentInChildren<DecoManager>().manageCategories.Add(decos);
+        benchItem = g.Item<ShopItem>("Workbench", decos);
+        var bench = CarriedPrefab(g, "WorkbenchPrefab", typeof(DecoObject)).GetComponent<DecoObject>();
+        bench.OnPlace = new ObjectPlaceEvent(); bench.OnPickup = new ObjectPickupEvent();
+        benchItem.prefab = bench.gameObject;
+    }
+
+    // A workstation placed in the shop, and the packer placed on it.
+    static PackerObject PlacePacker(GrowingTests.Grow g, out DecoObject bench)
+    {
+        bench = Object.Instantiate(benchItem.prefab).GetComponent<DecoObject>();
+        bench.Init(g.shop, new InventoryItem(benchItem, 1, 100), null);
+        bench.PlaceObject(null);
+        var packer = Object.Instantiate(packerItem.prefab).GetComponent<PackerObject>();
+        packer.Init(g.shop, new InventoryItem(packerItem, 1, 100), null);
+        packer.PlaceObject(bench.gameObject);
+        return packer;
+    }
+
+    [Fact]
+    public void Job24_AutoPacker_PacksJointsOverTime_PickedUpFromItsWorkstation()
+    {
+        GameScenes.Fresh();
+        var g = new GrowingTests.Grow(before: PackerParts);
+        var p = g.w.player;
+        var packer = PlacePacker(g, out var bench);
+        Assert.Contains(packer, bench.attachedObjects);
+        var inv = g.shop.shopInventory;
+        var add = ScriptableObject.CreateInstance<ActionAutoPackAdd>();
+        Assert.True(add.IsAvailable(p, packer.gameObject));
+        inv.Add(packerKits, 100, 3);
+        EventHandler.ExecuteEvent<InventoryItem>(packer.gameObject, "UseInventoryItem", inv.First(packerKits));
+        inv.Add(g.w.joint, 50, 7);
+        EventHandler.ExecuteEvent<InventoryItem>(packer.gameObject, "UseInventoryItem", inv.First(g.w.joint));
+        Assert.Equal(1, inv.First(packerKits).Quantity);
+        Assert.Equal(1, inv.First(g.w.joint).Quantity); // two kits of three joints take six
+        var start = ScriptableObject.CreateInstance<ActionProductionStart>();
+        Assert.True(start.IsAvailable(p, packer.gameObject));
+        start.StartAction(p, packer.gameObject);
+        Assert.False(add.IsAvailable(p, packer.gameObject));
+        float t0 = Time.time;
+        ProductionObject finished = null;
+        EventHandler.RegisterEvent<ProductionObject>("OnProductsFinished", x => finished = x);
+        // A pack every 4 / 2 = 2 s, each flown 1 s onto the tray.
+        Engine.RunUntil(() => finished != null);
+        Assert.InRange(Time.time - t0, 4, 4.5f);
+        Frames(1.2f);
+        Assert.Equal(2, packer.FinishedProductCount);
+        Assert.True(packer.finishedIndicator.activeSelf);
+        var pickup = ScriptableObject.CreateInstance<ActionWorkstationPickup>();
+        Assert.True(pickup.IsAvailable(p, bench.gameObject));
+        pickup.StartAction(p, bench.gameObject);
+        // Joints of THC 20 at half quality, in packs made for THC 20: half quality.
+        Assert.Equal(2, inv.First(packOf3).Quantity);
+        Assert.Equal(50, inv.First(packOf3).SimpleQuality);
+        Assert.Equal(0, packer.FinishedProductCount);
+        Assert.False(pickup.IsAvailable(p, bench.gameObject));
+    }
+
+    [Fact]
+    public void Rule_APackerSavedMidPackGetsThatPacksJointsBack_AndFinishesOnItsWorkstation()
+    {
+        var path = GameScenes.Fresh();
+        var g = new GrowingTests.Grow(before: PackerParts);
+        var packer = PlacePacker(g, out _);
+        var inv = g.shop.shopInventory;
+        inv.Add(packerKits, 100, 2);
+        EventHandler.ExecuteEvent<InventoryItem>(packer.gameObject, "UseInventoryItem", inv.First(packerKits));
+        inv.Add(g.w.joint, 50, 6);
+        EventHandler.ExecuteEvent<InventoryItem>(packer.gameObject, "UseInventoryItem", inv.First(g.w.joint));
+        packer.StartWorking();
+        Frames(1.5f); // the first pack's three joints taken, the pack not yet made
+        Assert.Equal(3, packer.rData.JointCount);
+        ASS.AutoSave();
+
+        GameScenes.Fresh(path);
+        g = new GrowingTests.Grow(before: PackerParts);
+        packer = Object.FindObjectOfType<PackerObject>();
+        Assert.True(packer.IsWorking);
+        Assert.Same(packer.parentBO, Object.FindObjectOfType<DecoObject>());
+        Engine.RunUntil(() => !packer.IsWorking);
+        Frames(1.2f);
+        Assert.Equal(2, packer.FinishedProductCount);
+    }
+
+    [Fact]
+    public void Job26_Bong_PackedFromTheInventoryAndConsumed_GetsThePlayerHigh()
+    {
+        GameScenes.Fresh();
+        var g = new GrowingTests.Grow();
+        var p = g.w.player;
+        g.w.bud.itemValues.Add(new ItemValue { valueType = g.V(Value.Type.THC), value = 20 });
+        // The Opsive bong item equipped, the nug item the packing uses, and the packing and smoking abilities.
+        var inv = p.AddComponent<Opsive.UltimateCharacterController.Inventory.Inventory>();
+        Opsive.UltimateCharacterController.Inventory.ItemType Type(uint id) { var t = ScriptableObject.CreateInstance<Opsive.UltimateCharacterController.Inventory.ItemType>(); t.ID = id; return t; }
+        var bongType = Type(3); var nugType = Type(4);
+        foreach (var (type, action) in new[] { (bongType, typeof(Opsive.UltimateCharacterController.Items.Actions.Bong)), (nugType, null) })
+        {
+            var itemGo = new GameObject(type.ID + "Item"); itemGo.SetActive(false); itemGo.transform.SetParent(p.transform);
+            itemGo.AddComponent<Opsive.UltimateCharacterController.Items.Item>().ItemDefinition = type;
+            if (action != null) itemGo.AddComponent(action);
+            itemGo.SetActive(true);
+        }
+        p.AddComponent<ItemTracker>();
+        inv.Pickup(bongType, 1, 0);
+        inv.EquipItem(bongType, 0, true);
+        var manual = Opsive.UltimateCharacterController.Character.Abilities.AbilityStartType.Manual;
+        var carry = new CarryObject { StartType = manual };
+        var smoke = new SmokeSomething { lighter = Type(1), StartType = manual };
+        p.GetComponent<UltimateCharacterLocomotion>().AddAbilities(carry, smoke, new Opsive.UltimateCharacterController.Character.Abilities.Items.Use { StartType = manual }, new EquipAndUse { StartType = manual });
+        // The bong (2 g a pack) in the player's hand, as CarryObject leaves it once it holds one.
+        var bongItem = g.Item<ShopItem>("Bong", ScriptableObject.CreateInstance<Category>(), (Value.Type.Yield, 2));
+        var go = new GameObject("Bong", typeof(Rigidbody), typeof(BoxCollider), typeof(MovableCarry), typeof(BongObject));
+        var bong = go.GetComponent<BongObject>();
+        bong.OnPlace = new ObjectPlaceEvent(); bong.OnPickup = new ObjectPickupEvent();
+        bong.smoke = Child(go.transform, "Smoke", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+        bong.nug = Child(go.transform, "Nug").gameObject; bong.nugItem = nugType;
+        bong.Init(g.shop, new InventoryItem(bongItem, 1, 100), p.transform);
+        var movable = go.GetComponent<MovableCarry>();
+        movable.equipItemType = bongType; movable.moveState = MovableBase.MoveState.Carried;
+        carry.m_Movable = movable; carry.isCarryingObject = true;
+        bong.Interact(p);
+        Frames(0.1f);
+        // Packed with weed chosen in the HUD inventory; the nug item's use animation ends with "UnequipUsedItem".
+        var add = ScriptableObject.CreateInstance<ActionAddConsumable>(); add.pickedUpOnly = true;
+        Assert.True(add.IsAvailable(p, go));
+        g.shop.shopInventory.AddWeed(g.w.bud, 1, 5); // the HUD shows the shop's stock (Main.Simple)
+        EventHandler.ExecuteEvent<InventoryItem>(go, "UseInventoryItem", g.shop.shopInventory.First(g.w.bud));
+        Assert.Equal(3, g.shop.shopInventory.TotalWeed);
+        var consume = ScriptableObject.CreateInstance<ActionConsume>(); consume.actionType = ActionBase.ActionType.Hold; consume.pickedUpOnly = true;
+        Assert.False(consume.IsAvailable(p, go));
+        Frames(0.3f);
+        EventHandler.ExecuteEvent(p, "UnequipUsedItem");
+        Frames(1.1f);
+        Assert.True(consume.IsAvailable(p, go));
+        // The held button starts the smoking ability: 1 s to light up, then 2 g at THC 20 smoked at 5 a second.
+        float got = 0;
+        EventHandler.RegisterEvent<AttributeTracker, BI, float>("OnPlayerGotHigh", (t, item, amount) => got += item == g.w.bud ? amount : 0);
+        smoke.StartAbility();
+        Frames(4);
+        Assert.False(smoke.IsActive);
+        Assert.InRange(got, 195, 205);
+        Assert.Equal(200, p.GetComponent<AttributeTracker>().High);
+        Assert.True(add.IsAvailable(p, go)); // empty: ready to be packed again
+    }
+
+    // The munchies event beside the crabs (same effect pool, reward crate and trippy manager): the monster base, one body, the cart, and a snack it drops.
+    static TrippyEventMunchies munchies;
+    static ShopItem snack;
+    static void MunchiesParts(GrowingTests.Grow g)
+    {
+        CrabParts(g);
+        var pool = crabs.pool;
+        var cat = ScriptableObject.CreateInstance<Category>();
+        var monster = g.Prefab("MonsterBase", typeof(BehaviorDesigner.Runtime.BehaviorTree), typeof(MonsterObject)).GetComponent<MonsterObject>();
+        monster.behaviorTree = monster.GetComponent<BehaviorDesigner.Runtime.BehaviorTree>();
+        monster.behaviorTree.SetVariableValue("IsDead", false); // as its tree asset declares it
+        monster.monsterSpot = Child(monster.transform, "Spot"); monster.carrySpot = Child(monster.transform, "Carry");
+        pool.CreatePrefabPool(new PathologicalGames.PrefabPool(monster.transform) { preloadAmount = 0 });
+        var body = g.Prefab("BlobBody", typeof(Animator), typeof(MonsterBody)).GetComponent<MonsterBody>();
+        body.animator = body.GetComponent<Animator>(); body.rigidbodies = new Rigidbody[0]; body.scale = 1;
+        var blob = g.Item<CustomItem>("Blob", cat); blob.prefab = body.gameObject;
+        snack = g.Item<ShopItem>("Snack", cat);
+        snack.prefab = CarriedPrefab(g, "SnackPrefab", typeof(MerchObject));
+        snack.prefab.GetComponent<MovableCarry>().moveColliders = new List<Collider>();
+        var ev = Child(pool.transform, "Munchies", typeof(BoxCollider), typeof(AudioSource), typeof(TrippyEventMunchies)).GetComponent<TrippyEventMunchies>();
+        ev.id = "munchies"; ev.eventTitle = new[] { "Munchies" }; ev.eventDesc = "Beat #Q# #I#";
+        ev.requiredStrain = g.w.bud; ev.minHigh = 50; ev.baseCount = 2; ev.baseTime = 60; ev.timesToCompletion = 3; ev.cashPerEvent = 70; ev.xpPerEvent = 50;
+        ev.bgrSound = ev.GetComponent<AudioSource>();
+        ev.monsterBodies = new List<CustomItem> { blob };
+        ev.explodingCart = g.Prefab("Cart");
+        ev.randomItems.Add(snack);
+        ev.trigger = Child(pool.transform, "MunchiesTrigger", typeof(BoxCollider), typeof(TrippyTrigger)).GetComponent<TrippyTrigger>();
+        ev.trigger.gameObject.SetActive(false);
+        Object.FindObjectOfType<TrippyManager>().events.Add(ev);
+        munchies = ev;
+    }
+
+    [Fact]
+    public void Job27_Munchies_BeatenMonstersDropSnacks_AndTheCrateRewardsTheRun()
+    {
+        GameScenes.Fresh();
+        var g = new GrowingTests.Grow(before: MunchiesParts);
+        var p = g.w.player; var main = g.w.main;
+        var ev = munchies;
+        ev.SendMessage("OnTriggerEnter", p.GetComponent<Collider>());
+        EventHandler.ExecuteEvent<BI, float>(p, "GetHigh", g.w.joint, 60);
+        Assert.True(ev.trigger.IsShown);
+        Assert.False(crabs.trigger.IsShown); // the player is not in the crabs' zone
+        bool? stopped = null;
+        EventHandler.RegisterEvent<TrippyEvent, bool>("OnStopTripping", (e, ok) => stopped = ok);
+        ev.trigger.SendMessage("OnTriggerEnter", p.GetComponent<Collider>());
+        var bodies = Object.FindObjectsOfType<MonsterBody>();
+        Assert.Equal(4, bodies.Length); // two to beat, two spare
+        ev.OnStart(); // as the start screen does once it has faded
+        Frames(1.2f);
+        // Two monsters beaten (the player's weapon raises the impact on their bodies), each on a draw that drops a snack (half of them do).
+        for (int i = 0; i < 2; i++)
+        {
+            int seed = 0;
+            do Random.InitState(++seed); while (Random.Range(0f, 1f) > 0.5f);
+            Random.InitState(seed);
+            EventHandler.ExecuteEvent<float, Vector3, Vector3, GameObject, object, Collider>(bodies[i].gameObject, "OnObjectImpact", 20f, Vector3.zero, Vector3.down, p, null, null);
+        }
+        Frames(1);
+        Assert.True(stopped);
+        Assert.Equal(2, System.Array.FindAll(Object.FindObjectsOfType<MerchObject>(), m => m.itemData?.Item == snack).Length);
+        int cash = main.Cash;
+        var crate = Object.FindObjectOfType<RewardCrate>();
+        crate.Interact(p);
+        Frames(1.5f);
+        Assert.Equal(cash + 70, main.Cash);
+        ASS.AutoSave();
+        Assert.Equal(1, ASS.Load<TrippyEventData>("TE", "munchies", null).s);
+    }
 }
