@@ -667,4 +667,307 @@ public class ComputerTests
         Assert.Same(s.npc, quit);
         Assert.False(s.Data.Data.isHired);
     }
+
+    // --- Job 37, the staff's tree tasks (round 2) ---
+    // One tick of a tree task on the staff member's tree, as the tree runs it: OnStart, then OnUpdate.
+    static BehaviorDesigner.Runtime.Tasks.TaskStatus Tick(BehaviorDesigner.Runtime.Tasks.Task task, NPC owner)
+    {
+        task.Owner = owner.behaviorTree;
+        task.OnStart();
+        return task.OnUpdate();
+    }
+
+    // A staff member of the shop, hired through the shop's NPCStaffManager as the staff app's Hire does.
+    static NPCStaff Hire(GameWorld w, NPCStaff npc, Stat.Type job)
+    {
+        w.main.Cash += 50;
+        w.Home.staffManager.HireStaff(w.Home.staffManager.dataList[0]);
+        Assert.True(npc.Data.isHired);
+        SetJob(npc, job);
+        return npc;
+    }
+
+    // The job set as StaffApp.SetJob does, with its skill's stat asset in the StatManager.
+    static void SetJob(NPCStaff npc, Stat.Type job)
+    {
+        var stat = ScriptableObject.CreateInstance<Stat>(); stat.type = job;
+        Singleton<StatManager>.Instance.statTypes.Add(stat);
+        npc.Data.job = new StatValue { type = job };
+    }
+
+    [Fact]
+    public void Job37_GrowerTasks_TargetPlantWaterCureAndHarvestIntoTheShop()
+    {
+        GameScenes.Fresh();
+        NPCStaff npc = null;
+        var g = new GrowingTests.Grow(before: x => npc = AddStaff(x.w));
+        Hire(g.w, npc, Stat.Type.SkillGrow);
+        var pot = g.PlacePot();
+        npc.Inventory.Add(g.w.seed, 100, 2);
+        npc.Inventory.Add(g.cure, 100, 1);
+        var harvest = new SharedGameObject(); var water = new SharedGameObject(); var cure = new SharedGameObject(); var plant = new SharedGameObject();
+        var get = new GetGrowTarget { harvestTarget = harvest, waterTarget = water, cureTarget = cure, plantTarget = plant, randomTarget = new SharedGameObject() };
+        var S = BehaviorDesigner.Runtime.Tasks.TaskStatus.Success;
+
+        Assert.Equal(S, Tick(get, npc));
+        Assert.Same(pot.gameObject, plant.Value);
+        Assert.Equal(S, Tick(new PlantPlants { targetPot = plant }, npc));
+        var weed = pot.Weed;
+        Assert.NotNull(weed);
+        Assert.Equal(1, npc.Inventory.Quantity(g.w.seed));
+
+        Run(2f);
+        Assert.Equal(S, Tick(get, npc));
+        Assert.Same(weed.gameObject, water.Value);
+        Assert.Equal(S, Tick(new WaterPlants { targetPlant = water }, npc));
+        Assert.True(weed.Data.waterRemaining > 100);
+
+        weed.Data.mite = weed.Data.miteProgress + 1;
+        Engine.RunUntil(() => weed.activeInfections.Count > 0, 0.25f);
+        Assert.Equal(S, Tick(get, npc));
+        Assert.Same(weed.gameObject, cure.Value);
+        Assert.Equal(S, Tick(new CurePlants { targetPlant = cure }, npc));
+        Assert.Empty(weed.activeInfections);
+        Assert.Equal(0, npc.Inventory.Quantity(g.cure));
+
+        g.GrowUp(weed);
+        Run(2f);
+        int xp = npc.Data.GetStat(Stat.Type.XP).value;
+        Assert.Equal(S, Tick(get, npc));
+        Assert.Same(weed.gameObject, harvest.Value);
+        Assert.Equal(S, Tick(new HarvestPlants { targetPlant = harvest }, npc));
+        Assert.True(g.shop.shopInventory.TotalWeed > 0);
+        Assert.Null(pot.Data.weed);
+        Assert.Equal(xp + 1, npc.Data.GetStat(Stat.Type.XP).value);
+    }
+
+    [Fact]
+    public void Job37_PromoterStockerTasks_SmokeUpConvinceACustomerAndRestockADisplay()
+    {
+        GameScenes.Fresh();
+        NPCStaff npc = null;
+        var w = GameScenes.StartAndWait(onSceneLoaded: x => npc = AddStaff(x));
+        var S = BehaviorDesigner.Runtime.Tasks.TaskStatus.Success;
+        Hire(w, npc, Stat.Type.SkillPromote);
+        var thc = ScriptableObject.CreateInstance<Value>(); thc.type = Value.Type.THC;
+        w.joint.itemValues.Add(new ItemValue { valueType = thc, value = 10 });
+        npc.Inventory.Add(w.joint, 100, 2);
+        // A promoter smokes a joint of its own (Stoned + THC × 5 × quality), then talks a passer-by into the shop.
+        Assert.Equal(S, Tick(new SmokeUp { consumable = new SharedInventoryItem() }, npc));
+        Assert.Equal(1, npc.Inventory.Quantity(w.joint));
+        Assert.Equal(50, npc.Data.GetStat(Stat.Type.Stoned).value);
+        Assert.Same(w.joint, npc.consumable.Item);
+
+        var go = new GameObject("Passerby"); go.SetActive(false);
+        var tree = ScriptableObject.CreateInstance<ExternalBehaviorTree>();
+        tree.SetVariable("state", new SharedCustomerState());
+        go.AddComponent<BehaviorTree>().ExternalBehavior = tree;
+        var customer = go.AddComponent<NPCCustomer>();
+        customer.npcData = new NPCData { npcName = "Passerby" }; customer.jawTransform = go.transform;
+        go.SetActive(true);
+        var convince = new ConvinceCustomer { targetCustomer = new SharedGameObject { Value = go }, animation = new SharedString(), skillType = Stat.Type.SkillPromote };
+        Assert.Equal(BehaviorDesigner.Runtime.Tasks.TaskStatus.Running, Tick(convince, npc));
+        Run(10f);
+        Assert.Equal(S, convince.OnUpdate());
+        Assert.Equal(NPCCustomer.State.GoingToStore, customer.state);
+        Assert.Equal("Happy", convince.animation.Value);
+
+        // A stocker puts the merch it carries on a display of the shop.
+        SetJob(npc, Stat.Type.SkillStock);
+        var cat = ScriptableObject.CreateInstance<Category>();
+        w.Home.DisplayManager.manageCategories.Add(cat);
+        var shelf = ScriptableObject.CreateInstance<ShopItem>(); shelf.category = cat;
+        var cap = ScriptableObject.CreateInstance<Value>(); cap.type = Value.Type.Capacity;
+        shelf.itemValues.Add(new ItemValue { valueType = cap, value = 2 });
+        var bong = ScriptableObject.CreateInstance<ShopItem>(); bong.itemName = "Bong"; bong.price = 30; bong.isSpotCompat = true;
+        bong.parentCategory = ScriptableObject.CreateInstance<ParentCategory>(); bong.parentCategory.name = "Merch";
+        bong.category = ScriptableObject.CreateInstance<Category>();
+        bong.prefab = new GameObject("BongPrefab");
+        var m = bong.prefab.AddComponent<MerchObject>(); m.OnPlace = new ObjectPlaceEvent(); m.OnPickup = new ObjectPickupEvent();
+        w.dataBase.itemContainers[0].items.AddRange(new BI[] { shelf, bong });
+        w.dataBase.Setup();
+        var dgo = new GameObject("Display"); dgo.SetActive(false);
+        var display = dgo.AddComponent<DisplayObject>(); display.isMerchDisplay = true;
+        display.spots = new[] { new GameObject("Spot0").transform, new GameObject("Spot1").transform };
+        foreach (var t in display.spots) t.SetParent(dgo.transform);
+        dgo.SetActive(true);
+        display.OnPlace = new ObjectPlaceEvent(); display.OnPickup = new ObjectPickupEvent();
+        display.Init(w.Home, new InventoryItem(shelf, 1, 100), null);
+        display.PlaceObject(null);
+        npc.Inventory.Add(bong, 100, 3);
+        Assert.Equal(S, Tick(new RestockDisplay { targetDisplay = new SharedGameObject { Value = dgo }, skill = new SharedInt(), intelligent = new SharedBool { Value = true } }, npc));
+        Assert.Equal(2, display.AvailableMerch.Count);
+        Assert.Equal(1, npc.Inventory.Quantity(bong));
+        Assert.Equal(49, npc.Data.GetStat(Stat.Type.Stoned).value);
+    }
+
+    // ---- Round 2 (apps): job 36's quantity popup and sorting, job 42's viewers, HUD, log and saved settings.
+
+    // The inventory window with its bulk actions panel, its quantity popup (slider and text wired to it as the
+    // prefab wires them) and a price sort button under the search/sort bar.
+    static void InventoryWithPopup(InventoryApp a)
+    {
+        InventoryUI(a);
+        a.actions = UI<InventoryItemBulkActionsUI>("Actions", a.transform);
+        a.actions.buttons = Many<InventoryItemActionButton>(2, a.actions);
+        a.actions.arrows = new GameObject[0];
+        var p = a.quantityPopup = UI<InventoryQuantityPopupUI>("QuantityPopup", a.transform, false);
+        p.title = UI<Text>("Title", p.transform);
+        p.quantityInput = UI<InputField>("Quantity", p.transform);
+        p.quantitySlider = UI<Slider>("Slider", p.transform);
+        p.quantityInput.onValueChanged.AddListener(p.OnTextValueChanged);
+        p.quantitySlider.onValueChanged.AddListener(p.OnSliderValueChanged);
+        p.positiveButton = UI<InventoryItemActionButton>("Ok", p.transform);
+        p.cancelButton = UI<InventoryItemActionButton>("Cancel", p.transform);
+        var sort = UI<InventorySortButton>("SortPrice", a.searchSortUI.transform);
+        sort.sortBy = InventoryContainerUI.SortBy.Price;
+        sort.icon = UI<Image>("Icon", sort.transform);
+        sort.iconActive = UI<Image>("Active", sort.transform);
+    }
+
+    [Fact]
+    public void Job36_InventoryApp_QuantityPopupMovesAndSellsPartOfAStack_SortButtonSorts()
+    {
+        GameScenes.Fresh();
+        var w = GameScenes.StartAndWait();
+        var shop = w.Home.shopInventory;
+        shop.Add(w.bud, 80, 5);
+        shop.Add(w.seed, 50, 3);
+        var app = OpenApp<InventoryApp>(w, InventoryWithPopup);
+        var popup = app.quantityPopup;
+        app.primary.holders.Cast<InventoryItemHolder>().Single(h => h.item.Item == w.bud).OnClick();
+
+        app.actions.buttons[0].OnClick();
+        Assert.True(popup.gameObject.activeSelf);
+        Assert.Equal("5", popup.quantityInput.text);
+        popup.quantitySlider.value = 2;
+        popup.positiveButton.OnClick();
+        Assert.False(popup.gameObject.activeSelf);
+        Assert.Equal(2, w.player.GetComponent<PlayerInventory>().Quantity(w.bud, 80));
+        Assert.Equal(3, shop.Quantity(w.bud, 80));
+
+        int cash = w.main.Cash;
+        app.actions.buttons[1].OnClick();
+        popup.quantityInput.text = "9";
+        Assert.Equal("3", popup.quantityInput.text);
+        popup.quantityInput.text = "1";
+        Assert.Equal(1, popup.quantitySlider.value);
+        popup.positiveButton.OnClick();
+        Assert.Equal(cash + 80 * w.bud.Price, w.main.Cash);
+        Assert.Equal(2, shop.Quantity(w.bud, 80));
+
+        var sort = app.searchSortUI.GetComponentInChildren<InventorySortButton>();
+        sort.Sort();
+        Assert.Equal(new[] { w.seed, w.bud }, app.primary.Data.Select(i => i.Item));
+        Assert.True(sort.iconActive.gameObject.activeSelf);
+        sort.Sort();
+        Assert.Equal(new[] { w.bud, w.seed }, app.primary.Data.Select(i => i.Item));
+    }
+
+    // A customer pool of one pre-made NPC (a generated pool, which wakes and puts away its NPCs itself) under `root`.
+    static NPCPool CustomerPool(GameObject root, string name)
+    {
+        var poolGo = new GameObject(name);
+        poolGo.transform.SetParent(root.transform);
+        var pool = poolGo.AddComponent<NPCPool>();
+        pool.poolSettings = ScriptableObject.CreateInstance<PoolSettings>();
+        pool.poolSettings.generated = true;
+        pool.poolSettings.npcSettings = ScriptableObject.CreateInstance<NPCGroupCustomers>();
+        var go = new GameObject(name + "Dude");
+        go.transform.SetParent(poolGo.transform);
+        var tree = ScriptableObject.CreateInstance<ExternalBehaviorTree>();
+        tree.SetVariable("state", new SharedCustomerState()); tree.SetVariable("currentShop", new SharedShop()); tree.SetVariable("currentCounter", new SharedCounter());
+        go.AddComponent<BehaviorTree>().ExternalBehavior = tree;
+        go.AddComponent<NavMeshAgent>();
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<AttributeManager>().AddAttribute("Health", 10);
+        go.AddComponent<UltimateCharacterLocomotion>();
+        var npc = go.AddComponent<NPCCustomer>();
+        npc.jawTransform = go.transform;
+        pool.spawned = new List<NPC>(); pool.despawned = new List<NPC> { npc };
+        return pool;
+    }
+
+    [Fact]
+    public void Job42_Twitch_ViewersAndSubsSpawnAndShowOnTheHUDs_SettingsSavedAndLoadedBack()
+    {
+        GameScenes.Fresh();
+        var w = GameScenes.StartAndWait();
+        var stats = w.game.AddComponent<StatManager>();
+        foreach (Stat.Type t in System.Enum.GetValues(typeof(Stat.Type)))
+        {
+            var s = ScriptableObject.CreateInstance<Stat>(); s.type = t; stats.statTypes.Add(s);
+        }
+        SimpleBrain.Instance.qualityRange = new List<ItemQuality> { new ItemQuality { maxQuality = 1f, price = 20 } };
+        w.Home.shopInventory.Add(w.bud, 90, 50);
+        var manager = new GameObject("TwitchManager").AddComponent<TwitchConnect.TwitchManager>();
+        manager.username = "streamerbob"; manager.oauthToken = "oauth:token";
+        var bounce = new TwitchConnect.Feature { name = "Bounce" };
+        bounce.triggers.Add(new TwitchConnect.Trigger_ChatCommand { command = "bounce" });
+        manager.features.Add(bounce);
+        var set = ScriptableObject.CreateInstance<TwitchFeatureSet>();
+        set.setID = "default"; set.featureIDs = new List<string> { "bounce" }; set.startEnabled = true;
+        Twitcher NewTwitcher()
+        {
+            var t = new GameObject("Twitcher").AddComponent<Twitcher>();
+            t.botNames = new TextAsset("Nightbot");
+            t.featureSets.Add(set);
+            t.OnLoaded();
+            return t;
+        }
+        var twitcher = NewTwitcher();
+
+        var root = new GameObject("TwitchCanvas");
+        root.SetActive(false);
+        var npcSpawner = root.AddComponent<NPCSpawner>();
+        npcSpawner.npcLevels = new List<MaxNPCCount> { new MaxNPCCount { fps = 60, range = new Vector2(1, 9) } };
+        npcSpawner.qualitySetting = GameSettingManager.Instance.GetSetting(Setting.Type.Quality);
+        root.AddComponent<WaypointManager>();
+        var spawner = root.AddComponent<TwitchViewerSpawner>();
+        spawner.viewerPool = CustomerPool(root, "Viewers");
+        spawner.followerPool = CustomerPool(root, "Followers");
+        var hud = Rows<TwitchHUD, TwitchCommandHolder>(root.transform);
+        hud.parent = new GameObject("Overlay");
+        hud.colors = new[] { Color.white };
+        hud.holderPrefab.GetComponent<TwitchCommandHolder>().text = UI<Text>("Text", hud.holderPrefab.transform);
+        var log = Rows<TwitchLogHUD, TwitchLogHolder>(root.transform);
+        log.parent = new GameObject("Log");
+        log.colors = new[] { Color.white };
+        var row = log.holderPrefab.GetComponent<TwitchLogHolder>();
+        row.text = UI<Text>("Text", row.transform);
+        row.cg = row.gameObject.AddComponent<CanvasGroup>();
+        var panel = UI<TwitchSettingsPanel>("Settings", root.transform);
+        panel.settings = Many<Toggle>(7, panel);
+        panel.settings[4].onValueChanged.AddListener(panel.OnToggleChanged4);
+        panel.settings[6].onValueChanged.AddListener(panel.OnToggleChanged6);
+        root.SetActive(true);
+        Run(1f);
+        panel.Setup();
+        panel.settings[4].isOn = panel.settings[6].isOn = true;
+
+        twitcher.Connect();
+        var client = manager.client;
+        client.SimulateConnected("streamerbob");
+        Assert.True(hud.parent.activeSelf && log.parent.activeSelf);
+        Assert.Equal("#BOUNCE", ((TwitchCommandHolder)hud.holders.Single()).text.text);
+
+        client.SimulateUserJoined("Nightbot");
+        client.SimulateUserJoined("viewer7");
+        Assert.Equal(new[] { "viewer7" }, spawner.spawnedViewers);
+        var viewer = (NPCCustomer)spawner.viewerPool.spawned.Single();
+        Assert.Equal("viewer7", viewer.npcData.npcNickname);
+        Assert.Same(w.bud, viewer.deal.item.Item);
+        client.SimulateNewSubscriber(new Subscriber { UserId = "8", DisplayName = "Sub8", Channel = "streamerbob" });
+        Assert.Equal("sub8", spawner.followerPool.spawned.Single().npcData.npcNickname);
+        Assert.Contains("SUB8", ((TwitchLogHolder)log.holders.Single()).text.text);
+
+        twitcher.dic["Bounce"].IsViewer = false;
+        ASS.AutoSave();
+        Object.Destroy(twitcher.gameObject);
+        Engine.Step(0.1f);
+        twitcher = NewTwitcher();
+        Assert.True(twitcher.settings.spawnViewers && twitcher.settings.spawnSubscribers);
+        Assert.False(twitcher.dic["Bounce"].IsViewer);
+        Assert.Same(twitcher.dic["Bounce"], bounce.permissions);
+    }
 }
