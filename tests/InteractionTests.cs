@@ -443,4 +443,253 @@ public class InteractionTests
         Assert.Equal(0, inv.Quantity(w.pot, 50));
         Assert.Equal(7, changes);
     }
+
+    // --- Round 2 (pickups): crates, item showers, loadouts; rotate and place mode, weed pots; category, search and sort.
+
+    [Fact]
+    public void Job16_RewardCrate_PaysOnce_ThenGoesBackToItsPool()
+    {
+        GameScenes.Fresh();
+        var w = GameScenes.StartAndWait();
+        w.main.XPDisabled = false;
+        var prefab = new GameObject("RewardCrate");
+        prefab.SetActive(false);
+        var c = prefab.AddComponent<RewardCrate>();
+        c.renderers = new Renderer[0]; c.statTarget = w.player;
+        c.crateLid = new GameObject("Lid").transform; c.crateLid.SetParent(prefab.transform);
+        c.spawnParticles = c.rewardParticles = prefab.AddComponent<ParticleSystem>();
+        var pool = new GameObject("TrippyPool").AddComponent<PathologicalGames.SpawnPool>();
+        pool.CreatePrefabPool(new PathologicalGames.PrefabPool(prefab.transform));
+        var crate = pool.Spawn("RewardCrate", Vector3.zero, Quaternion.identity).GetComponent<RewardCrate>();
+        crate.Setup(new TrippyReward { cash = 40, xp = 30 }, pool);
+        int cash = w.main.Cash, xp = w.main.XP;
+        float t = Time.time;
+
+        crate.Interact(w.player);
+        crate.Interact(w.player);                               // a second open while the lid turns pays nothing more
+        Assert.False(crate.CanInteract(w.player));
+        Engine.RunUntil(() => Time.time > t + 1.2f);
+        Assert.Equal(cash + 40, w.main.Cash);
+        Assert.Equal(xp + 30, w.main.XP);
+        Engine.RunUntil(() => !crate.gameObject.activeSelf || Time.time > t + 10);
+        Assert.InRange(Time.time, t + 4f, t + 5f);             // opened, faded out, despawned
+        Assert.Same(crate, pool.Spawn("RewardCrate").GetComponent<RewardCrate>());
+    }
+
+    [Fact]
+    public void Job16_ItemSpawner_ShowersNamedItemsBluntsAndDildosAroundThePlayer()
+    {
+        GameScenes.Fresh();
+        var w = GameScenes.StartAndWait();
+        var carryItem = ScriptableObject.CreateInstance<ItemType>();
+        var prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        w.pot.prefab = Make<MerchObject>("PotPrefab", b =>
+        {
+            b.gameObject.AddComponent<Rigidbody>();
+            b.gameObject.AddComponent<BoxCollider>();
+            b.gameObject.AddComponent<MovableCarry>().equipItemType = carryItem;
+        }, prefabs.transform).gameObject;
+        var items = w.dataBase.itemContainers[0].items;
+        w.paper.strain = w.bud;                                 // a joint item names itself after its strain
+        var blunt = ScriptableObject.CreateInstance<JointItem>();
+        blunt.name = "Joint 2"; blunt.itemName = "[W] blunt"; blunt.strain = w.bud;
+        blunt.prefab = Make<JointObject>("BluntPrefab", b => b.gameObject.AddComponent<Rigidbody>().isKinematic = true, prefabs.transform).gameObject;
+        items.Add(blunt);
+        for (int i = 1; i < 7; i++)
+        {
+            var dildo = ScriptableObject.CreateInstance<ShopItem>();
+            dildo.name = "Dildo" + i;
+            dildo.prefab = w.pot.prefab;
+            items.Add(dildo);
+        }
+        w.dataBase.Setup();
+        new GameObject("ItemSpawner").AddComponent<ItemSpawner>();
+
+        EventHandler.ExecuteEvent<int, string>("SpawnItems", 3, "Pot");
+        EventHandler.ExecuteEvent<int, string>("SpawnItems", 3, "pot");     // names match exactly: nothing
+        EventHandler.ExecuteEvent<int>("SpawnBlunts", 0);                   // at least one
+        EventHandler.ExecuteEvent<int>("SpawnDildos", 2);
+        float t = Time.time;
+        Engine.RunUntil(() => Time.time > t + 0.5f);
+        var merch = Object.FindObjectsOfType<MerchObject>();
+        Assert.Equal(5, merch.Length);
+        Assert.Equal(3, System.Array.FindAll(merch, m => m.itemData.Item == w.pot).Length);
+        Assert.All(merch, m => Assert.InRange(Vector3.Distance(m.transform.position, w.player.transform.position), 0.5f, 7f));
+        var joint = Assert.Single(Object.FindObjectsOfType<JointObject>());
+        Assert.Same(blunt, joint.itemData.Item);
+        Assert.False(joint.GetComponent<Rigidbody>().isKinematic);        // falls with physics
+
+        Engine.RunUntil(() => Time.time > t + 15f);                       // the dildos despawn after 5 to 14 s
+        Assert.Equal(3, Object.FindObjectsOfType<MerchObject>().Length);
+    }
+
+    [Fact]
+    public void Job16_GiveLoad_FromDialogueLua_GrantsItemsShopSeedsCashAndXP()
+    {
+        GameScenes.Fresh();
+        var w = GameScenes.StartAndWait();
+        w.main.XPDisabled = false;
+        var load = ScriptableObject.CreateInstance<InventoryLoadout>();
+        load.loadName = "starter"; load.cash = 50; load.xp = 20;
+        load.items = new List<InventoryItem> { new InventoryItem(w.pot, 2, 80) };
+        load.seeds = new List<InventoryItem> { new InventoryItem(w.bud, 3, 100) };
+        var go = new GameObject("RewardLua");
+        go.SetActive(false);
+        go.AddComponent<RewardLuaFunctions>().loadouts = new List<InventoryLoadout> { load };
+        go.SetActive(true);
+        int cash = w.main.Cash, xp = w.main.XP;
+
+        Lua.Run("GiveLoad(\"starter\")");
+        Assert.Equal(2, w.main.Inventory.Quantity(w.pot, 80));
+        Assert.Equal(3, w.Home.shopInventory.Quantity(w.seed));             // the strain's seed, in the shop's stock
+        Assert.Equal(cash + 50, w.main.Cash);
+        Assert.Equal(xp + 20, w.main.XP);
+        Assert.Equal("<color=#085EE3FF>YOU'VE RECEIVED A Pot + $50 + 20XP!</color>", DialogueManager.instance.LastAlert);
+        Lua.Run("GiveLoad(\"missing\")");
+        Assert.Equal(cash + 50, w.main.Cash);
+        Assert.Single(DialogueManager.instance.Alerts);
+    }
+
+    [Fact]
+    public void Job15_PlaceModeAndRotate_TakeTheCarriedItemOutOfTheHands_TurnIt_AndBack()
+    {
+        GameScenes.Fresh();
+        var w = GameScenes.StartAndWait();
+        var carryItem = ScriptableObject.CreateInstance<ItemType>();
+        var carry = Carrier(w, carryItem);
+        var loco = w.player.GetComponent<UltimateCharacterLocomotion>();
+        var turn = new RotateObject { StartType = AbilityStartType.Manual, InputAxisValue = 1 };
+        loco.AddAbilities(turn);
+        var prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        w.pot.prefab = Make<MerchObject>("PotPrefab", b =>
+        {
+            b.gameObject.AddComponent<Rigidbody>();
+            b.gameObject.AddComponent<BoxCollider>();
+            var m = b.gameObject.AddComponent<MovableCarry>();
+            m.equipItemType = carryItem; m.snapToLayers = ~0;
+        }, prefabs.transform).gameObject;
+        w.main.Inventory.Add(w.pot, 70, 1);
+        Engine.Step(0.1f);
+        loco.GetAbility<EquipInventoryItem>().StartAbility(w.main.Inventory.First(w.pot, 70));
+        Engine.RunUntil(() => Time.time > 5f);
+        var held = carry.movable.GetComponent<MerchObject>();
+        var movable = held.GetComponent<MovableCarry>();
+        var hands = held.transform.parent;
+        ActionSetPlaceMode Mode(bool isPlace) { var a = ScriptableObject.CreateInstance<ActionSetPlaceMode>(); a.isPlace = isPlace; a.pickedUpOnly = true; return a; }
+        var rotate = ScriptableObject.CreateInstance<ActionRotate>();
+        rotate.pickedUpOnly = true;
+        Assert.False(rotate.IsAvailable(w.player, held.gameObject));          // not while in the hands
+        Assert.False(Mode(false).IsAvailable(w.player, held.gameObject));
+
+        Mode(true).StartAction(w.player, held.gameObject);
+        Engine.RunUntil(() => movable.moveState == MovableBase.MoveState.Moving || Time.time > 10f);
+        Assert.Equal(MovableBase.MoveState.Moving, movable.moveState);
+        Assert.Null(held.transform.parent);
+        Assert.InRange(held.transform.position.z, 2.6f, 2.8f);             // out on the floor where the player looks
+        Assert.True(rotate.IsAvailable(w.player, held.gameObject));
+        float y = held.transform.eulerAngles.y;
+        Assert.True(turn.StartAbility());
+        Engine.Step(0.1f);
+        Assert.Equal(15, Mathf.DeltaAngle(y, held.transform.eulerAngles.y), 1);
+
+        Assert.False(Mode(true).IsAvailable(w.player, held.gameObject));
+        Mode(false).StartAction(w.player, held.gameObject);
+        Engine.RunUntil(() => movable.moveState == MovableBase.MoveState.Carried || Time.time > 15f);
+        Assert.Same(hands, held.transform.parent);
+        Assert.True(carry.IsActive);
+    }
+
+    [Fact]
+    public void Job15_WeedPot_PickedUpByItsPlant_AndPlacedAgain()
+    {
+        GameScenes.Fresh();
+        var g = new GrowingTests.Grow();
+        var w = g.w;
+        var carryItem = ScriptableObject.CreateInstance<ItemType>();
+        Movable(g.potItem.prefab.GetComponent<PotObject>(), carryItem);
+        var carry = Carrier(w, carryItem);
+        w.player.GetComponent<UltimateCharacterLocomotion>().AddAbilities(new PickupObject { StartType = AbilityStartType.Manual });
+        var hud = HudInventory(w, g.prefabs.transform);
+        var pot = g.PlacePot();
+        var weed = g.Plant(pot);
+        var manager = pot.Manager;
+
+        var pickup = ScriptableObject.CreateInstance<ActionPickupWeedPot>();
+        Assert.True(pickup.IsAvailable(w.player, weed.gameObject));
+        pickup.StartAction(w.player, weed.gameObject);
+        float t = Time.time;
+        Engine.RunUntil(() => Time.time > t + 1f);
+        Assert.True(carry.IsActive && pot.IsPickedUp);
+        Assert.Same(pot, weed.Pot);
+        Assert.DoesNotContain(pot.Data, manager.dataList);
+        Assert.False(hud.gameObject.activeSelf);
+
+        Engine.RunUntil(() => Time.time > t + 5f);
+        var place = ScriptableObject.CreateInstance<ActionPlaceWeedPot>();
+        Assert.True(place.IsAvailable(w.player, weed.gameObject));
+        place.StartAction(w.player, weed.gameObject);
+        Assert.False(carry.IsActive || pot.IsPickedUp);
+        Assert.Contains(pot.Data, manager.dataList);
+        Assert.Same(pot.Data.weed, weed.Data);
+    }
+
+    [Fact]
+    public void Job14_SortableInventory_FiltersByCategoryTab_SortsSearches_AndSwitchesSource()
+    {
+        GameScenes.Fresh();
+        var w = GameScenes.StartAndWait();
+        var pots = Category(w.pot);
+        var seeds = Category(w.seed);
+        var bong = ScriptableObject.CreateInstance<ShopItem>();
+        bong.itemName = "Bong"; bong.price = 40; bong.category = bong.parentCategory = pots;
+        var inv = w.player.GetComponent<PlayerInventory>();
+        inv.Add(w.pot, 70, 2); inv.Add(bong, 100); inv.Add(w.seed, 100, 5);
+        w.Home.shopInventory.Add(w.joint, 100, 4);
+        w.player.GetComponent<ShopTracker>().EnteredShop(w.Home);
+        var prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        var row = UI<InventoryItemHolder>("Row", prefabs.transform);
+        row.preview = row.gameObject.AddComponent<Image>();
+        var tab = UI<CategoryTabHolder>("Tab", prefabs.transform);
+        tab.categoryIcon = UI<Image>("Icon", tab.transform); tab.toggle = UI<Toggle>("Toggle", tab.transform);
+        tab.hintText = UI<Text>("Hint", tab.transform); tab.hintBubble = tab.hintText.gameObject;
+        var go = new GameObject("Inventory", typeof(RectTransform));
+        go.SetActive(false);
+        go.transform.SetParent(new GameObject("HUD").transform);
+        var list = go.AddComponent<HUDSortableInventoryUI>();
+        list.holderPrefab = row.gameObject; list.content = UI<RectTransform>("Content", go.transform);
+        list.catTabs = UI<CategoryTabList>("Tabs", go.transform);
+        list.catTabs.holderPrefab = tab.gameObject; list.catTabs.content = UI<RectTransform>("TabContent", list.catTabs.transform);
+        list.switchButtons = new InventorySwitchButton[2];
+        for (int i = 0; i < 2; i++) (list.switchButtons[i] = UI<InventorySwitchButton>("Switch" + i, go.transform)).selectedImage = UI<Image>("On", list.switchButtons[i].transform);
+        var sort = UI<InventorySortButton>("ByPrice", go.transform);
+        sort.sortBy = InventoryContainerUI.SortBy.Price; sort.icon = UI<Image>("Icon", sort.transform); sort.iconActive = UI<Image>("Active", sort.transform);
+        var search = UI<InventorySearchField>("Search", go.transform);
+        search.textField = UI<InputField>("Text", search.transform);
+        go.SetActive(true);
+        List<BI> Shown() => list.Data.ConvertAll(i => i.Item);
+
+        list.Setup(go, inv, new List<almost.Category> { pots, seeds }, pots, null);
+        list.Show(w.player, null);
+        sort.Setup(go); search.Setup(go);
+        Engine.Step(0.1f);
+        Assert.Equal(new List<BI> { bong, w.pot }, Shown());                // by unlock level at first
+        Assert.True(list.switchButtons[0].IsSelected);
+        sort.Sort();
+        Assert.Equal(new List<BI> { w.pot, bong }, Shown());                // cheapest first
+        list.catTabs.holders[1].GetComponent<CategoryTabHolder>().OnClick();
+        Engine.Step(0.1f);
+        Assert.Equal(new List<BI> { w.seed }, Shown());
+        search.textField.text = "BON";
+        search.Search();                                                     // any category, any case
+        Assert.Equal(new List<BI> { bong }, Shown());
+
+        list.switchButtons[1].OnClick();
+        Assert.True(list.switchButtons[1].IsSelected && !list.switchButtons[0].IsSelected);
+        search.textField.text = "";
+        search.Search();
+        Assert.Equal(new List<BI> { w.joint }, Shown());                    // the shop's stock
+    }
 }

@@ -13,8 +13,8 @@ namespace almost
 	public class ActionPlaceWeedPot : ActionBO
 	{
 		public override bool IsAvailable (GameObject player, BO bo) {
-			// Uses CanStart on the pot, the same test as the pickup action, not CanStop.
-			return ((bo as WeedObject) != null && (bo as WeedObject).Pot.m_Movable.CanStart(player));
+			// Asks the carried pot whether it can be set down where it is.
+			return ((bo as WeedObject) != null && (bo as WeedObject).Pot.m_Movable.CanStop(player));
 		}
 
 		public override void StartAction (GameObject player, BO bo) {
