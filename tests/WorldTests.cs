@@ -6,6 +6,9 @@ using BehaviorDesigner.Runtime;
 using Opsive.UltimateCharacterController.Character;
 using Opsive.UltimateCharacterController.Character.Abilities;
 using Opsive.UltimateCharacterController.Traits;
+using Opsive.UltimateCharacterController.Character.Abilities.Items;
+using Opsive.UltimateCharacterController.Items.Actions;
+using Opsive.UltimateCharacterController.Objects;
 using PathologicalGames;
 using PixelCrushers.DialogueSystem;
 using PixelCrushers.DialogueSystem.OpsiveUCCSupport;
@@ -446,5 +449,315 @@ public class WorldTests
         var car = cars.GetComponentInChildren<CarPath>();
         Assert.Equal(point.transform.position + Vector3.up * 0.2f, car.transform.position);
         Assert.Equal(new Vector3(500, 0, 80), car.targetPosition); // set to the next waypoint, then CarPath.Start moves on once more
+    }
+
+    // ---- npcwalk: the waypoint walk (job 43) and a line reaching the dialogue UI (job 44) ----
+
+    // One task run as its tree runs it on the owner: OnAwake, OnStart, then OnUpdate once a frame until it is no longer Running, then OnEnd; true on Success.
+    static bool Tick(BehaviorDesigner.Runtime.Tasks.Task task, Behavior owner)
+    {
+        task.Owner = owner; task.OnAwake(); task.OnStart();
+        var status = task.OnUpdate();
+        for (int i = 0; status == BehaviorDesigner.Runtime.Tasks.TaskStatus.Running && i < 300; i++) { Engine.Step(1 / 30f); status = task.OnUpdate(); }
+        task.OnEnd();
+        return status == BehaviorDesigner.Runtime.Tasks.TaskStatus.Success;
+    }
+
+    [Fact]
+    public void Job43_PedestrianTree_WalksFromTheClosestWaypointToTheNextOnesOnTheNavMesh()
+    {
+        GameScenes.Fresh();
+        NPCPool pool = null;
+        Start(g => pool = Pool("Dude", 1));
+        var points = Array.ConvertAll(new[] { 300, 310, 320 }, z => Waypoint(new Vector3(300, 0, z)));
+        foreach (var p in points) { p.gameObject.layer = LayerMask.NameToLayer("Waypoint"); p.gameObject.AddComponent<SphereCollider>(); p.IsAvailable = true; } // as SpawnZone.Start leaves them
+        points[0].LinkWaypoints(points[1], true); points[1].LinkWaypoints(points[2], true);
+        var npc = pool.SpawnNPC();
+        npc.OnSpawned(new Vector3(300, 0, 290), pool);
+        var tree = npc.behaviorTree;
+        SharedWaypoint current = new SharedWaypoint(), target = new SharedWaypoint(); var position = new SharedVector3();
+        tree.SetVariable("currentWaypoint", current); tree.SetVariable("targetWaypoint", target); tree.SetVariable("targetPosition", position);
+        BehaviorDesigner.Runtime.Tasks.Movement.Seek Walk() => new() { targetPosition = position, target = new SharedGameObject() };
+
+        Assert.True(Tick(new FindClosestWaypoint { curWaypoint = current, targetPosition = position, waypointLayer = LayerMask.GetMask("Waypoint") }, tree));
+        Assert.Same(points[0], current.Value);
+        Assert.True(Tick(Walk(), tree));
+        Assert.True(Vector3.Distance(npc.transform.position, points[0].transform.position) <= 0.2f);
+        foreach (var next in new[] { points[1], points[2] })
+        {
+            Assert.True(Tick(new GetNextWaypoint { curWaypoint = current, targetPosition = position, targetPath = new SharedPath() }, tree));
+            Assert.Same(next, current.Value);
+            Assert.True(Tick(Walk(), tree));
+            Assert.InRange(Vector3.Distance(npc.transform.position, next.transform.position), 0.3f, 0.7f); // its side of the path, offset 0.5
+        }
+
+        npc.GoToWaypoint(points[0]);
+        Assert.True(Tick(new ClearWaypoint { targetWaypoint = target }, tree));
+        Assert.Null(target.Value);
+    }
+
+    [Fact]
+    public void Job44_CustomersStreetLine_ReachesTheDialogueUIWithItsStats_AndTheBarkUI()
+    {
+        GameScenes.Fresh();
+        var w = Start();
+        new GameObject("Head").transform.SetParent(w.player.transform);
+        w.player.AddComponent<Animator>().SetBoneTransform(HumanBodyBones.Head, w.player.transform.Find("Head"));
+        Dialog Lines(params string[] text) { var d = ScriptableObject.CreateInstance<Dialog>(); d.targetGender = NPC.Gender.Bi; d.groupType = NPCGroup.GroupType.Universal; d.text = new List<string>(text); return d; }
+        var lines = w.game.AddComponent<DialogLuaHelper>();
+        lines.streetHello = new List<Dialog> { Lines("yo #E#, got #WEED#?") }; lines.endearingNames = Lines("buddy"); lines.weedNames = Lines("kush");
+        T Part<T>() where T : Component => new GameObject(typeof(T).Name).AddComponent<T>();
+        var ui = Part<WeedDialogueUI>();
+        var stats = ui.statUI = Part<NPCStatsUI>();
+        stats.npcName = Part<UnityEngine.UI.Text>(); stats.occupation = Part<UnityEngine.UI.Text>(); stats.customerTypeIcon = Part<UnityEngine.UI.Image>(); stats.stats = new GameObject("Stats");
+        stats.statValues = new List<CustomerValueBar>();
+        for (int i = 0; i < 3; i++) { var bar = Part<CustomerValueBar>(); bar.icon = bar.progressBar = Part<UnityEngine.UI.Image>(); bar.valueText = Part<UnityEngine.UI.Text>(); stats.statValues.Add(bar); }
+        var bark = Part<WeedBarkUI>();
+        foreach (var t in new[] { Stat.Type.Loyalty, Stat.Type.Respect, Stat.Type.Stoned }) { var stat = ScriptableObject.CreateInstance<Stat>(); stat.type = t; Singleton<StatManager>.Instance.statTypes.Add(stat); } // the bars' stat assets
+        // A street customer in front of the player, as its pool spawns it (blank art).
+        var go = new GameObject("Dude");
+        go.SetActive(false);
+        go.AddComponent<BehaviorTree>().ExternalBehavior = ScriptableObject.CreateInstance<ExternalBehaviorTree>();
+        go.AddComponent<UltimateCharacterLocomotion>(); go.AddComponent<NavMeshAgent>(); go.AddComponent<Animator>();
+        go.AddComponent<AttributeManager>().AddAttribute("Health", 10); go.AddComponent<Health>();
+        var customer = go.AddComponent<NPCCustomer>();
+        customer.npcData = new NPCData { npcName = "Mike Jones", group = ScriptableObject.CreateInstance<NPCGroup>() };
+        go.AddComponent<DialogueSystemTriggerInteractableTarget>().conversation = "Customer";
+        go.SetActive(true);
+        customer.OnSpawned(w.player.transform.position + w.player.transform.forward * 2, null);
+
+        customer.Interact(w.player);
+        // The conversation's first entry, "[lua(StreetDialog("hello"))]", as the Dialogue System evaluates it and hands it to the UI.
+        var talk = DialogueManager.instance.ConversationController;
+        var line = new Subtitle(talk.ConversantInfo, talk.ActorInfo, new FormattedText(Lua.Run("return StreetDialog(\"hello\")").asString), "");
+        ui.ShowSubtitle(line);
+        ui.ShowResponses(line, new[] { new Response(new FormattedText("Wanna buy?")) }, 0);
+        bark.Bark(line);
+        Engine.Step(1 / 30f);
+
+        Assert.Equal("Yo buddy, got kush?", ui.lastSubtitle.formattedText.text);
+        Assert.Equal("Mike Jones", stats.npcName.text);
+        Assert.True(stats.stats.activeSelf);
+        Assert.Equal("WANNA BUY?", ui.lastResponses[0].formattedText.text);
+        Assert.Equal("\"YO BUDDY, GOT KUSH?\"", bark.barkText.text);
+        Assert.True(DialogueManager.isConversationActive);
+        w.player.transform.rotation = Quaternion.Euler(0, 90, 0); // turning away ends the talk
+        Engine.Step(1 / 30f);
+        Assert.False(DialogueManager.isConversationActive);
+        Assert.False(customer.IsInteracting);
+    }
+
+    // ---- Round 2, jobs 49 and 46 (combat, monsters, holiday quests) ----
+
+    // A launcher the player holds: an Opsive item with a ShootableProjectileWeapon firing `projectile`, equipped in slot 0, and the Use ability.
+    static ShootableProjectileWeapon Launcher(GameWorld w, GameObject projectile)
+    {
+        var inventory = w.player.AddComponent<Opsive.UltimateCharacterController.Inventory.Inventory>();
+        var go = new GameObject("Launcher");
+        go.SetActive(false);
+        go.transform.SetParent(w.player.transform);
+        go.transform.localPosition = Vector3.up;
+        var item = go.AddComponent<Opsive.UltimateCharacterController.Items.Item>();
+        item.ItemDefinition = ScriptableObject.CreateInstance<Opsive.UltimateCharacterController.Inventory.ItemType>();
+        var weapon = go.AddComponent<ShootableProjectileWeapon>();
+        weapon.Projectile = projectile;
+        weapon.ConsumableItemDefinition = ScriptableObject.CreateInstance<Opsive.UltimateCharacterController.Inventory.ItemType>();
+        go.SetActive(true);
+        inventory.EquipItem(item.ItemIdentifier, 0, true);
+        w.player.GetComponent<UltimateCharacterLocomotion>().AddAbility<Use>();
+        return weapon;
+    }
+
+    [Fact]
+    public void Job49_LoadLauncherAndShoot_TheChosenItemFliesIntoAnNpc_DamagingIt()
+    {
+        GameScenes.Fresh();
+        NPCPool pool = null;
+        var w = Start(g => pool = Pool("Dude", 1));
+        var npc = pool.SpawnNPC();
+        npc.transform.position = new Vector3(0, 0, 5);
+        npc.gameObject.AddComponent<BoxCollider>().size = new Vector3(1, 4, 1);
+        var ball = new GameObject("Ball");
+        ball.AddComponent<Destructible>();
+        ball.AddComponent<CustomProjectile>();
+        var weapon = Launcher(w, ball);
+        var cannon = new GameObject("Cannon").AddComponent<ShootableObject>();
+        var bag = w.player.GetComponent<PlayerInventory>().ActiveInventory;
+        bag.Add(w.bud, 100, 3);
+
+        cannon.Interact(w.player);
+        Assert.True(ScriptableObject.CreateInstance<ActionAddProjectile>().IsAvailable(w.player, cannon.gameObject));
+        EventHandler.ExecuteEvent<InventoryItem>(cannon.gameObject, "UseInventoryItem", bag.First(w.bud)); // the bud picked in the HUD inventory the action opens
+        Assert.Same(weapon, cannon.weapon);
+        Assert.True(w.player.GetComponent<UltimateCharacterLocomotion>().GetAbility<Use>().StartAbility());
+        Run(1);
+
+        Assert.Equal(0f, npc.GetComponent<Health>().HealthValue); // the weapon's 10 damage on its 10 health
+        Assert.Equal(2, bag.Quantity(w.bud));
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<Destructible>()); // the shot one is gone, the prefab stays
+    }
+
+    [Fact]
+    public void Job49_JackedMonsterDies_ReportsOneJackKill_AndIsGoneAfterItsFade()
+    {
+        GameScenes.Fresh();
+        Start();
+        var go = new GameObject("Jack");
+        go.SetActive(false);
+        new GameObject("Body").AddComponent<MeshRenderer>().transform.SetParent(go.transform);
+        go.AddComponent<AttributeManager>().AddAttribute("Health", 10).MaxValue = 10;
+        var health = go.AddComponent<Health>();
+        var jack = go.AddComponent<JackedMonster>();
+        health.OnDeathEvent.AddListener(jack.OnDeath); // wired in the inspector
+        go.SetActive(true);
+        var kills = new List<string>();
+        EventHandler.RegisterEvent<GameObject, string>("OnKilled", (v, id) => kills.Add(id));
+
+        health.Damage(20);
+        jack.OnDeath();
+        Assert.Equal(new[] { "jack" }, kills);
+        Run(12);
+        Assert.True(go.activeSelf);
+        Run(1.5f); // 10 s delay, then a 3 s fade
+        Assert.False(go.activeSelf);
+    }
+
+    [Fact]
+    public void Job49_SharkBrain_ChasesThePlayerEnteringItsWater_AndDrownsThemWithinAMetre()
+    {
+        GameScenes.Fresh();
+        var w = Start();
+        var drown = w.player.GetComponent<UltimateCharacterLocomotion>().AddAbility<Opsive.UltimateCharacterController.AddOns.Swimming.Drown>();
+        var shark = new GameObject("Shark").AddComponent<SharkBrain>();
+        shark.child = shark.gameObject.AddComponent<SchoolChild>();
+        shark.transform.position = new Vector3(0, 0, 20);
+        string warning = null;
+        EventHandler.RegisterEvent<string>("ShowError", m => warning = m);
+        Engine.Step(0.1f);
+
+        shark.SendMessage("OnTriggerEnter", w.player.AddComponent<CapsuleCollider>());
+        w.player.transform.position = new Vector3(0, 0, 5);
+        Run(0.5f);
+        Assert.Equal(new Vector3(0, 0, 5), shark.child.ActiveTarget);
+        Assert.NotNull(warning);
+        Assert.False(drown.IsActive);
+        shark.transform.position = new Vector3(0, 0, 5.5f); // the school swims it there
+        Engine.Step(0.1f);
+        Assert.True(drown.IsActive);
+        Run(3.5f);
+        Assert.False(shark.child.HasActiveTarget);
+    }
+
+    // The holiday quest as the scene holds it: Santa (an NPC with his tree), his guard and sample spots, his mission list; weed is the quest's candy.
+    static ChristmasTasks Xmas(GameWorld w)
+    {
+        var go = new GameObject("Christmas");
+        go.SetActive(false);
+        var xmas = go.AddComponent<ChristmasTasks>();
+        xmas.santa = Npc("Santa", go.transform).gameObject;
+        xmas.guard = new GameObject("Guard"); xmas.sample = new GameObject("Sample");
+        xmas.missionList = new GameObject("SantaMissions").AddComponent<MissionList>();
+        xmas.missionList.missions = new List<Mission>();
+        xmas.weed = w.bud;
+        go.SetActive(true);
+        return xmas;
+    }
+
+    [Fact]
+    public void Job46_ConversationRunsOnNaughty_SantaTurnsNaughtyOnTheShop_TakesHisCandy_AndTheChoiceIsRestored()
+    {
+        string path = GameScenes.Fresh();
+        ChristmasTasks xmas = null;
+        var w = Start(g => xmas = Xmas(g));
+        w.Home.shopInventory.Add(w.bud, 100, 5000);
+
+        Lua.Run("OnNaughty()");
+        Run(0.6f);
+        var santa = xmas.santa.GetComponent<NPC>();
+        Assert.True(santa.gameObject.activeSelf && santa.IsInteracting);
+        Assert.True((bool)santa.GetComponent<BehaviorTree>().GetVariable("naughty").GetValue());
+        Assert.Same(w.Home, xmas.missionList.shop);
+        Lua.Run("GiveCandy()");
+        Assert.Equal(800, w.Home.shopInventory.Quantity(w.bud));
+        EventHandler.ExecuteEvent("OnTeddySaved");
+        Assert.Equal(1, DialogueLua.GetVariable("candyBear").asInt);
+        ASS.AutoSave();
+
+        GameScenes.Fresh(path);
+        Start(g => xmas = Xmas(g));
+        Run(0.6f);
+        Assert.True(xmas.isNaughty && xmas.santa.activeSelf);
+    }
+
+    [Fact]
+    public void Job46_GettingHighOnTheRequiredStrain_Starts420_GrowingLockedPotsThatCountHarvests_AndSoberingStopsIt()
+    {
+        GameScenes.Fresh();
+        var g = new GrowingTests.Grow();
+        var w = g.w;
+        g.potItem.prefab.AddComponent<MovableBase>(); // a pot the player can carry
+        new GameObject("Ground").AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
+        var go = new GameObject("Event420");
+        go.SetActive(false);
+        var ev = go.AddComponent<EventHarvest420>();
+        ev.parent = new GameObject("Field");
+        ev.parent.SetActive(false);
+        ev.spawnRadius = 5; ev.plantCount = 3; ev.raycastLAyers = 1; ev.minHigh = 50; ev.missionReq = 3;
+        ev.pot = g.potItem; ev.weed = w.seed; ev.reqWeed = w.bud; ev.shop = w.Home;
+        ev.onStartTask = go.AddComponent<DialogueSystemTrigger>();
+        go.SetActive(true);
+        Engine.Step(0.1f);
+        var pots = w.Home.managerParent.GetComponentInChildren<PotManager>().objectList;
+
+        EventHandler.ExecuteEvent<BI, float>(w.player, "GetHigh", w.joint, 40);
+        Assert.False(ev.IsActive); // not high enough yet
+        EventHandler.ExecuteEvent<BI, float>(w.player, "GetHigh", w.joint, 40);
+        Assert.True(ev.IsActive && ev.parent.activeSelf);
+        Assert.Equal(3, pots.Count);
+        var pot = (PotObject)pots[0];
+        Assert.False(pot.m_Movable.canMove);
+        Assert.Same(w.seed, pot.Weed.Data.Item);
+        EventHandler.ExecuteEvent<WeedObject>("OnWeedHarvested", pot.Weed);
+        Assert.Equal(1, DialogueLua.GetVariable("plantsGrown").asInt);
+
+        EventHandler.ExecuteEvent<BI, float>(w.player, "GetHigh", null, -40);
+        Engine.Step(0.1f);
+        Assert.False(ev.IsActive || ev.parent.activeSelf);
+        Assert.Empty(pots);
+    }
+
+    [Fact]
+    public void Job46_TeddyLedToItsTrigger_IsSavedAfter5s_IntoAPresentThatGivesTheBong()
+    {
+        GameScenes.Fresh();
+        var w = Start();
+        var go = new GameObject("TeddySpawner");
+        go.SetActive(false);
+        var teddies = go.AddComponent<TeddySpawner>();
+        teddies.managerID = "teddies"; teddies.bong = w.pot;
+        teddies.pool = new GameObject("Teddies").AddComponent<SpawnPool>();
+        foreach (var n in new[] { "teddyFX", "presentFX", "tpresent1", "tpresent2", "tpresent3" }) teddies.pool.CreatePrefabPool(new PrefabPool(new GameObject(n).transform));
+        go.SetActive(true);
+        var prefab = new GameObject("Teddy");
+        prefab.SetActive(false);
+        prefab.AddComponent<Rigidbody>();
+        prefab.AddComponent<BehaviorTree>();
+        prefab.AddComponent<NPCOnKilledEvent>().onKilledEventID = "ted";
+        var teddy = teddies.pool.Spawn(prefab.AddComponent<SpawnedObjectBase>().transform).GetComponent<SpawnedObjectBase>();
+        teddy.Setup(teddies, null); // as its spawn (held to Dec 14–31 by CanActivate) does
+        var home = new GameObject("TeddyHome").AddComponent<TeddyTrigger>();
+        home.spawner = teddies; home.target = home.gameObject;
+        int saved = 0;
+        EventHandler.RegisterEvent("OnTeddySaved", () => saved++);
+
+        home.SendMessage("OnTriggerEnter", teddy.gameObject.AddComponent<BoxCollider>());
+        Run(4.5f);
+        Assert.Equal(0, saved);
+        Run(1);
+        Assert.Equal(1, saved);
+        Assert.False(teddy.gameObject.activeSelf);
+        var present = Assert.Single(teddies.GetComponentsInChildren<SpawnedObjectBase>());
+        present.Interact(w.player);
+        Assert.Equal(1, w.player.GetComponent<PlayerInventory>().ActiveInventory.Quantity(w.pot));
     }
 }

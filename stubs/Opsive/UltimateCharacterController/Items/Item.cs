@@ -1,4 +1,4 @@
-// Stand-in for Opsive's Item, ItemSlot and PerspectiveItem: an item component with its definition, identifier, slot and equipped state, and the visible objects of each perspective.
+// Stand-in for Opsive's Item, ItemSlot and PerspectiveItem: an item component with its definition, identifier, slot and equipped state (equipping tells its actions), and the visible objects of each perspective.
 using Opsive.Shared.Events;
 using Opsive.Shared.Inventory;
 using Opsive.Shared.StateSystem;
@@ -39,6 +39,7 @@ namespace Opsive.UltimateCharacterController.Items
         public virtual void Equip(bool immediateEquip)
         {
             m_Active = true;
+            foreach (var action in GetComponents<Actions.ItemAction>()) action.Equip();
             if (ActivePerspectiveItem != null && ActivePerspectiveItem.Object != null) ActivePerspectiveItem.Object.SetActive(true);
             EventHandler.ExecuteEvent(gameObject, "OnItemEquip", immediateEquip);
         }
@@ -46,6 +47,7 @@ namespace Opsive.UltimateCharacterController.Items
         public virtual void Unequip()
         {
             m_Active = false;
+            foreach (var action in GetComponents<Actions.ItemAction>()) action.Unequip();
             if (ActivePerspectiveItem != null && ActivePerspectiveItem.Object != null) ActivePerspectiveItem.Object.SetActive(false);
             EventHandler.ExecuteEvent(gameObject, "OnItemUnequip");
         }

@@ -1,4 +1,4 @@
-// Stand-in for Opsive's Health/CharacterHealth: damage lowers the health attribute and raises "OnHealthDamage"; reaching zero raises "OnDeath" (the character's locomotion is marked not alive).
+// Stand-in for Opsive's Health/CharacterHealth: damage lowers the health attribute and raises "OnHealthDamage"; reaching zero raises "OnDeath" and the inspector's OnDeathEvent (the character's locomotion is marked not alive).
 using Opsive.Shared.Events;
 using Opsive.Shared.StateSystem;
 using Opsive.UltimateCharacterController.Character;
@@ -11,12 +11,14 @@ namespace Opsive.UltimateCharacterController.Traits
         [SerializeField] protected bool m_Invincible;
         [SerializeField] protected string m_HealthAttributeName = "Health";
         [SerializeField] protected float m_TimeInvincibleAfterSpawn;
+        [SerializeField] protected UnityEngine.Events.UnityEvent m_OnDeathEvent = new UnityEngine.Events.UnityEvent();
         protected AttributeManager m_AttributeManager;
         protected bool m_Dead;
 
         public bool Invincible { get => m_Invincible; set => m_Invincible = value; }
         public string HealthAttributeName { get => m_HealthAttributeName; set => m_HealthAttributeName = value; }
         protected Attribute HealthAttribute => (m_AttributeManager != null ? m_AttributeManager : m_AttributeManager = GetComponent<AttributeManager>())?.GetAttribute(m_HealthAttributeName);
+        public UnityEngine.Events.UnityEvent OnDeathEvent { get => m_OnDeathEvent; set => m_OnDeathEvent = value; }
         public float HealthValue => HealthAttribute?.Value ?? 0f;
 
         public virtual bool IsAlive() => !m_Dead && (HealthAttribute == null || HealthAttribute.Value > HealthAttribute.MinValue);
@@ -48,6 +50,7 @@ namespace Opsive.UltimateCharacterController.Traits
             if (m_Dead) return;
             m_Dead = true;
             EventHandler.ExecuteEvent(gameObject, "OnDeath", position, force, attacker);
+            m_OnDeathEvent?.Invoke();
         }
 
         public virtual void Heal(float amount) { var attribute = HealthAttribute; if (attribute != null && amount > 0f) { attribute.Value += amount; EventHandler.ExecuteEvent(gameObject, "OnHealthHeal", amount); } }

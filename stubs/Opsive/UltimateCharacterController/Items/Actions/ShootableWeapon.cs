@@ -1,4 +1,4 @@
-// Stand-in for Opsive's ShootableWeapon, ThrowableItem and the shootable perspective properties: fire spawns the projectile through SpawnProjectile and counts the clip; nothing is simulated.
+// Stand-in for Opsive's ShootableWeapon, ThrowableItem and the shootable perspective properties: picked-up ammo reloads the clip, use needs a loaded clip, fire spawns the projectile through SpawnProjectile, launches it with the weapon's damage and counts the clip.
 using Opsive.Shared.Game;
 using Opsive.UltimateCharacterController.Character.Abilities.Items;
 using UnityEngine;
@@ -25,6 +25,8 @@ namespace Opsive.UltimateCharacterController.Items.Actions
         [SerializeField] protected float m_FullChargeLength;
         [SerializeField] protected float m_MinChargeStrength;
         [SerializeField] protected int m_ClipSize = 1;
+        [SerializeField] protected float m_DamageAmount = 10f;
+        [SerializeField] protected float m_ImpactForce = 2f;
         protected GameObject m_SpawnedProjectile;
         protected float m_StartChargeTime;
         protected bool m_Reloading;
@@ -39,7 +41,22 @@ namespace Opsive.UltimateCharacterController.Items.Actions
         {
             base.Awake();
             m_ShootableWeaponPerspectiveProperties = GetComponent<IShootableWeaponPerspectiveProperties>();
+            if (m_Character != null) Opsive.Shared.Events.EventHandler.RegisterEvent<Opsive.Shared.Inventory.IItemIdentifier, int, bool, bool>(m_Character, "OnInventoryPickupItemIdentifier", OnPickupItemIdentifier);
         }
+
+        // The Reload ability's reload on pickup: picked-up ammo moves from the inventory into the clip.
+        void OnPickupItemIdentifier(Opsive.Shared.Inventory.IItemIdentifier id, int amount, bool immediate, bool forceEquip) { if (id != null && id == GetConsumableItemIdentifier()) ReloadItem(true); }
+
+        public virtual void ReloadItem(bool fullClip)
+        {
+            var id = GetConsumableItemIdentifier();
+            var n = Mathf.Min(m_ClipSize - m_ClipRemaining, m_Inventory != null ? m_Inventory.GetItemIdentifierAmount(id) : 0);
+            if (n <= 0) return;
+            m_ClipRemaining += n;
+            m_Inventory.AdjustItemIdentifierAmount(id, -n);
+        }
+
+        public override bool CanUseItem(ItemAbility itemAbility, UseAbilityState abilityState) => m_ClipRemaining > 0 && base.CanUseItem(itemAbility, abilityState);
 
         public override void StartItemUse(ItemAbility useAbility) { base.StartItemUse(useAbility); m_StartChargeTime = Time.time; }
         public override void UseItem() { base.UseItem(); Fire(1f); }
@@ -50,6 +67,9 @@ namespace Opsive.UltimateCharacterController.Items.Actions
             var position = firePoint != null ? firePoint.position : transform.position;
             var rotation = Quaternion.LookRotation(FireDirection(position));
             m_SpawnedProjectile = SpawnProjectile(position, rotation);
+            var launched = m_SpawnedProjectile != null ? m_SpawnedProjectile.GetComponent<Objects.TrajectoryObject>() : null;
+            if (launched is Objects.Destructible destructible) destructible.InitializeDestructibleProperties(m_DamageAmount, m_ImpactForce);
+            if (launched != null) launched.Initialize(rotation * Vector3.forward * m_ProjectileFireVelocityMagnitude * strength, Vector3.zero, m_Character);
             if (m_ClipRemaining > 0) m_ClipRemaining--;
         }
 

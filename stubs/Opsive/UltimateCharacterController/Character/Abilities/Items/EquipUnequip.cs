@@ -1,4 +1,4 @@
-// Stand-in for Opsive's EquipUnequip, EquipSwitcher, ToggleEquip and Use: StartEquipUnequip unequips the category's current set and equips the requested one at once through the inventory, raising the will-equip/complete events, then stops; Use starts, updates and stops the usable actions of the equipped items.
+// Stand-in for Opsive's EquipUnequip, EquipSwitcher, ToggleEquip and Use: StartEquipUnequip unequips the category's current set and equips the requested one at once through the inventory, raising the will-equip/complete events, then stops; Use starts the usable actions of the equipped items, uses them (at once, there being no animation event), updates and stops them.
 using System.Linq;
 using Opsive.Shared.Events;
 using Opsive.UltimateCharacterController.Inventory;
@@ -126,7 +126,7 @@ namespace Opsive.UltimateCharacterController.Character.Abilities.Items
             .Select(m_Inventory.GetActiveItem).Where(i => i != null).SelectMany(i => i.GetComponents<UsableItem>()).Where(a => a.CanUseItem(this, UseAbilityState.Start)).ToArray();
         public override bool CanStartAbility() => base.CanStartAbility() && Usable().Length > 0;
         protected override void AbilityStarted() { base.AbilityStarted(); m_Using.AddRange(Usable()); foreach (var a in m_Using) a.StartItemUse(this); }
-        public override void Update() { base.Update(); foreach (var a in m_Using.ToArray()) a.UseItemUpdate(); }
+        public override void Update() { base.Update(); foreach (var a in m_Using.ToArray()) { if (a.IsItemUsePending()) a.UseItem(); a.UseItemUpdate(); } }
         protected override void AbilityStopped(bool force) { foreach (var a in m_Using) a.StopItemUse(); m_Using.Clear(); base.AbilityStopped(force); }
     }
 }
