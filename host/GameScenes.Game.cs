@@ -181,6 +181,9 @@ public static partial class GameScenes
         market.shippingOptions = new List<ShippingOption> { new ShippingOption { shippingName = "Slow", time = 60 }, new ShippingOption { shippingName = "Normal", time = 30, cost = 5 }, new ShippingOption { shippingName = "Fast", time = 10, cost = 10 } };
         w.game.AddComponent<MissionManager>();
         w.game.AddComponent<NPCDB>();
+        var npcPools = Make("NPCPoolManager", w.game.transform).AddComponent<NPCPoolManager>();
+        npcPools.npcPoolParent = Make("NPCPools", npcPools.transform);
+        npcPools.hoodParent = Make("Hoods", npcPools.transform);
         w.game.AddComponent<SimpleBrain>();
         w.game.AddComponent<almost.UI>();
 

@@ -68,6 +68,8 @@ public class WorldTests
         pool.poolSettings = settings; pool.spawned = new List<NPC>(); pool.despawned = new List<NPC>();
         for (int i = 0; i < count; i++) pool.despawned.Add(Npc(prefix + i, pool.transform));
         settings.npcs = pool.despawned.ConvertAll(n => n.gameObject).ToArray();
+        var scenePools = UnityEngine.Object.FindObjectOfType<NPCPoolManager>();
+        if (scenePools != null) UnityEngine.Object.DestroyImmediate(scenePools.gameObject);
         var manager = Add<NPCPoolManager>();
         manager.npcPoolParent = pool.gameObject; manager.hoodParent = new GameObject("Hoods");
         var spawner = Add<NPCSpawner>();
