@@ -1,4 +1,4 @@
-// Stand-in for Opsive's UltimateCharacterLocomotion: holds the character's abilities and item abilities, starts/stops them, tries those declared [DefaultStartType(Automatic)] (unless set otherwise) and runs the active ones each frame (from FixedUpdate, in the role of the kinematic object manager); movement values are kept, not simulated.
+// Stand-in for Opsive's UltimateCharacterLocomotion: holds the character's abilities and item abilities, starts/stops them, tries those whose start type is Automatic (abilities start Manual unless their [DefaultStartType] or a caller says otherwise) and runs the active ones each frame (from FixedUpdate, in the role of the kinematic object manager); movement values are kept, not simulated.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -144,7 +144,7 @@ namespace Opsive.UltimateCharacterController.Character
 
         protected virtual void UpdateUltimateLocomotion()
         {
-            foreach (var a in AllAbilities().ToArray()) if (!a.IsActive && a.Enabled) { a.InactiveUpdate(); if (a.StartType == AbilityStartType.Automatic && Attribute.IsDefined(a.GetType(), typeof(DefaultStartType), true)) TryStartAbility(a); }
+            foreach (var a in AllAbilities().ToArray()) if (!a.IsActive && a.Enabled) { a.InactiveUpdate(); if (a.StartType == AbilityStartType.Automatic) TryStartAbility(a); }
             foreach (var a in m_ActiveAbilities.ToArray()) if (a.IsActive) a.Update();
         }
         protected virtual void UpdateAnimator() { }

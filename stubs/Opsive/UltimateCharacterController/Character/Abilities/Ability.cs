@@ -21,7 +21,7 @@ namespace Opsive.UltimateCharacterController.Character.Abilities
         protected int m_AbilityIntData;
         protected float m_AbilityFloatData;
         protected string m_State;
-        protected AbilityStartType m_StartType;
+        protected AbilityStartType m_StartType = AbilityStartType.Manual;
         protected AbilityStopType m_StopType;
         protected string[] m_InputNames = new string[0];
         protected int m_AbilityIndexParameter = -1;
