@@ -516,14 +516,7 @@ public class ComputerTests
     static Staff StartWithStaff()
     {
         var staff = new Staff();
-        GameScenes.StartFromLoader();
-        UnityEngine.Events.UnityAction<Scene, LoadSceneMode> add = (s, m) => { if (s.name == GameScenes.GameScene) staff.npc = AddStaff(GameScenes.World); };
-        SceneManager.sceneLoaded += add;
-        Engine.RunUntil(() => GameScenes.Ready || Time.time > 60f);
-        SceneManager.sceneLoaded -= add;
-        float ready = Time.time;
-        Engine.RunUntil(() => Time.time > ready + 1.2f);
-        staff.w = GameScenes.World;
+        staff.w = GameScenes.StartAndWait(1.2f, w => staff.npc = AddStaff(w));
         staff.app = OpenApp<StaffApp>(staff.w, StaffUI);
         return staff;
     }

@@ -184,16 +184,9 @@ public class ProgressionTests
     // Starts the game as the host does; `scene` adds this area's objects to the game scene as it loads (before "OnGameReady").
     static GameWorld Start(Action<GameWorld> scene = null)
     {
-        GameScenes.Install();
-        UnityAction<Scene, LoadSceneMode> add = (s, m) => { if (s.name == GameScenes.GameScene) scene?.Invoke(GameScenes.World); };
-        SceneManager.sceneLoaded += add;
-        SceneManager.LoadScene(GameScenes.LoaderScene);
-        Engine.RunUntil(() => GameScenes.Ready || Time.time > 60f);
-        SceneManager.sceneLoaded -= add;
-        var end = Time.time + 1.2f;
-        Engine.RunUntil(() => Time.time >= end);
-        Assert.True(GameScenes.Ready);
-        return GameScenes.World;
+        var w = GameScenes.StartAndWait(1.2f, scene);
+        Assert.NotNull(w);
+        return w;
     }
 
     static void Press(string button)

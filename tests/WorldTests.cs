@@ -25,13 +25,7 @@ public class WorldTests
     // Starts the game as the host does, adding `extra` to the game scene right after its objects are made (before "OnGameReady").
     static GameWorld Start(Action<GameWorld> extra = null)
     {
-        GameScenes.StartFromLoader();
-        UnityEngine.Events.UnityAction<Scene, LoadSceneMode> add = (s, m) => { if (s.name == GameScenes.GameScene) extra?.Invoke(GameScenes.World); };
-        SceneManager.sceneLoaded += add;
-        Engine.RunUntil(() => GameScenes.Ready || Time.time > 60f);
-        SceneManager.sceneLoaded -= add;
-        Engine.RunUntil(() => false, maxFrames: 40);
-        return GameScenes.World;
+        return GameScenes.StartAndWait(40 / 30f, extra);
     }
 
     static void Run(float seconds) { float end = Time.time + seconds; Engine.RunUntil(() => Time.time >= end); }
