@@ -52,6 +52,7 @@ namespace almost.WF
             popup.Data.SetLabelsTexts("Trying to restore your Purchases");
             UIPopupManager.ShowPopup(popup);
             MessageDispatcher.SendMessage("restorePurchases");
+            MessageDispatcher.SendMessage(this, "onPurchasesRestored", AppStore.RestorePurchases());
         }
 
         public void ResetGame()

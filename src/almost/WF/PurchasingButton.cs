@@ -60,7 +60,9 @@ namespace almost.WF
 
         public void PurchaseProduct()
         {
-
+            if (!AppStore.Purchase(item.ProductID)) return;
+            MessageDispatcher.SendMessage(item, "onPurchasedUpgrade", null);
+            MessageDispatcher.SendMessage(item, "onAddItem", 1);
         }
     }
 }
