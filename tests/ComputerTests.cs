@@ -458,6 +458,12 @@ public class ComputerTests
         client.SimulateMessageReceived(new ChatMessage { UserId = "10", Username = "sub10", Message = "#bounce", IsSubscriber = true });
         Assert.Equal(2, bounces);
         Assert.Contains("\"IsViewer\":false", PlayerPrefs.GetString("t212"));
+
+        auth.Connect(); // connected: the button disconnects
+        Engine.Step(0.1f);
+        Assert.Equal(("DISCONNECTED", "CONNECT", true, false), (auth.connectionStatus.text, auth.connectButtonText.text, auth.connectButton.interactable, Twitcher.Instance.IsConnected));
+        auth.Connect();
+        Assert.Equal(2, client.ConnectCalls);
     }
 
     [Fact]

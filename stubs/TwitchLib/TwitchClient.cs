@@ -1,4 +1,4 @@
-// Stand-in for TwitchLib's TwitchClient: Twitch chat can't be reached here, so it connects to nothing, records what it is asked to send, and its events are raised only by a test's Simulate* calls.
+// Stand-in for TwitchLib's TwitchClient: Twitch chat can't be reached here, so it connects to nothing, records what it is asked to send, and its events are raised only by a test's Simulate* calls, except OnDisconnected, which Disconnect raises on the next frame.
 using System;
 using System.Collections.Generic;
 using TwitchLib.Client.Events;
@@ -43,6 +43,14 @@ namespace TwitchLib.Client
         {
             IsConnected = false;
             joined.Clear();
+            // OnDisconnected comes once the client has left, after this call: on the next frame.
+            new UnityEngine.GameObject("TwitchClient (leaving)") { hideFlags = UnityEngine.HideFlags.HideAndDontSave }.AddComponent<Leaving>().left = () => OnDisconnected?.Invoke(this, new OnDisconnectedEventArgs());
+        }
+
+        sealed class Leaving : UnityEngine.MonoBehaviour
+        {
+            public Action left;
+            void Update() { left(); Destroy(gameObject); }
         }
 
         public JoinedChannel GetJoinedChannel(string channel) => joined.Find(c => string.Equals(c.Channel, channel, StringComparison.OrdinalIgnoreCase));
