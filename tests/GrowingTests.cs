@@ -272,10 +272,10 @@ public class GrowingTests
     }
 
     [Fact]
-    public void Rule_HarvestRefusedWhenTheJarsAreFull()
+    public void Rule_HarvestRefusedWhenTheJarsHaveLessRoomThanTheYield()
     {
         GameScenes.Fresh();
-        var g = new Grow(weedCapacity: 5);
+        var g = new Grow(weedCapacity: 100); // 95 g of room once 5 g are stored: less than the plant's yield
         var weed = g.Plant(g.PlacePot());
         g.GrowUp(weed);
         g.shop.shopInventory.AddWeed(g.w.bud, 0.5f, 5);

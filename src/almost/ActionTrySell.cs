@@ -26,6 +26,7 @@ namespace almost
 		public override void StartAction(GameObject player, BO bo)
 		{
 			base.StartAction(player, bo);
+			(bo as NPCCustomer).TrySell();
 		}
 
 		/// <summary>

@@ -155,8 +155,7 @@ namespace almost
         {
             var data = weedObject.Data;
             Shop shop = weedObject.shop;
-            // For example, growYield 200 at Progress 50 gives 100 units for the capacity check.
-            int yieldWeed = (int)(data.growYield * data.Progress * 0.01f);
+            int yieldWeed = Mathf.RoundToInt(data.growYield);
             // The capacity check applies only to real shops and only when the harvest is kept; a
             // discard always goes through.
             if (!shop.notAshop && !discard && shop.shopValues.GetValue(Value.Type.CapacityWeed, -1) < shop.shopInventory.TotalWeed + yieldWeed)
@@ -183,9 +182,7 @@ namespace almost
                 
                 if (shop.shopInventory != null)
                 {
-                    // The amount stored is the rounded growYield, not the progress-scaled amount
-                    // used for the capacity check.
-                    shop.shopInventory.AddWeed(data.Item.weed, data.quality, Mathf.RoundToInt(data.growYield));
+                    shop.shopInventory.AddWeed(data.Item.weed, data.quality, yieldWeed);
                 }
                 // Listener exceptions are caught, so a failing mission handler still lets the
                 // plant be removed.

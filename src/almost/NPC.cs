@@ -215,7 +215,7 @@ namespace almost
             EventHandler.RegisterEvent<float, Vector3, Vector3, GameObject, Collider>(gameObject, "OnHealthDamage", OnDamage);
             EventHandler.RegisterEvent<Vector3, Vector3, GameObject>(gameObject, "OnDeath", OnDeath);
             EventHandler.RegisterEvent<InventoryItem>(gameObject, "UseInventoryItem", UseInventoryItem);
-            EventHandler.RegisterEvent<BI, float>(gameObject, "GetContectHigh", OnGotContactHigh);
+            EventHandler.RegisterEvent<BI, float>(gameObject, "GetContactHigh", OnGotContactHigh);
         }
 
         private void Start()
@@ -331,7 +331,7 @@ namespace almost
             EventHandler.UnregisterEvent<float, Vector3, Vector3, GameObject, Collider>(gameObject, "OnHealthDamage", OnDamage);
             EventHandler.UnregisterEvent<Vector3, Vector3, GameObject>(gameObject, "OnDeath", OnDeath);
             EventHandler.UnregisterEvent<InventoryItem>(gameObject, "UseInventoryItem", UseInventoryItem);
-            EventHandler.UnregisterEvent<BI, float>(gameObject, "GetContectHigh", OnGotContactHigh);
+            EventHandler.UnregisterEvent<BI, float>(gameObject, "GetContactHigh", OnGotContactHigh);
         }
 
         public virtual bool CanInteract(GameObject character)

@@ -119,6 +119,7 @@ namespace almost
             EventHandler.RegisterEvent<Shop>(gameObject, "NearShop", OnNearShop);
             EventHandler.RegisterEvent<Shop>(gameObject, "InShop", OnInShop);
             EventHandler.RegisterEvent<CounterObject>(gameObject, "GotCounter", OnGotCounter);
+            EventHandler.RegisterEvent<GameObject, IConsumable>(gameObject, "OnPromote", OnPromote);
             custReaction = GetComponentInChildren<NPCReaction>();
             // Staggers LastChilled so newly created customers don't all want to sit at the same
             // moment.
@@ -130,6 +131,7 @@ namespace almost
             EventHandler.UnregisterEvent<Shop>(gameObject, "NearShop", OnNearShop);
             EventHandler.UnregisterEvent<Shop>(gameObject, "InShop", OnInShop);
             EventHandler.UnregisterEvent<CounterObject>(gameObject, "GotCounter", OnGotCounter);
+            EventHandler.UnregisterEvent<GameObject, IConsumable>(gameObject, "OnPromote", OnPromote);
         }
         /// <summary>
         /// Uses saved data when it exists and makes a fresh record otherwise, so Data is never null
@@ -298,7 +300,7 @@ namespace almost
                 }
                 else if (!hadPreviousSample)
                 {
-                    SimpleBrain.Instance.IncreasePromo(item);
+                    SimpleBrain.Instance.IncreasePromo(item, this);
                     GoToShop();
                 }
                 if (!hadPreviousSample) EventHandler.ExecuteEvent<InventoryItem, NPCCustomer>("OnSampleSuccess", item, this);
@@ -313,6 +315,17 @@ namespace almost
 
             EventHandler.ExecuteEvent<NPC>("UpdateDialogStats", this);
             return LikedSample;
+        }
+        /// <summary>
+        /// A promoted joint works like a liked sample from someone other than the player, out of
+        /// the shop. A customer already sent is not counted again.
+        /// </summary>
+        private void OnPromote(GameObject promoter, IConsumable joint)
+        {
+            if (InShop || IsGoToShop) return;
+            IsGoToShop = SimpleBrain.Instance.IsGoToShop(SimpleBrain.Instance.FindClosestShop(this), this);
+            SimpleBrain.Instance.IncreasePromo(joint.Consumable, this);
+            GoToShop();
         }
         /// <summary>
         /// Does nothing unless an earlier decision set IsGoToShop. If the customer is already near

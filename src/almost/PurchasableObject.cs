@@ -127,9 +127,7 @@ namespace almost
          if (isFree)
          {
             EventHandler.ExecuteEvent(gameObject, "OnItemPickedUp");
-            // The count saved is the one read at load plus one, and timesPurchased is not raised
-            // here, so more buys in the same session save the same value.
-            ASS.Save("PURCHASE", purchasableID, timesPurchased + 1);
+            ASS.Save("PURCHASE", purchasableID, ++timesPurchased);
             Main.Instance.Inventory.Add(purchasebleItem, itemData.Quality, quantity);
             MasterAudio.PlaySound3DAtTransformAndForget("pickup", transform);
             EventHandler.ExecuteEvent<HintData>("ShowHint", new HintData
@@ -158,7 +156,7 @@ namespace almost
             if (Singleton<Main>.Instance.SpendCash(Price))
             {
                EventHandler.ExecuteEvent(gameObject, "OnItemPickedUp");
-               ASS.Save("PURCHASE", purchasableID, timesPurchased + 1);
+               ASS.Save("PURCHASE", purchasableID, ++timesPurchased);
                Main.Instance.Inventory.Add(purchasebleItem, itemData.Quality, quantity);
                MasterAudio.PlaySound3DAtTransformAndForget("buy", transform);
                EventHandler.ExecuteEvent<HintData>("ShowHint", new HintData

@@ -326,7 +326,8 @@ namespace almost {
             // most 5.
             return Mathf.Clamp(npc.Data.GetStat(Stat.Type.Respect).value / 20 * xp, 1, 5);
         }
-        public void IncreasePromo(InventoryItem promoItem) {
+        public void IncreasePromo(InventoryItem promoItem, NPCCustomer npc) {
+            FindClosestShop(npc).shopData.promoPower++;
         }
 
         /// <summary>
