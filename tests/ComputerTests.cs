@@ -43,7 +43,7 @@ public class ComputerTests
         var os = canvas.AddComponent<HighOS>();
         os.cg = canvas.AddComponent<CanvasGroup>();
         os.screenPanel = (RectTransform)canvas.transform;
-        os.vSync = ScriptableObject.CreateInstance<Setting>();
+        os.vSync = w.game.GetComponent<GameSettingManager>().gameSettings.settings.Single(s => s.settingType == Setting.Type.Vsync); // the game's Vsync asset
         os.crashScreen = UI<CrashScreen>("Crash", canvas.transform, false);
         os.crashScreen.crashText = UI<Text>("Text", os.crashScreen.transform);
         var login = os.loginButton = UI<LoginScreen>("Login", canvas.transform, false);
@@ -202,6 +202,10 @@ public class ComputerTests
         notes.Hide();
         Engine.RunUntil(() => !notes.gameObject.activeSelf || Time.time > 30f);
         Assert.Equal(new Vector2(30, 40), ASS.Load<Vector2>("Notes", "POS"));
+
+        Input.SetKey(KeyCode.Escape, true); // Esc shuts the PC down
+        Engine.RunUntil(() => !pc.os.gameObject.activeSelf || Time.time > 40f);
+        Assert.False(pc.os.gameObject.activeSelf);
     }
 
     [Fact]

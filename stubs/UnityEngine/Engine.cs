@@ -57,6 +57,7 @@ namespace UnityEngine
             invokes.Clear(); destroys.Clear(); assets.Clear(); Exceptions.Clear();
             CurrentScene = "Main";
             Time.Reset();
+            Input.Reset();
         }
 
         static IEnumerable<MonoBehaviour> Live() => behaviours.ToArray().Where(mb => !mb.destroyed && mb.enabledValue && mb.gameObjectRef.activeInHierarchy);

@@ -126,7 +126,6 @@ namespace UnityEngine
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
-            if (direction.sqrMagnitude == 0f) return default;
             var ray = new Ray(new Vector3(origin.x, origin.y, 0f), new Vector3(direction.x, direction.y, 0f));
             RaycastHit2D best = default; float bestD = float.MaxValue;
             foreach (Collider2D c in Engine.FindObjects(typeof(Collider2D), false))

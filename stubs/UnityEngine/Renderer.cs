@@ -48,5 +48,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
+        public override Bounds bounds => sprite == null ? base.bounds : Physics.BoxBounds(transform.position, Vector3.Scale(sprite.rect.size / sprite.pixelsPerUnit * 0.5f, Collider.Abs(transform.lossyScale)), transform.rotation);
     }
 }
