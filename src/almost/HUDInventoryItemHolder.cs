@@ -63,7 +63,7 @@ namespace almost
         public void OnClick()
         {
             //tell the inventory monitor which item was just clicked
-            EventHandler.ExecuteEvent<HUDInventoryItemHolder>("OnItemClicked", this);
+            EventHandler.ExecuteEvent<HUDInventoryItemHolder>(listAdapter.gameObject, "OnItemClicked", this);
         }
 
         //if the user clicks drop or another option, we will have the option to hide the dialog

@@ -134,7 +134,7 @@ public class HUDSlidingInventory : SlidingInventory<InventoryItem>, IActionProvi
 
     protected virtual void OnItemClicked(HUDInventoryItemHolder itemHolder)
     {
-        SetActiveHolder(itemHolder);
+        ScrollTo(GetHolderIndex(itemHolder));
     }
 
 	int previousIndex = -1;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI layout components (LayoutElement, layout groups, fitters, CanvasScaler, LayoutRebuilder): settings kept as values; no layout is computed.
+// Stand-in for Unity's UI layout components (LayoutElement, layout groups, fitters, CanvasScaler, LayoutRebuilder): settings kept as values; horizontal and vertical groups place their children, nothing else is laid out.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -53,6 +53,21 @@ namespace UnityEngine.UI
         public bool reverseArrangement { get; set; }
         public override void SetLayoutHorizontal() { }
         public override void SetLayoutVertical() { }
+
+        // At the end of each frame, as Unity rebuilds a changed layout before drawing: the active children one after another
+        // from the left (top) edge, each its width (height) plus spacing.
+        protected virtual void LateUpdate()
+        {
+            bool horizontal = this is HorizontalLayoutGroup;
+            float at = 0f;
+            foreach (Transform child in transform)
+            {
+                if (!child.gameObject.activeSelf || !(child is RectTransform rt)) continue;
+                float size = horizontal ? rt.rect.width : rt.rect.height;
+                rt.anchoredPosition = horizontal ? new Vector2(at + size * rt.pivot.x, rt.anchoredPosition.y) : new Vector2(rt.anchoredPosition.x, -at - size * (1f - rt.pivot.y));
+                at += size + spacing;
+            }
+        }
     }
 
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
