@@ -13,7 +13,7 @@ public class GameWorld
     public GameObject player, game;
     public Main main;
     public MI mi;
-    public DataBase dataBase;
+    public DataBase dataBase, upgradeDB;
     public StrainItem seed, bud;
     public JointItem paper, joint;
     public ShopItem pot;
@@ -130,11 +130,19 @@ public static partial class GameScenes
         container.items = new List<BI>();
         w.bud = Asset<StrainItem>("Bud"); w.bud.itemName = "Bud"; w.bud.price = 10;
         w.seed = Asset<StrainItem>("Seed"); w.seed.itemName = "Seed"; w.seed.weed = w.bud; w.seed.price = 5;
-        w.paper = Asset<JointItem>("Paper"); w.paper.itemName = "Paper"; w.paper.price = 1;
+        w.paper = Asset<JointItem>("Paper"); w.paper.itemName = "Paper"; w.paper.price = 1; w.paper.hidden = true;
         w.joint = Asset<JointItem>("Joint"); w.joint.itemName = "Joint"; w.joint.jointBase = w.paper; w.joint.strain = w.bud; w.joint.price = 20;
         w.pot = Asset<ShopItem>("Pot"); w.pot.itemName = "Pot"; w.pot.price = 15; w.pot.unlockLevel = 2;
         container.items.AddRange(new BI[] { w.bud, w.seed, w.paper, w.joint, w.pot });
         w.dataBase.itemContainers.Add(container);
+        // The shops' upgrades: in the game's DataBase (saved upgrades are found there by id) and in the shops' own upgrade DataBase.
+        var upgrades = Asset<ItemContainer>("Upgrades");
+        upgrades.items = new List<BI>();
+        foreach (var (n, price) in new[] { ("Neon sign", 100), ("Wood floor", 250) })
+            upgrades.items.Add(Asset<UpgradeItem>(n).Also(u => { u.itemName = n; u.price = price; u.type = BI.Type.Upgrade; }));
+        w.dataBase.itemContainers.Add(upgrades);
+        w.upgradeDB = Asset<DataBase>("UpgradeDB");
+        w.upgradeDB.itemContainers.Add(upgrades);
 
         // The player.
         w.player = Make("Player");
@@ -169,8 +177,24 @@ public static partial class GameScenes
         };
         w.game.AddComponent<GameSettingManager>().gameSettings = settings;
         w.game.AddComponent<HighManager>().highs = new List<HighLevel> { new HighLevel { highName = "Sober", minHigh = 0, maxHigh = 100 }, new HighLevel { highName = "High", minHigh = 100, maxHigh = 200 } };
-        w.game.AddComponent<PlantGenerator>();
-        w.game.AddComponent<almost.ParticleManager>();
+        // The effects the game spawns by name and the plant base the PlantGenerator copies, as prefabs (blank art).
+        var prefabs = Make("Prefabs");
+        prefabs.SetActive(false);
+        var fx = Make("FXPool", w.game.transform).AddComponent<PathologicalGames.SpawnPool>();
+        foreach (var n in new[] { "exhaleSmoke", "tokemSmoke", "Seed", "Water", "Mites", "Mites2", "Mold", "HarvestReady", "Harvest" })
+            fx.initialPrefabPools.Add(new PathologicalGames.PrefabPool(Make(n, prefabs.transform).Also(p => p.AddComponent<ParticleSystem>()).transform));
+        Make("SupplyPool", w.game.transform).AddComponent<PathologicalGames.SpawnPool>();
+        var plant = Make("PlantBase", prefabs.transform).Also(p => p.AddComponent<BoxCollider>()).AddComponent<WeedObject>();
+        plant.indicators = Make("Indicators", plant.transform).transform;
+        plant.miteIndicator = Make("Mite", plant.transform); plant.miteIndicator2 = Make("Mite2", plant.transform); plant.moldIndicator = Make("Mold", plant.transform);
+        plant.harvestIndicator = Make("Harvest", plant.transform); plant.waterIndicator = Make("Water", plant.transform);
+        Value Val(Value.Type t) => Asset<Value>(t.ToString()).Also(v => v.type = t);
+        plant.miteValue = Val(Value.Type.Mite); plant.miteValue2 = Val(Value.Type.Mite2); plant.moldValue = Val(Value.Type.Mold);
+        var plants = w.game.AddComponent<PlantGenerator>();
+        plants.plantBase = plant.gameObject;
+        plants.pool = fx;
+        plants.harvestParticlesIndica = plants.harvestParticlesSativa = prefabs.transform.Find("Harvest").gameObject;
+        w.game.AddComponent<almost.ParticleManager>().pool = fx;
         w.game.AddComponent<OrderSystem>();
         w.game.AddComponent<DeliveryManager>();
         var market = w.game.AddComponent<Market>();
@@ -178,7 +202,7 @@ public static partial class GameScenes
         market.inventory = Make("MarketInventory", w.game.transform).AddComponent<InventoryContainer>();
         market.orderInventory = Make("Cart", w.game.transform).AddComponent<InventoryContainer>();
         market.favorites = Make("Favorites", w.game.transform).AddComponent<InventoryContainer>();
-        market.shippingOptions = new List<ShippingOption> { new ShippingOption { shippingName = "Slow", time = 60 }, new ShippingOption { shippingName = "Normal", time = 30, cost = 5 }, new ShippingOption { shippingName = "Fast", time = 10, cost = 10 } };
+        market.shippingOptions = new List<ShippingOption> { new ShippingOption { shippingName = "Slow", time = 60 }, new ShippingOption { shippingName = "Normal", time = 30, cost = 0.05f }, new ShippingOption { shippingName = "Fast", time = 10, cost = 0.1f } };
         w.game.AddComponent<MissionManager>();
         w.game.AddComponent<NPCDB>();
         var npcPools = Make("NPCPoolManager", w.game.transform).AddComponent<NPCPoolManager>();
@@ -224,9 +248,11 @@ public static partial class GameScenes
         shop.shopData = go.AddComponent<ShopData>();
         var structure = make("Structure", go.transform).AddComponent<StructureController>();
         structure.shop = shop;
-        structure.upgradeDB = w.dataBase;
+        structure.upgradeDB = w.upgradeDB;
         structure.availableUpgrades = make("Upgrades", go.transform).AddComponent<InventoryContainer>();
         structure.upgradeInventory = make("UpgradeInventory", go.transform).AddComponent<UpgradeInventory>();
+        structure.upgradeInventory.inventoryType = UpgradeInventory.Type.Shop;
+        structure.upgradeInventory.id = id;
         foreach (var t in new[] { "Indoor", "Outdoor", "Enter", "Delivery", "Staff", "Security" }) make(t, go.transform);
         structure.indoorParent = go.transform.Find("Indoor"); structure.outdoorParent = go.transform.Find("Outdoor");
         structure.enterTarget = go.transform.Find("Enter"); structure.deliveryTarget = go.transform.Find("Delivery");
@@ -239,7 +265,7 @@ public static partial class GameScenes
         foreach (var t in new[] { typeof(GrowManager), typeof(PotManager), typeof(SetupManager), typeof(DisplayManager), typeof(DecoManager), typeof(StorageManager), typeof(TrashManager) })
             make(t.Name, shop.managerParent.transform).AddComponent(t);
         shop.defaultManagerParent = make("DefaultManagers", go.transform);
-        make("DefaultSpotManager", shop.defaultManagerParent.transform).AddComponent<DefaultSpotManager>();
+        make("DefaultSpotManager", shop.defaultManagerParent.transform).AddComponent<DefaultSpotManager>().isDefault = true;
         make("DefaultManager", shop.defaultManagerParent.transform).AddComponent<DefaultManager>().isDefault = true;
         shop.missions = make("Missions", go.transform).AddComponent<MissionList>();
         shop.missions.missions = new List<Mission>();

@@ -73,7 +73,7 @@ public class InteractionTests
     static SimpleObject PlacedPot(GameWorld w, ItemType carryItem)
     {
         var pot = Make<SimpleObject>("Pot", b => Movable(b, carryItem));
-        var manager = (DefaultManager)w.Home.GetManager(w.pot);
+        var manager = (DefaultManager)w.Home.GetManager<DefaultManager>();
         pot.Init(w.Home, new ItemData { Item = w.pot, Quality = 70, position = new Vector3(5, 0, 5) }, manager.anchor);
         manager.AddObject(pot, true);
         return pot;
