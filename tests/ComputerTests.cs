@@ -144,10 +144,23 @@ public class ComputerTests
         app.searchSortUI.searchField = UI<InventorySearchField>("Search", app.transform);
     }
 
-    // The market window: the catalogue and cart lists, the checkout panel and the order history.
+    // The market window: the catalogue and cart lists with their rows, the checkout panel and the order history.
     static void MarketUI(MarketApp a)
     {
         InventoryUI(a);
+        var row = UI<IIHMarket>("MarketRow", null);
+        row.preview = row.favoriteImage = row.gameObject.AddComponent<Image>();
+        row.itemName = row.description = row.price = UI<Text>("Text", row.transform);
+        row.values = UI<ValueListUI>("Values", row.transform);
+        row.lockedImage = UI<Image>("Locked", row.transform).gameObject;
+        row.buyButton = UI<InventoryItemActionButton>("Buy", row.transform);
+        a.primary.holderPrefab = row.gameObject;
+        var cartRow = UI<IIHCart>("CartRow", null);
+        cartRow.preview = cartRow.gameObject.AddComponent<Image>();
+        cartRow.price = UI<Text>("Price", cartRow.transform);
+        cartRow.quantityInput = UI<InputField>("Quantity", cartRow.transform);
+        cartRow.buttons = Many<InventoryItemActionButton>(3, cartRow);
+        a.secondary.holderPrefab = cartRow.gameObject;
         a.accBalance = a.orderTitle = UI<Text>("Title", a.transform);
         a.history = List<InventoryContainerUI>(a);
         a.historyContainer = UI<InventoryContainer>("History", a.transform);
@@ -306,15 +319,13 @@ public class ComputerTests
     }
 
     [Fact]
-    public void Job38_UpgradesApp_BuyUpgrade_PaysAndPutsItInUse()
+    public void Job38_UpgradesApp_BuyUpgrade_PaysAndPutsItInUse_AlsoAfterARestart()
     {
-        GameScenes.Fresh();
+        var path = GameScenes.Fresh();
         var w = GameScenes.StartAndWait();
         var structure = w.Home.structureController;
-        var sign = ScriptableObject.CreateInstance<UpgradeItem>();
-        sign.itemName = "Neon sign"; sign.price = 100;
-        sign.itemValues = new List<ItemValue>();
-        structure.availableUpgrades.Add(sign, 100, 1);
+        var offer = structure.availableUpgrades.inventory[0];
+        var sign = (UpgradeItem)offer.Item; // $100
         var look = new GameObject("SignUpgrade").AddComponent<UpgradeBase>();
         look.upgradeItem = sign;
         structure.upgradeObjects.Add(look);
@@ -327,21 +338,22 @@ public class ComputerTests
             a.valueAdapter = UI<ShopValueAdapter>("Values", a.transform);
             a.accBalance = UI<Text>("Balance", a.transform);
         });
-        UpgradeItem used = null;
-        EventHandler.RegisterEvent<StructureController, UpgradeItem>("OnUseUpgrade", (s, u) => used = u);
-        var offer = structure.availableUpgrades.First(sign, 100);
 
         w.main.Cash = 99;
         EventHandler.ExecuteEvent(app.gameObject, "BuyUpgrade", offer);
         Assert.Equal(99, w.main.Cash);
-        Assert.Null(used);
+        Assert.False(structure.upgradeInventory.IsUpgradeInUse(sign));
 
         w.main.Cash = 150;
         EventHandler.ExecuteEvent(app.gameObject, "BuyUpgrade", offer);
         Assert.Equal(50, w.main.Cash);
         Assert.True(structure.upgradeInventory.IsUpgradeInUse(sign));
-        Assert.Same(sign, used);
         Assert.Same(structure, look.shopController);
+        ASS.AutoSave();
+
+        GameScenes.Fresh(path);
+        var loaded = GameScenes.StartAndWait().Home.structureController;
+        Assert.True(loaded.upgradeInventory.IsUpgradeInUse(loaded.upgradeDB.GetAllItems()[0]));
     }
 
     [Fact]
@@ -484,18 +496,22 @@ public class ComputerTests
         market.shippingOptions[1].droneItem = drone;
         var app = OpenApp<MarketApp>(w, MarketUI);
         EventHandler.ExecuteEvent(market.gameObject, "SetShippingOption", market.shippingOptions[1]);
+        IIHMarket Row(BI item) => app.primary.holders.Cast<IIHMarket>().Single(r => r.item.Item == item);
+        Assert.Equal(4, app.primary.holders.Count); // all but the hidden paper
 
-        EventHandler.ExecuteEvent(app.gameObject, "MoveItem", market.inventory.GetInventoryItem(w.pot), 1);
-        EventHandler.ExecuteEvent(app.gameObject, "AddItem", market.ShoppingCart.GetInventoryItem(w.pot), 1);
-        Assert.Equal(2, market.ShoppingCart.Quantity(w.pot));
-        int total = market.Total;
-        w.main.Cash = total - 1;
+        Row(w.pot).buyButton.OnClick(); // locked: the pot unlocks at level 2
+        Assert.Empty(market.ShoppingCart.inventory);
+        Row(w.joint).buyButton.OnClick();
+        ((IIHCart)app.secondary.holders.Single()).buttons[1].OnClick(); // "+"
+        Assert.Equal(2, market.ShoppingCart.Quantity(w.joint));
+        Assert.Equal(42, market.Total); // $40 and 5% shipping
+        w.main.Cash = 41;
         app.orderDetails.buttons[0].OnClick();
-        Assert.Equal(total - 1, w.main.Cash);
+        Assert.Equal(41, w.main.Cash);
         Assert.Empty(Singleton<OrderSystem>.Instance.activeOrders);
-        Assert.Equal(2, market.ShoppingCart.Quantity(w.pot));
+        Assert.Equal(2, market.ShoppingCart.Quantity(w.joint));
 
-        w.main.Cash = total + 5;
+        w.main.Cash = 47;
         app.orderDetails.buttons[0].OnClick();
         Assert.Equal(5, w.main.Cash);
         Assert.Empty(market.ShoppingCart.inventory);
@@ -505,7 +521,7 @@ public class ComputerTests
         Assert.Single(ASS.Load<List<OrderData>>("", "OSC"));
 
         delivery.delivered[0].Interact(w.player);
-        Assert.Equal(2, w.player.GetComponent<PlayerInventory>().ActiveInventory.Quantity(w.pot));
+        Assert.Equal(2, w.player.GetComponent<PlayerInventory>().ActiveInventory.Quantity(w.joint));
     }
 
     // The staff of the player's shop as the game scene holds them: a hireable worker (an NPCStaff from the
