@@ -147,6 +147,8 @@ public static partial class GameScenes
         w.player.AddComponent<ShopTracker>();
         w.player.AddComponent<AttributeTracker>();
         w.player.AddComponent<UltimateCharacterLocomotion>();
+        w.player.AddComponent<Opsive.UltimateCharacterController.Integrations.Rewired.RewiredInput>();
+        w.player.AddComponent<UltimateCharacterLocomotionHandler>();
 
         // The GAME object with the managers.
         w.game = Make("GAME");

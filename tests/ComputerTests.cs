@@ -521,7 +521,7 @@ public class ComputerTests
         return staff;
     }
 
-    static NPCStaff AddStaff(GameWorld w)
+    internal static NPCStaff AddStaff(GameWorld w)
     {
         var stats = w.game.AddComponent<StatManager>();
         foreach (var t in new[] { Stat.Type.Levels, Stat.Type.XP, Stat.Type.Stoned, Stat.Type.SkillPromote, Stat.Type.SkillSell, Stat.Type.Time })
@@ -671,7 +671,7 @@ public class ComputerTests
     }
 
     // A staff member of the shop, hired through the shop's NPCStaffManager as the staff app's Hire does.
-    static NPCStaff Hire(GameWorld w, NPCStaff npc, Stat.Type job)
+    internal static NPCStaff Hire(GameWorld w, NPCStaff npc, Stat.Type job)
     {
         w.main.Cash += 50;
         w.Home.staffManager.HireStaff(w.Home.staffManager.dataList[0]);

@@ -304,7 +304,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job48_DriveV2_EntersTheVehicle_DrivesItOnInput_AndStopDriveGetsOut()
+    public void Job48_DriveV2_ActionEntersTheDetectedVehicle_TheDriverRidesAlong_ATakenOneIsRefused_AndStopDriveGetsOut()
     {
         GameScenes.Fresh();
         var w = Start();
@@ -312,6 +312,7 @@ public class WorldTests
         var drive = w.player.GetComponent<UltimateCharacterLocomotion>().AddAbility<DriveV2>();
         var go = new GameObject("Dolphin");
         go.SetActive(false);
+        var body = go.AddComponent<Rigidbody>();
         var ride = go.AddComponent<DriveableShip>();
         typeof(Driveable).GetField("m_DisableColliders", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ride, new GameObject[0]);
         go.AddComponent<DriveableUserControl>();
@@ -320,31 +321,39 @@ public class WorldTests
         EventHandler.RegisterEvent(go, "OnEnteredDriveable", () => seen.Add("in"));
         EventHandler.RegisterEvent(go, "OnExitedDriveable", () => seen.Add("out"));
 
-        drive.StartAbility(ride);
-        Run(2.5f);
-        Assert.Same(w.player, ride.Character);
+        var root = w.player.transform.parent;
+        Assert.True(drive.DetectObject(go)); // the vehicle in the character's trigger
         var input = Rewired.ReInput.players.GetPlayer(0);
+        input.SetButton("Action", true);
+        Run(2.5f);
+        input.SetButton("Action", false);
+        Assert.Same(w.player, ride.Character);
+        var other = new GameObject("Other").AddComponent<UltimateCharacterLocomotion>().AddAbility<DriveV2>();
+        Assert.False(other.DetectObject(go) || other.StartAbility());
+
         input.SetAxis("Vertical", 1);
         Run(1);
         input.SetAxis("Vertical", 0);
-        Assert.True(go.transform.position.z > 1);
+        Assert.Equal(8f, body.velocity.z); // full speed ahead
+        go.transform.position += new Vector3(3, 0, 5); // carried on (the ride also moves it where Rigidbodies move by their velocity)
+        Run(0.1f);
+        Assert.Equal(go.transform.position, w.player.transform.position);
 
         ScriptableObject.CreateInstance<ActionStopDrive>().StartAction(w.player, go);
         Run(2.5f);
         Assert.Null(ride.Character);
         Assert.False(ride.Taken || drive.IsActive);
+        Assert.Same(root, w.player.transform.parent);
         Assert.Equal(new[] { "in", "out" }, seen);
     }
 
     [Fact]
-    public void Job49_PlayerKillsAnNpc_RaisesOnKilled_CompletingAKillMission_AndPaysXP()
+    public void Job49_PlayerKillsAnNpc_RaisesOnKilled_CompletingAKillMission_AndASecurityStaffKillEarnsItsXP()
     {
         GameScenes.Fresh();
         NPCPool pool = null;
-        var w = Start(g => pool = Pool("Dude", 1));
-        var npc = pool.SpawnNPC();
-        var killed = npc.gameObject.AddComponent<NPCOnKilledEvent>();
-        killed.onKilledEventID = "shoplifter"; killed.xpReward = 5;
+        NPCStaff guard = null;
+        var w = Start(g => { pool = Pool("Dude", 2); guard = ComputerTests.AddStaff(g); });
         var mission = ScriptableObject.CreateInstance<MissionKill>();
         mission.name = "StopAShoplifter"; mission.actionID = "shoplifter";
         mission.requirements.Add(new MissionRequirement { inventoryItem = new InventoryItem(w.bud, 1, 1) });
@@ -352,15 +361,22 @@ public class WorldTests
         w.main.XPDisabled = false; // past the tutorial, as TaskManager leaves it
         w.Home.missions.missions.Add(mission);
         mission.Setup(w.Home.missions);
-        int cash = w.main.Cash, xp = 0;
-        EventHandler.RegisterEvent<int>(w.player, "EarnXP", x => xp += x);
+        int cash = w.main.Cash;
+        ComputerTests.Hire(w, guard, Stat.Type.SkillSecure);
+        NPC Killed(GameObject attacker)
+        {
+            var npc = pool.SpawnNPC();
+            var killed = npc.gameObject.AddComponent<NPCOnKilledEvent>();
+            killed.onKilledEventID = "shoplifter"; killed.xpReward = 5;
+            npc.GetComponent<Health>().Damage(50, npc.transform.position, Vector3.forward, 1, attacker);
+            return npc;
+        }
 
-        npc.GetComponent<Health>().Damage(50, npc.transform.position, Vector3.forward, 1, w.player);
-
+        Assert.True(Killed(w.player).CanDespawn);
         Assert.True(mission.IsComplete);
         Assert.Equal(cash + 50, w.main.Cash);
-        Assert.Equal(5, xp);
-        Assert.True(npc.CanDespawn);
+        Killed(guard.gameObject);
+        Assert.Equal(5, guard.Data.GetStat(Stat.Type.XP).value);
     }
 
     [Fact]
@@ -565,7 +581,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job49_LoadLauncherAndShoot_TheChosenItemFliesIntoAnNpc_DamagingIt()
+    public void Job49_LoadLauncherWithTwoJointsAndShootTwice_TheFirstFliesIntoAnNpc_DamagingIt_TheClipReloadsForTheSecond()
     {
         GameScenes.Fresh();
         NPCPool pool = null;
@@ -579,17 +595,23 @@ public class WorldTests
         var weapon = Launcher(w, ball);
         var cannon = new GameObject("Cannon").AddComponent<ShootableObject>();
         var bag = w.player.GetComponent<PlayerInventory>().ActiveInventory;
-        bag.Add(w.bud, 100, 3);
+        bag.Add(w.joint, 100, 2);
 
         cannon.Interact(w.player);
         Assert.True(ScriptableObject.CreateInstance<ActionAddProjectile>().IsAvailable(w.player, cannon.gameObject));
-        EventHandler.ExecuteEvent<InventoryItem>(cannon.gameObject, "UseInventoryItem", bag.First(w.bud)); // the bud picked in the HUD inventory the action opens
+        EventHandler.ExecuteEvent<InventoryItem>(cannon.gameObject, "UseInventoryItem", bag.First(w.joint)); // the joints picked in the HUD inventory the action opens
         Assert.Same(weapon, cannon.weapon);
-        Assert.True(w.player.GetComponent<UltimateCharacterLocomotion>().GetAbility<Use>().StartAbility());
+        var use = w.player.GetComponent<UltimateCharacterLocomotion>().GetAbility<Use>();
+        Assert.True(use.StartAbility());
         Run(1);
-
         Assert.Equal(0f, npc.GetComponent<Health>().HealthValue); // the weapon's 10 damage on its 10 health
-        Assert.Equal(2, bag.Quantity(w.bud));
+        use.StopAbility();
+        Assert.True(use.StartAbility());
+        Run(1);
+        use.StopAbility();
+
+        Assert.Equal(0, bag.Quantity(w.joint));
+        Assert.False(use.StartAbility()); // no ammo left
         Assert.Single(UnityEngine.Object.FindObjectsOfType<Destructible>()); // the shot one is gone, the prefab stays
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for Opsive's character components that only draw or animate (ILookSource, AnimatorMonitor, CharacterLayerManager, CharacterIK, CharacterFootEffects, CapsuleColliderPositioner, UltimateCharacterLocomotionHandler): plain members that keep their values.
+// Stand-in for Opsive's character components that only draw or animate (ILookSource, AnimatorMonitor, CharacterLayerManager, CharacterIK, CharacterFootEffects, CapsuleColliderPositioner): plain members that keep their values.
 using System;
 using Opsive.Shared.StateSystem;
 using UnityEngine;
@@ -75,6 +75,4 @@ namespace Opsive.UltimateCharacterController.Character
         public Transform RotationBone { get; set; }
         public Transform PositionBone { get; set; }
     }
-
-    public class UltimateCharacterLocomotionHandler : StateBehavior { }
 }

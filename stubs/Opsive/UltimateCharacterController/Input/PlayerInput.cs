@@ -1,4 +1,4 @@
-// Stand-in for Opsive's PlayerInput/UnityInput: buttons and axes that a test or host sets; nothing reads a device.
+// Stand-in for Opsive's PlayerInput/UnityInput: buttons and axes that a test or host sets (RewiredInput answers from its Rewired player); nothing reads a device.
 using System.Collections.Generic;
 using Opsive.Shared.StateSystem;
 using UnityEngine;
@@ -22,10 +22,10 @@ namespace Opsive.UltimateCharacterController.Input
         }
         public void SetAxis(string name, float value) => m_Axes[name] = value;
 
-        public bool GetButton(string name) => InputEnabled && m_Held.Contains(name);
-        public bool GetButtonDown(string name) => InputEnabled && m_DownFrame.TryGetValue(name, out var f) && f == Time.frameCount;
-        public bool GetButtonUp(string name) => InputEnabled && m_UpFrame.TryGetValue(name, out var f) && f == Time.frameCount;
-        public float GetAxis(string name) => InputEnabled && m_Axes.TryGetValue(name, out var v) ? v : 0f;
+        public virtual bool GetButton(string name) => InputEnabled && m_Held.Contains(name);
+        public virtual bool GetButtonDown(string name) => InputEnabled && m_DownFrame.TryGetValue(name, out var f) && f == Time.frameCount;
+        public virtual bool GetButtonUp(string name) => InputEnabled && m_UpFrame.TryGetValue(name, out var f) && f == Time.frameCount;
+        public virtual float GetAxis(string name) => InputEnabled && m_Axes.TryGetValue(name, out var v) ? v : 0f;
         public float GetAxisRaw(string name) => GetAxis(name);
         public virtual void EnableInput(bool enable) => InputEnabled = enable;
     }

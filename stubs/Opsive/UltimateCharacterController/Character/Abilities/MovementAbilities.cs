@@ -1,4 +1,4 @@
-// Stand-in for Opsive's Interact, MoveTowards, Die, Drive/IDriveSource and AbilityStarter: the abilities' state and events, with no animation or physics.
+// Stand-in for Opsive's Interact, MoveTowards, Die, Drive/IDriveSource and AbilityStarter: the abilities' state and events, with no animation or physics; the driver is carried by the vehicle's transform.
 using System;
 using Opsive.Shared.Events;
 using EventHandler = Opsive.Shared.Events.EventHandler;
@@ -99,6 +99,7 @@ namespace Opsive.UltimateCharacterController.Character.Abilities
         [SerializeField] protected float m_MoveSpeed = 1f;
         protected IDriveSource m_DriveSource;
         protected DriveState m_DriveState;
+        protected Transform m_ParentTransform;
 
         public IDriveSource DriveSource => m_DriveSource;
         public bool TeleportEnterExit { get => m_TeleportEnterExit; set => m_TeleportEnterExit = value; }
@@ -112,12 +113,16 @@ namespace Opsive.UltimateCharacterController.Character.Abilities
             return true;
         }
 
-        public override bool CanStartAbility() => base.CanStartAbility() || m_DriveSource != null && m_Enabled;
+        // Starts only on the detected object while its validation still accepts it (a vehicle taken since is refused).
+        public override bool CanStartAbility() => base.CanStartAbility() && ValidateObject(m_DetectedObject, null);
 
+        // The character rides along: parented to the driver location (or the vehicle) while the ability is active.
         protected override void AbilityStarted()
         {
             base.AbilityStarted();
             m_DriveState = DriveState.Enter;
+            m_ParentTransform = m_Transform.parent;
+            if (m_DriveSource != null) m_Transform.SetParent(m_DriveSource.DriverLocation != null ? m_DriveSource.DriverLocation : m_DriveSource.Transform);
             m_DriveSource?.EnterVehicle(m_GameObject);
         }
 
@@ -148,6 +153,7 @@ namespace Opsive.UltimateCharacterController.Character.Abilities
         protected override void AbilityStopped(bool force)
         {
             base.AbilityStopped(force);
+            m_Transform.SetParent(m_ParentTransform);
             m_DriveSource = null;
         }
     }

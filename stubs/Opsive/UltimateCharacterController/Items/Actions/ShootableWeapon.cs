@@ -1,4 +1,4 @@
-// Stand-in for Opsive's ShootableWeapon, ThrowableItem and the shootable perspective properties: picked-up ammo reloads the clip, use needs a loaded clip, fire spawns the projectile through SpawnProjectile, launches it with the weapon's damage and counts the clip.
+// Stand-in for Opsive's ShootableWeapon, ThrowableItem and the shootable perspective properties: picked-up ammo and an emptied clip reload the clip from the inventory, use needs a loaded clip, fire spawns the projectile through SpawnProjectile, launches it with the weapon's damage and counts the clip.
 using Opsive.Shared.Game;
 using Opsive.UltimateCharacterController.Character.Abilities.Items;
 using UnityEngine;
@@ -71,6 +71,7 @@ namespace Opsive.UltimateCharacterController.Items.Actions
             if (launched is Objects.Destructible destructible) destructible.InitializeDestructibleProperties(m_DamageAmount, m_ImpactForce);
             if (launched != null) launched.Initialize(rotation * Vector3.forward * m_ProjectileFireVelocityMagnitude * strength, Vector3.zero, m_Character);
             if (m_ClipRemaining > 0) m_ClipRemaining--;
+            if (m_ClipRemaining == 0) ReloadItem(true); // the Reload ability's reload of an empty clip
         }
 
         protected virtual GameObject SpawnProjectile(Vector3 firePoint, Quaternion rotation) => m_Projectile == null ? null : ObjectPoolBase.Instantiate(m_Projectile, firePoint, rotation);
