@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static partial class GameScenes
 {
-    /// <summary>A fresh engine: no objects, no events, the clock at zero, saves and preferences under dataPath (a new temp folder when null).</summary>
+    /// <summary>A fresh engine: no objects, no events, no input, the clock at zero, saves and preferences under dataPath (a new temp folder when null).</summary>
     public static string Fresh(string dataPath = null)
     {
         Engine.Reset();
@@ -15,6 +15,7 @@ public static partial class GameScenes
         Opsive.UltimateCharacterController.StateSystem.StateManager.DomainReset();
         MessageDispatcher.ClearMessages();
         MessageDispatcher.ClearListeners();
+        foreach (var player in Rewired.ReInput.players.AllPlayers) player.ClearInput();
         UnityEngine.Random.InitState(420);
         Application.persistentDataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
         return Application.persistentDataPath;

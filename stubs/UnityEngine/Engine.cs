@@ -30,7 +30,15 @@ namespace UnityEngine
         {
             Time.Advance(dt);
             RunStarts();
-            foreach (var mb in Live()) if (started.Contains(mb)) Call(mb, "FixedUpdate", null);
+            // As Unity does: as many fixed steps as fit in the time that has passed, each FixedUpdate then the physics.
+            Time.inFixedStep = true;
+            while (Time.fixedTime + Time.fixedDeltaTime <= Time.time)
+            {
+                Time.fixedTime += Time.fixedDeltaTime;
+                foreach (var mb in Live()) if (started.Contains(mb)) Call(mb, "FixedUpdate", null);
+                Physics.Simulate(Time.fixedDeltaTime);
+            }
+            Time.inFixedStep = false;
             foreach (var mb in Live()) if (started.Contains(mb)) Call(mb, "Update", null);
             RunInvokes();
             RunCoroutines(false);

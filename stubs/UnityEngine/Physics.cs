@@ -1,4 +1,4 @@
-// Stand-in for Unity's Physics and Physics2D queries: rays and overlaps tested against the bounds of the enabled colliders on active objects (no simulation).
+// Stand-in for Unity's Physics and Physics2D queries: rays and overlaps tested against the bounds of the enabled colliders on active objects; the physics step moves bodies by their velocity and sends trigger and collision messages.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -117,6 +117,54 @@ namespace UnityEngine
         public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
         {
             if (ignore) ignored.Add((collider1, collider2)); else { ignored.Remove((collider1, collider2)); ignored.Remove((collider2, collider1)); }
+        }
+
+        static HashSet<(Collider a, Collider b)> touching = new HashSet<(Collider, Collider)>();
+
+        /// <summary>One physics step (Engine runs it after each FixedUpdate): non-kinematic bodies move by their velocity, then pairs of
+        /// enabled colliders whose bounds overlap, one of them with a body, get OnTrigger/OnCollision Enter and Exit. A collider that is
+        /// disabled, destroyed or on an inactive object ends its pairs without a message, as in Unity. No gravity or contact response.</summary>
+        internal static void Simulate(float dt)
+        {
+            var colliders = new List<Collider>();
+            foreach (var found in Engine.FindObjects(typeof(Component), false))
+                if (found is Rigidbody body && !body.isKinematic) body.position += body.velocity * dt;
+                else if (found is Collider c && c.enabled && !(c is WheelCollider)) colliders.Add(c);
+            var live = colliders.OrderBy(c => c.GetInstanceID()).Select(c => (c, body: c.attachedRigidbody, box: c.bounds)).ToList();
+            var now = new HashSet<(Collider a, Collider b)>();
+            for (int i = 0; i < live.Count; i++)
+                for (int j = i + 1; j < live.Count; j++)
+                    if (live[i].body != live[j].body && Overlap(live[i].box, live[j].box) && !ignored.Contains((live[i].c, live[j].c)) && !ignored.Contains((live[j].c, live[i].c)))
+                        now.Add((live[i].c, live[j].c));
+            var old = touching;
+            touching = now;
+            var alive = new HashSet<Collider>(live.Select(l => l.c));
+            foreach (var p in old) if (!now.Contains(p) && alive.Contains(p.a) && alive.Contains(p.b)) Send(p.a, p.b, "Exit");
+            foreach (var p in now) if (!old.Contains(p)) Send(p.a, p.b, "Enter");
+        }
+
+        // Overlapping, not only touching: an object resting on a floor is not inside it.
+        static bool Overlap(Bounds x, Bounds y)
+        {
+            Vector3 d = x.center - y.center, e = x.extents + y.extents;
+            return Mathf.Abs(d.x) < e.x && Mathf.Abs(d.y) < e.y && Mathf.Abs(d.z) < e.z;
+        }
+
+        static void Send(Collider a, Collider b, string phase)
+        {
+            bool trigger = a.isTrigger || b.isTrigger;
+            Tell(a, b, (trigger ? "OnTrigger" : "OnCollision") + phase, trigger);
+            Tell(b, a, (trigger ? "OnTrigger" : "OnCollision") + phase, trigger);
+        }
+
+        // To every MonoBehaviour on the collider's object (disabled ones too, as in Unity), and on its body's object when that is another.
+        static void Tell(Collider self, Collider other, string message, bool trigger)
+        {
+            if (!self || !other) return;
+            object arg = trigger ? other : new Collision(self, other);
+            self.gameObject.SendMessage(message, arg);
+            var body = self.attachedRigidbody;
+            if (body && body.gameObject != self.gameObject) body.gameObject.SendMessage(message, arg);
         }
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Rigidbody, collision data and Cloth: values kept, forces add to the velocity, no simulation.
+// Stand-in for Unity's Rigidbody, collision data and Cloth: values kept, forces add to the velocity, the physics step (Physics.Simulate) moves by it.
 namespace UnityEngine
 {
     public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
@@ -55,6 +55,15 @@ namespace UnityEngine
         public GameObject gameObject => collider?.gameObject;
         public Vector3 relativeVelocity { get; set; }
         public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
+
+        /// <summary>What the physics step tells self of its contact with other: one contact point, on other's bounds nearest self.</summary>
+        internal Collision(Collider self, Collider other)
+        {
+            collider = other;
+            relativeVelocity = (other.attachedRigidbody?.velocity ?? Vector3.zero) - (self.attachedRigidbody?.velocity ?? Vector3.zero);
+            var point = other.ClosestPoint(self.bounds.center);
+            contacts = new[] { new ContactPoint { point = point, normal = (self.bounds.center - point).normalized, thisCollider = self } };
+        }
     }
 
     public class Collision2D
