@@ -192,6 +192,7 @@ public static partial class GameScenes
         for (int i = 0; i < 2; i++) w.shops.Add(MakeShop("Shop" + i, "shop" + i, false, w, Make));
         w.mi.shops = w.shops;
         w.mi.notaShop = MakeShop("NotAShop", "none", true, w, Make);
+        w.shops[0].transform.position = new Vector3(-200, 0, 0); w.mi.notaShop.transform.position = new Vector3(200, 0, 0); // apart; Home where the player starts
 
         sceneRoot.SetActive(true);
         return w;
@@ -243,7 +244,19 @@ public static partial class GameScenes
         make("DefaultManager", shop.defaultManagerParent.transform).AddComponent<DefaultManager>().isDefault = true;
         shop.missions = make("Missions", go.transform).AddComponent<MissionList>();
         shop.missions.missions = new List<Mission>();
+        // Its triggers: customers near it (40 m) and inside it (10 m).
+        Trigger(make("NearShop", go.transform), 40).AddComponent<ShopTrigger>().npcTag = "NPC";
+        Trigger(make("ShopZone", go.transform), 10).AddComponent<ShopZone>().Also(z => { z.playerTag = "Player"; z.npcTag = "NPC"; });
         go.SetActive(true);
         return shop;
+    }
+
+    /// <summary>A trigger volume of `size` on go, on the "Ignore Raycast" layer as trigger volumes are.</summary>
+    static GameObject Trigger(GameObject go, float size)
+    {
+        go.layer = 2;
+        var box = go.AddComponent<BoxCollider>();
+        box.isTrigger = true; box.size = Vector3.one * size;
+        return go;
     }
 }

@@ -368,7 +368,7 @@ public class InteractionTests
         var gen = new GameObject("TrashGenerator");
         gen.SetActive(false);
         var generator = gen.AddComponent<TrashGenerator>();
-        generator.trashDB = db; generator.raycastLayers = ~0;
+        generator.trashDB = db; generator.raycastLayers = Physics.DefaultRaycastLayers;
         gen.SetActive(true);
 
         Engine.RunUntil(() => spot.transform.childCount == 2 || Time.time > 10);

@@ -350,21 +350,23 @@ public class ProgressionTests
         GameScenes.Fresh();
         var w = Start();
         var health = w.player.AddComponent<CharacterHealth>();
-        var body = w.player.AddComponent<CapsuleCollider>();
+        w.player.AddComponent<CapsuleCollider>();
         var zone = Arg<ForbiddenZone>(z => { z.forbiddenTag = "Player"; z.instantDeath = true; z.totalTime = 3; z.hint = "Leave"; });
         zone.gameObject.AddComponent<KillerSpawner>();
+        var area = zone.gameObject.AddComponent<BoxCollider>();    // a 20 m trigger 50 m from the player
+        area.isTrigger = true; area.size = Vector3.one * 20; zone.transform.position = new Vector3(0, 0, 50);
         zone.gameObject.SetActive(true);
         var deaths = 0;
         var hints = new List<string>();
         EventHandler.RegisterEvent<GameObject, string, int>("OnPlayerDeath", (p, s, c) => deaths++);
         EventHandler.RegisterEvent<HintData>("ShowHint", h => hints.Add(h.message));
 
-        zone.SendMessage("OnTriggerEnter", body);
+        w.player.transform.position = zone.transform.position;
         Run(2);
-        zone.SendMessage("OnTriggerExit", body); // left in time
+        w.player.transform.position = Vector3.zero; // left in time
         Run(3);
         Assert.True(health.IsAlive());
-        zone.SendMessage("OnTriggerEnter", body);
+        w.player.transform.position = zone.transform.position;
         Run(2.5f);
         Assert.Equal(0, deaths);
         Run(1);
@@ -383,19 +385,21 @@ public class ProgressionTests
         floor.transform.position = new Vector3(0, 50, 0);
         var respawner = new GameObject("FallRespawner").AddComponent<FallRespawner>();
         respawner.raycastLayers = ~0;
+        var below = respawner.gameObject.AddComponent<BoxCollider>();   // a trigger under the world
+        below.isTrigger = true; below.size = new Vector3(1000, 10, 1000); below.center = new Vector3(0, -40, 0);
+        w.player.AddComponent<CapsuleCollider>();
         w.player.transform.position = new Vector3(3, -40, 4);
-        Fall(respawner, w.player.AddComponent<CapsuleCollider>());
+        Engine.Step(1f / 30f);
         Assert.Equal(new Vector3(3, 56, 4), w.player.transform.position);
 
         var crate = Falling("Crate");
         crate.attachedRigidbody.velocity = Vector3.down * 20;
-        Fall(respawner, crate);
+        Engine.Step(1f / 30f);
         Assert.Equal(new Vector3(1, 51, 2), crate.transform.position); // half a unit above the floor
         Assert.Equal(Vector3.zero, crate.attachedRigidbody.velocity);
 
         var trash = Falling("Trash");
         trash.gameObject.tag = "Trash";
-        Fall(respawner, trash);
         Engine.Step(1f / 30f);
         Assert.True(trash == null);
     }
@@ -432,8 +436,6 @@ public class ProgressionTests
     }
 
     static void Run(float seconds) { var end = Time.time + seconds; Engine.RunUntil(() => Time.time >= end); }
-
-    static void Fall(FallRespawner respawner, Collider body) => respawner.SendMessage("OnTriggerEnter", body);
 
     // A placed object fallen under the world: a body, a collider and its BO.
     static Collider Falling(string name)

@@ -30,6 +30,23 @@ public class WorldTests
 
     static void Run(float seconds) { float end = Time.time + seconds; Engine.RunUntil(() => Time.time >= end); }
 
+    // One of the triggers that follow the player (here with a kinematic body of its own), tagged `tag`, moved to `at`.
+    static void Follower(string tag, Vector3 at)
+    {
+        var go = new GameObject(tag) { tag = tag };
+        go.AddComponent<Rigidbody>().isKinematic = true;
+        go.AddComponent<SphereCollider>().isTrigger = true;
+        go.transform.position = at;
+    }
+
+    // A trigger of `size` on `c`'s object, placed at `at`.
+    static void Area(Component c, Vector3 at, float size)
+    {
+        var box = c.gameObject.AddComponent<BoxCollider>();
+        box.isTrigger = true; box.size = Vector3.one * size;
+        c.transform.position = at;
+    }
+
     // A pooled NPC as the pool holds it: inactive, with its tree, locomotion, agent and health.
     static NPC Npc(string name, Transform parent)
     {
@@ -133,7 +150,7 @@ public class WorldTests
         root.SetActive(false);
         var car = new GameObject("Car") { tag = "Vehicle" };
         car.SetActive(false);
-        car.AddComponent<CarPath>();
+        car.AddComponent<Rigidbody>(); car.AddComponent<NavMeshAgent>(); car.AddComponent<CarAI>(); // with its CarMove, CarSteer and CarPath
         var spawner = new GameObject("CarSpawner").AddComponent<CarSpawner>();
         spawner.transform.SetParent(root.transform);
         spawner.prefabs = new[] { car };
@@ -176,9 +193,10 @@ public class WorldTests
         var w = Start(g => pool = Pool("Dude", 6));
         var zone = new GameObject("Zone").AddComponent<SpawnZone>();
         zone.waypoints.Add(Waypoint(new Vector3(300, 0, 300)));
+        Area(zone, new Vector3(300, 0, 300), 100);
         Engine.Step(1 / 30f);
 
-        zone.OnTriggerEnter(new GameObject("EnterZone") { tag = "EnterZone" }.AddComponent<BoxCollider>());
+        Follower("EnterZone", new Vector3(260, 0, 260));  // the player walks into the zone
         Run(5);
 
         // Quality "High" (index 2) is past the levels: the last level, 30 fps under its 60 → range.x 3, and the cap lets one more in.
@@ -438,13 +456,14 @@ public class WorldTests
         Assert.Equal(12, points.Length);
         var point = Array.Find(points, p => p.transform.position.z == 10);
 
-        point.SendMessage("OnTriggerEnter", new GameObject("CarSpawn") { tag = "CarSpawn" }.AddComponent<SphereCollider>());
+        Follower("CarSpawn", point.transform.position);
         Run(2);
 
         Assert.Equal(1, cars.carCount);
         var car = cars.GetComponentInChildren<CarPath>();
-        Assert.Equal(point.transform.position + Vector3.up * 0.2f, car.transform.position);
         Assert.Equal(new Vector3(500, 0, 80), car.targetPosition); // set to the next waypoint, then CarPath.Start moves on once more
+        Assert.Equal(500, car.transform.position.x, 2);
+        Assert.InRange(car.transform.position.z, 25f, 80f); // and drives down the road toward it
     }
 
     // ---- npcwalk: the waypoint walk (job 43) and a line reaching the dialogue UI (job 44) ----
@@ -626,12 +645,14 @@ public class WorldTests
         var drown = w.player.GetComponent<UltimateCharacterLocomotion>().AddAbility<Opsive.UltimateCharacterController.AddOns.Swimming.Drown>();
         var shark = new GameObject("Shark").AddComponent<SharkBrain>();
         shark.child = shark.gameObject.AddComponent<SchoolChild>();
+        var water = shark.gameObject.AddComponent<SphereCollider>();  // the water it hunts in
+        water.isTrigger = true; water.radius = 18;
         shark.transform.position = new Vector3(0, 0, 20);
         string warning = null;
         EventHandler.RegisterEvent<string>("ShowError", m => warning = m);
         Engine.Step(0.1f);
 
-        shark.SendMessage("OnTriggerEnter", w.player.AddComponent<CapsuleCollider>());
+        w.player.AddComponent<CapsuleCollider>();
         w.player.transform.position = new Vector3(0, 0, 5);
         Run(0.5f);
         Assert.Equal(new Vector3(0, 0, 5), shark.child.ActiveTarget);
@@ -737,16 +758,18 @@ public class WorldTests
         var prefab = new GameObject("Teddy");
         prefab.SetActive(false);
         prefab.AddComponent<Rigidbody>();
+        prefab.AddComponent<BoxCollider>();
         prefab.AddComponent<BehaviorTree>();
         prefab.AddComponent<NPCOnKilledEvent>().onKilledEventID = "ted";
         var teddy = teddies.pool.Spawn(prefab.AddComponent<SpawnedObjectBase>().transform).GetComponent<SpawnedObjectBase>();
         teddy.Setup(teddies, null); // as its spawn (held to Dec 14–31 by CanActivate) does
         var home = new GameObject("TeddyHome").AddComponent<TeddyTrigger>();
         home.spawner = teddies; home.target = home.gameObject;
+        Area(home, new Vector3(10, 0, 10), 2);
         int saved = 0;
         EventHandler.RegisterEvent("OnTeddySaved", () => saved++);
 
-        home.SendMessage("OnTriggerEnter", teddy.gameObject.AddComponent<BoxCollider>());
+        teddy.transform.position = home.transform.position;    // led home
         Run(4.5f);
         Assert.Equal(0, saved);
         Run(1);
