@@ -32,7 +32,7 @@ namespace UnityEngine
             RunStarts();
             // As Unity does: as many fixed steps as fit in the time that has passed, each FixedUpdate then the physics.
             Time.inFixedStep = true;
-            while (Time.fixedTime + Time.fixedDeltaTime <= Time.time)
+            while (Time.fixedDeltaTime > 0f && Time.fixedTime + Time.fixedDeltaTime <= Time.time)
             {
                 Time.fixedTime += Time.fixedDeltaTime;
                 foreach (var mb in Live()) if (started.Contains(mb)) Call(mb, "FixedUpdate", null);
