@@ -292,8 +292,8 @@ public class ShopTests
         Assert.Equal(1, w.main.XP);
     }
 
-    [Fact]
-    public void StreetDeal_AcceptedPriceFallsWithAskedPriceAndQuality_RefusalChangesNoCashOrStock()
+    // A customer on the street who wants a deal, offered 10 kush, as ActionOfferDeal and the HUD inventory leave it.
+    NPCCustomer StreetDeal()
     {
         GameScenes.Fresh(); Start();
         w.main.Inventory.Add(kush, 100, 10);
@@ -304,6 +304,13 @@ public class ShopTests
         Assert.True(Act<ActionOfferDeal>().IsAvailable(w.player, c.gameObject));
         c.transaction = NPCCustomer.Transaction.Deal;
         EventHandler.ExecuteEvent<InventoryItem>(c.gameObject, "UseInventoryItem", w.main.Inventory.GetInventoryItem(kush));
+        return c;
+    }
+
+    [Fact]
+    public void StreetDeal_AcceptedPriceFallsWithAskedPriceAndQuality_RefusalChangesNoCashOrStock()
+    {
+        var c = StreetDeal();
         Assert.Equal(10, c.deal.optimalPrice); // the street price is capped at the sale price
         group.thcLevel = 24; // the top quality band makes THC 20 count as 24
 
@@ -333,14 +340,7 @@ public class ShopTests
     [Fact]
     public void Job31_TrySell_StreetDealSoldAtTheStreetPrice()
     {
-        GameScenes.Fresh(); Start();
-        w.main.Inventory.Add(kush, 100, 10);
-        var c = Customer();
-        c.Interact(w.player);
-        c.deal = SimpleBrain.Instance.GetWantedDeal(c);
-        c.state = NPCCustomer.State.Dealing;
-        c.transaction = NPCCustomer.Transaction.Deal;
-        EventHandler.ExecuteEvent<InventoryItem>(c.gameObject, "UseInventoryItem", w.main.Inventory.GetInventoryItem(kush));
+        var c = StreetDeal();
         DealUI().Show(c); // asks the street price, which the customer always takes
         int cash = w.main.Cash;
         Use(Act<ActionTrySell>(), c.gameObject);
