@@ -18,6 +18,13 @@ public class AdRewardsTracker : MonoBehaviour
         MessageDispatcher.AddListener("rewardedAdFinished", OnAdFinished);
     }
 
+    private void OnDisable()
+    {
+        MessageDispatcher.RemoveListener("multiplyCashAd", OnMultiplyCash);
+        MessageDispatcher.RemoveListener("rewardedAdFailed", OnAdFailed);
+        MessageDispatcher.RemoveListener("rewardedAdFinished", OnAdFinished);
+    }
+
     private void OnAdFinished(IMessage rMessage)
     {
         // Results for other ad IDs are ignored, so several trackers can share these message names.
