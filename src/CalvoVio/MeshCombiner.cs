@@ -59,6 +59,7 @@ public class MeshCombiner
         int startIndex = 0;
         for (int i = 0; i < meshes.Length; i++)
         {
+            if (meshes[i] == null) continue;
             for (int j = 0; j < meshes[i].vertexCount; j++)
             {
                 // i referrs to the mesh. See i>0 for the actual index check. The bone weights are recalculated based on the new bones.
@@ -110,6 +111,7 @@ public class MeshCombiner
             startIndex = 0;
             for (int i = 0; i < meshes.Length; ++i)
             {
+                if (meshes[i] == null) continue;
                 int vertexCount = meshes[i].vertexCount;
                 if (item.Value[i] == 0) {
                     // If the mesh doesn't contain the specified blend shape name then add a blank delta for the region.
