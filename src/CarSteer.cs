@@ -417,7 +417,7 @@ public class CarSteer : MonoBehaviour
             var car = hit.rigidbody.gameObject.GetCachedComponent<CarAI>();
             // isAvoiding is set by collisions, and while it is set every vehicle hit steers the
             // car away.
-            if (isAvoiding || (myCar.carDirection == CarAI.Direction.Left &&
+            if (isAvoiding || (myCar.carDirection == CarAI.Direction.Left && car != null &&
                 (hit.distance < rayLength * 0.8f && Mathf.Abs(angle) < 10 && 
                 (IsCarHeadOn(myCar, car) || IsCarSideways(myCar, car)) ||
                 (Mathf.Abs(angle) > 10 && (IsCarInFrontAndSameDirection(myCar, car) || IsCarSideways(myCar, car))))))
