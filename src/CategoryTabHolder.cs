@@ -29,7 +29,16 @@ public class CategoryTabHolder : ItemHolder<Category>, IPointerEnterHandler, IPo
     public override void OnInit(ListAdapter<Category> listAdapter, Category item)
     {
         base.OnInit(listAdapter, item);
+        EventHandler.UnregisterEvent<Category>((listAdapter as CategoryTabList).parentObject, "OnCategoryChanged", OnCategoryChanged);
         EventHandler.RegisterEvent<Category>((listAdapter as CategoryTabList).parentObject, "OnCategoryChanged", OnCategoryChanged);
+    }
+
+    private void OnEnable()
+    {
+        if (listAdapter == null) return;
+        var parent = (listAdapter as CategoryTabList).parentObject;
+        EventHandler.UnregisterEvent<Category>(parent, "OnCategoryChanged", OnCategoryChanged);
+        EventHandler.RegisterEvent<Category>(parent, "OnCategoryChanged", OnCategoryChanged);
     }
 
     /// <summary>
