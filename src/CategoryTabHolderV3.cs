@@ -29,7 +29,19 @@ public class CategoryTabHolderV3 : ItemHolder<Category>, IPointerEnterHandler, I
     public override void OnInit(ListAdapter<Category> listAdapter, Category item)
     {
         base.OnInit(listAdapter, item);
+        EventHandler.UnregisterEvent<Category>((listAdapter as CategoryTabList).parentObject, "OnCategoryChanged", OnCategoryChanged);
         EventHandler.RegisterEvent<Category>((listAdapter as CategoryTabList).parentObject, "OnCategoryChanged", OnCategoryChanged);
+    }
+
+    private void OnEnable()
+    {
+        var tabList = listAdapter as CategoryTabList;
+        if (tabList == null)
+        {
+            return;
+        }
+        EventHandler.UnregisterEvent<Category>(tabList.parentObject, "OnCategoryChanged", OnCategoryChanged);
+        EventHandler.RegisterEvent<Category>(tabList.parentObject, "OnCategoryChanged", OnCategoryChanged);
     }
 
     private void OnDisable()
