@@ -17,6 +17,11 @@ public class ComboSystem : MonoBehaviour
         MessageDispatcher.AddListener("onMergeProduct", OnMerge);
     }
 
+    void OnDestroy()
+    {
+        MessageDispatcher.RemoveListener("onMergeProduct", OnMerge);
+    }
+
     void OnMerge(IMessage rMessage)
     {
         // Merges while this object is inactive are dropped and start no combo.
