@@ -64,6 +64,10 @@ public class Computer : MonoBehaviour, IInteractableTarget, IInteractableMessage
 
     public void StopInteracting(GameObject character)
     {
-        character.GetCachedComponent<UltimateCharacterLocomotion>().GetAbility<LookAtObject>().Target = null;
+        var ability = character.GetCachedComponent<UltimateCharacterLocomotion>().GetAbility<LookAtObject>();
+        if (ability != null)
+        {
+            ability.Target = null;
+        }
     }
 }
