@@ -78,7 +78,7 @@ public class ConvinceCustomer : Action
         {
             chance = 0.1f;
         }
-        chance = 1f;
+        chance = Mathf.Min(chance, 1f);
         // On success the customer is marked and sent into the shop and the Happy animation is
         // chosen; otherwise Sad.
         if(Random.Range(0.0f,1.0f) < chance)

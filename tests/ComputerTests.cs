@@ -768,10 +768,11 @@ public class ComputerTests
         var w = GameScenes.StartAndWait(onSceneLoaded: x => npc = AddStaff(x));
         var S = BehaviorDesigner.Runtime.Tasks.TaskStatus.Success;
         Hire(w, npc, Stat.Type.SkillPromote);
+        npc.Data.GetSkill(Stat.Type.SkillPromote).value = 2;
         var thc = ScriptableObject.CreateInstance<Value>(); thc.type = Value.Type.THC;
         w.joint.itemValues.Add(new ItemValue { valueType = thc, value = 10 });
         npc.Inventory.Add(w.joint, 100, 2);
-        // A promoter smokes a joint of its own (Stoned + THC × 5 × quality), then talks a passer-by into the shop.
+        // A promoter of skill 2 smokes a joint of its own (Stoned + THC × 5 × quality), then talks a passer-by into the shop: chance 2 × 0.01 × 50 = 1.
         Assert.Equal(S, Tick(new SmokeUp { consumable = new SharedInventoryItem() }, npc));
         Assert.Equal(1, npc.Inventory.Quantity(w.joint));
         Assert.Equal(50, npc.Data.GetStat(Stat.Type.Stoned).value);
