@@ -18,6 +18,12 @@ public class FireworksSpawner : MonoBehaviour
         EventHandler.RegisterEvent("PopOff", Pop);
     }
 
+    private void OnDestroy()
+    {
+        EventHandler.UnregisterEvent("OnGameReady", OnReady);
+        EventHandler.UnregisterEvent("PopOff", Pop);
+    }
+
     private void OnReady()
     {
     }
