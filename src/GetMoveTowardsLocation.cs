@@ -44,6 +44,10 @@ public class GetMoveTowardsLocation : Action
 
         var locs = targetObject.Value.GetCachedComponents<MoveTowardsLocation>();
         var loc = GetClosestStartLocation(locs);
+        if (loc == null)
+        {
+            return TaskStatus.Failure;
+        }
         targetPosition.Value = loc.TargetPosition;
 
         // Set on the ability so the location it starts from matches the position written above.
