@@ -19,6 +19,11 @@ public class IndoorColliderReceiver : MonoBehaviour
         EventHandler.ExecuteEvent<IndoorColliderReceiver>("GetIndoorCollider", this);
     }
 
+    void OnDestroy()
+    {
+        EventHandler.UnregisterEvent<Collider>("AssignIndoorCollider", AssignCollider);
+    }
+
     public void AssignCollider(Collider collider)
     {
         // Duplicates are skipped so the particle trigger never gets the same collider twice.
