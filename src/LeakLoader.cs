@@ -15,7 +15,7 @@ public class LeakLoader : MonoBehaviour
     void UnloadAllScenesExcept(string sceneName)
     {
         int sceneCount = SceneManager.sceneCount;
-        for (int i = 0; i < sceneCount; i++)
+        for (int i = sceneCount - 1; i >= 0; i--)
         {
             Scene scene = SceneManager.GetSceneAt(i);
             if (scene.name != sceneName)
