@@ -160,7 +160,7 @@ public class ListAdapter<IT> : MonoBehaviour
         if (index < 0 || index >= Data.Count || index >= holders.Count) return;
 
         // Notify the item that is going to be inactive.
-        if (activeIndex >= 0 && activeIndex < Data.Count && holders[activeIndex] != null)
+        if (activeIndex >= 0 && activeIndex < Data.Count && activeIndex < holders.Count && holders[activeIndex] != null)
         {
             holders[activeIndex].OnSelected(false);
         }
