@@ -24,16 +24,17 @@ namespace LordaDex
 		/// </summary>
 		public static List<T> GetRandomIn<T>( List<T> list, int nb) where T : class
 		{
-			// This only logs. The result is capped at list.Count items.
+			// This only logs. The result is capped at the number of distinct items in the list.
 			if( list.Count < nb )
 			{
 				Debug.LogError( "Can not get that much object." );
 			}
 
 			List<T> result = new List<T>();
+			int distinctCount = new HashSet<T>( list ).Count;
 
 			// Picks are distinct by equality, so no element appears twice in the result.
-			while( result.Count < nb && result.Count < list.Count )
+			while( result.Count < nb && result.Count < distinctCount )
 			{
 				// Pick a random element in the list.
 				int position = UnityEngine.Random.Range( 0, list.Count );
