@@ -305,6 +305,8 @@ public class MovableBase : MonoBehaviour, IMovable
         }
 
         moveState = MoveState.Stopped;
+        collisions.Clear();
+        activeCollisions = 0;
         // rendererFader comes from StartMove, so StopMove must not run on an item that was never
         // started.
         rendererFader.SetFade(false);
@@ -366,9 +368,10 @@ public class MovableBase : MonoBehaviour, IMovable
         }
         else
         {
-            // Exact float comparison: only walls facing exactly 0 or 180 degrees keep z; every
-            // other angle keeps x.
-            if (Mathf.Abs(targetRotation.eulerAngles.y) == 180 || targetRotation.eulerAngles.y == 0)
+            // Walls facing mostly along z (near 0 or 180 degrees) keep z; walls facing mostly
+            // along x keep x.
+            Vector3 facing = targetRotation * Vector3.forward;
+            if (Mathf.Abs(facing.z) >= Mathf.Abs(facing.x))
             {
                 result.z = position.z;
             }
