@@ -29,6 +29,10 @@ public class MoveObject : DetectObjectAbilityBase
             return false;
         }
 
+        // The candidate follows the object detected now, which a later trigger exit may have changed.
+        if (m_DetectedObject != null) {
+            m_Movable = m_DetectedObject.GetCachedComponent<IMovable>();
+        }
         if (m_Movable == null || !m_Movable.CanStart(m_GameObject)) {
             return false;
         }
@@ -46,7 +50,7 @@ public class MoveObject : DetectObjectAbilityBase
         if (!base.ValidateObject(obj, fromTrigger)) {
             return false;
         }
-        if (m_Movable != null) {
+        if (IsActive && m_Movable != null) {
             // Once a movable is held, only that same object validates.
             return m_Movable.m_GameObject == obj;
         } else if ((m_Movable = obj.GetCachedComponent<IMovable>()) != null) {
