@@ -63,7 +63,7 @@ public class NavmeshMecanim : MonoBehaviour {
         agent.nextPosition = transform.position;
        
         float velocity = Vector3.Project(agent.desiredVelocity, transform.forward).magnitude;
-        float turn = Mathf.Atan2(agent.desiredVelocity.x, agent.desiredVelocity.z);
+        float turn = FindAngle(transform.forward, agent.desiredVelocity, transform.up);
 
         anim.SetFloat(turnId, turn, .1f, Time.deltaTime);
 
@@ -101,10 +101,10 @@ public class NavmeshMecanim : MonoBehaviour {
                     // on.
                     agent.updatePosition = true;
                 }
-                // Speed is normalised by speedIncrement; for example, a desired speed of 3 with
-                // the default increment of 3 gives 1.
-                anim.SetFloat(speedId, agent.desiredVelocity.magnitude / speedIncrement, 0.5f, Time.deltaTime);
             }
+            // Speed is normalised by speedIncrement; for example, a desired speed of 3 with
+            // the default increment of 3 gives 1.
+            anim.SetFloat(speedId, agent.desiredVelocity.magnitude / speedIncrement, 0.5f, Time.deltaTime);
         }
     }
     /// <summary>
