@@ -177,9 +177,9 @@ public class NavmeshMecanimRoot : MonoBehaviour {
 
         m_ForwardAmount = move.z;
 
-        // FindAngle returns radians, so with a deadZone of 10 nearly any heading falls inside it
-        // and the turn amount is cleared.
-        if (Mathf.Abs(FindAngle(transform.forward, agent.desiredVelocity, transform.up)) < deadZone)
+        // FindAngle returns radians, so the angle is converted to degrees before comparing with
+        // deadZone; headings inside it clear the turn amount.
+        if (Mathf.Abs(FindAngle(transform.forward, agent.desiredVelocity, transform.up) * Mathf.Rad2Deg) < deadZone)
         {
             m_TurnAmount = 0.0f;
         }
