@@ -156,7 +156,10 @@ namespace Opsive.UltimateCharacterController.Character.Abilities.AI
                     {
                         // Rotation follows the agent's actual velocity rather than the desired one
                         // chosen above.
-                        targetRotation = Quaternion.LookRotation(m_NavMeshAgent.velocity, m_CharacterLocomotion.Up);
+                        if (m_NavMeshAgent.velocity.sqrMagnitude > 0)
+                        {
+                            targetRotation = Quaternion.LookRotation(m_NavMeshAgent.velocity, m_CharacterLocomotion.Up);
+                        }
                         normalizedVelocity = Quaternion.Inverse(targetRotation) * m_NavMeshAgent.velocity;
                     }
                     else
@@ -166,7 +169,11 @@ namespace Opsive.UltimateCharacterController.Character.Abilities.AI
 
                     // The NavMeshAgent character should still move at the desired velocity, even if the magninute is greater than 1. However,
                     // if the magnitude is within the range [0, 1] then that is a useful indication on the speed the character should move.
-                    if ((normalizedVelocity.sqrMagnitude > 1 && !AutoSpeedChange) || normalizedVelocity.sqrMagnitude > (m_NavMeshAgent.speed * m_NavMeshAgent.speed))
+                    if (normalizedVelocity.sqrMagnitude > 1 && !AutoSpeedChange)
+                    {
+                        normalizedVelocity.Normalize();
+                    }
+                    else if (normalizedVelocity.sqrMagnitude > (m_NavMeshAgent.speed * m_NavMeshAgent.speed))
                     {
                         normalizedVelocity.Normalize();
                         normalizedVelocity *= m_NavMeshAgent.speed;
