@@ -64,11 +64,11 @@ namespace Opsive.UltimateCharacterController.Character.Abilities.Items
         // Can the ability be started?
         public override bool CanStartAbility()
         {
-            // The ability can be started if the super call returns false and if there is a previously equipped item.
+            // The ability can be started if the super call returns true and if there is a previously equipped item.
             if (!base.CanStartAbility())
             {
                 UnityEngine.Debug.Log("Force start ability");
-                return true;
+                return false;
             }
             if (m_PrevItemSetIndex == -1)
             {
