@@ -88,8 +88,8 @@ namespace Opsive.UltimateCharacterController.Character.Abilities.Items
         // Can the ability be started?
         public override bool CanStartAbility()
         {
-            // The ability can be started if the super call returns false and if there is a previously equipped item.
-            if (!base.CanStartAbility()) { return true; }
+            // The ability can be started if the super call returns true and if there is a previously equipped item.
+            if (!base.CanStartAbility()) { return false; }
             if (m_PrevItemSetIndex == -1) { return false; }
             return m_PrevItemSetIndex != m_ItemSetManager.GetDefaultItemSetIndex(m_ItemSetCategoryIndex);
         }
