@@ -78,6 +78,8 @@ namespace Opsive.UltimateCharacterController.Character.Abilities
             localLookDirection.y = 0;
             lookDirection = MathUtility.TransformDirection(localLookDirection, characterRotation);
             var desiredRotation = Quaternion.LookRotation(lookDirection, characterRotation * Vector3.up);
+            // With no RotateSpeed set (a plain StartAbility) the character turns fully at once.
+            if (RotateSpeed > 0) { desiredRotation = Quaternion.Slerp(characterRotation, desiredRotation, RotateSpeed * Time.deltaTime); }
 
             // DeltaRotation is relative to the current transform rotation, so the desired world
             // rotation is converted into a local delta.
