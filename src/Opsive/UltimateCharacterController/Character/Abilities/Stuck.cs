@@ -123,6 +123,7 @@ namespace Opsive.UltimateCharacterController.Character.Abilities
                         return false;
                     }
                 }
+                return false;
             }
             if(m_CanStartTime != -1)
             {
