@@ -44,6 +44,7 @@ namespace Opsive.UltimateCharacterController.Items.Actions
 
         public override bool CanUseItem(ItemAbility itemAbility, UseAbilityState abilityState)
         {
+            m_BongObject = null;
             if (Movable != null)
             {   
                 m_BongObject = Movable.m_GameObject.GetCachedComponent<BongObject>();
@@ -59,6 +60,9 @@ namespace Opsive.UltimateCharacterController.Items.Actions
             // slow motion or pause.
             startedUse = Time.realtimeSinceStartup;
             m_BongObject.StartedConsuming();
+            if (isSmoking) {
+                EnableSmoke(false);
+            }
             isSmoking = false;
             
             // A pending inhale or exhale from an earlier use is cancelled, so a quick re-use
