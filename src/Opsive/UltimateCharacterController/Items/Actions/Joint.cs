@@ -63,7 +63,7 @@ namespace Opsive.UltimateCharacterController.Items.Actions
                 m_JointObject = Movable.m_GameObject.GetCachedComponent<JointObject>();
             }
 
-            if (m_JointObject == null) {
+            if (Movable == null || m_JointObject == null) {
                 return false;
             }
             return base.CanUseItem(itemAbility, abilityState) && m_JointObject.CanConsume();
