@@ -54,6 +54,8 @@ public class ProductManager : MonoBehaviour
         MessageDispatcher.RemoveListener("onMergeProduct", OnMergeProduct);
         MessageDispatcher.RemoveListener("onTutorialDone", OnTutorial);
         MessageDispatcher.RemoveListener("onUpgraded", OnUpgraded);
+        MessageDispatcher.RemoveListener("onNewItemAdded", OnUpgraded);
+        MessageDispatcher.RemoveListener("onReward", OnReward);
     }
 
     void Start()
