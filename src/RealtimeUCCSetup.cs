@@ -98,9 +98,11 @@ public class RealtimeUCCSetup : Singleton<RealtimeUCCSetup>
 
     void DestroyAndReparent(GameObject template, GameObject model)
     {
-        // Destroy is deferred, so for the rest of this frame GetChild(0) still returns the old
-        // child, not the model.
-        Destroy(template.transform.GetChild(0).gameObject);
+        // Destroy is deferred, so the old child is detached first; otherwise it would stay in the
+        // template's hierarchy for the rest of this frame.
+        Transform oldChild = template.transform.GetChild(0);
+        oldChild.SetParent(null);
+        Destroy(oldChild.gameObject);
         model.transform.SetParent(template.transform);
 
         template.name = model.name + "_TP";
