@@ -31,6 +31,8 @@ public class RestockDisplay : Action
 
 		if (targetDisplay.Value != null)
 			display = targetDisplay.Value.GetCachedComponent<DisplayObject>();
+		else
+			display = null;
 	}
 
 
