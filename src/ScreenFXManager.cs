@@ -53,6 +53,7 @@ public class ScreenFXManager : MonoBehaviour
             // A duplicate effectType makes Add throw here.
             settings.Add(f.effectType, f);
         }
+        SetupCallBacks();
     }
 
     FXSettings Effect(FXSettings.Type type)
