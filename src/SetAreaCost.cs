@@ -25,7 +25,7 @@ public class SetAreaCost : Action
         {
             // Changes the cost for this agent only; higher cost makes paths avoid that area when
             // cheaper routes exist.
-            navMeshAgent.SetAreaCost(3, priority.Value);
+            navMeshAgent.SetAreaCost(area, priority.Value);
             return TaskStatus.Success;
         }
         return TaskStatus.Failure;
