@@ -141,12 +141,12 @@ public class SkinnedMeshMerger : MonoBehaviour
                     if (isBase)
                     { //we're dealing with a mesh that isn't basis and has a non-standard number of blendshapes
                         l = -1;
-                        if (sharedMesh.blendShapeCount > j)
+                        if (sharedMesh.blendShapeCount > 0)
                         {
-                            string bsName1 = sharedMesh.GetBlendShapeName(j);
-                            for (int q = 0; q < blendFrames.Count; q++)
+                            string bsName1 = blendFrames[j][0].name;
+                            for (int q = 0; q < sharedMesh.blendShapeCount; q++)
                             {
-                                if (blendFrames[q][0].name == bsName1)
+                                if (sharedMesh.GetBlendShapeName(q) == bsName1)
                                 {
                                     l = q;
                                     break;
@@ -158,7 +158,7 @@ public class SkinnedMeshMerger : MonoBehaviour
                     int frameCount1 = l > -1 && sharedMesh.blendShapeCount > l ? sharedMesh.GetBlendShapeFrameCount(l) : 0;
                     if (l >= 0 && k < frameCount1)
                     {
-                        sharedMesh.GetBlendShapeFrameVertices(j, k, deltaVertices, deltaNormals, deltaTangents);
+                        sharedMesh.GetBlendShapeFrameVertices(l, k, deltaVertices, deltaNormals, deltaTangents);
                     }
 
                     BlendShapeFrame frame = blendFrames[j][k];
@@ -207,7 +207,7 @@ public class SkinnedMeshMerger : MonoBehaviour
             CombineInstance ci = new CombineInstance();
             ci.mesh = smr.sharedMesh;
             vertsPerInstance[i] = ci.mesh.vertexCount;
-            ci.transform = smr.transform.localToWorldMatrix;
+            ci.transform = transform.worldToLocalMatrix * smr.transform.localToWorldMatrix;
             combineInstances.Add(ci);
         }
 
@@ -219,7 +219,7 @@ public class SkinnedMeshMerger : MonoBehaviour
         {
             // The bind pose is taken while this object sits at the origin with identity rotation,
             // so it is relative to this object's space.
-            binds.Add(combineBones[i].worldToLocalMatrix * transform.worldToLocalMatrix);
+            binds.Add(combineBones[i].worldToLocalMatrix * transform.localToWorldMatrix);
         }
 
         Mesh smrMesh = new Mesh();
@@ -256,6 +256,9 @@ public class SkinnedMeshMerger : MonoBehaviour
         finalSMR.sharedMesh.boneWeights = boneWeights.ToArray();
         finalSMR.sharedMesh.bindposes = binds.ToArray();
         finalSMR.sharedMesh.RecalculateBounds();
+
+        transform.position = cachePos;
+        transform.rotation = cacheRot;
 
         return finalSMR;
     }
