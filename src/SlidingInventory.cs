@@ -86,7 +86,7 @@ public abstract class SlidingInventory<IT> : ListAdapter<IT> {
 
     // Snap to current holder
     private void SnapToItem() {
-        if (snapToCenter && scroll.velocity.x < 0.1 && !isScrolling) {
+        if (snapToCenter && Mathf.Abs(scroll.velocity.x) < 0.1 && !isScrolling) {
             // Closes slideSpeed * deltaTime of the gap each frame, about 16% at 10 and 60 fps.
             content.anchoredPosition = Vector2.Lerp(
                 content.anchoredPosition,
@@ -111,6 +111,7 @@ public abstract class SlidingInventory<IT> : ListAdapter<IT> {
         if (Data.Count < 1 || !gameObject.activeInHierarchy) return;
 
         if (scrollRoutine != null) StopCoroutine(scrollRoutine);
+        isScrolling = false;
 
         SetActiveIndex(index);
 
