@@ -15,6 +15,7 @@ public class StartMoveTowardsLocation : Action
 	public override void OnStart()
 	{
 		base.OnStart();
+		isMoving = false;
 		character = gameObject.GetCachedComponent<UltimateCharacterLocomotion>();
 
 		if (character != null)
@@ -33,8 +34,7 @@ public class StartMoveTowardsLocation : Action
 			// The ability is started only on the first update, and later updates just poll
 			// IsActive.
 			moveTowards.StartAbility();
-			// isMoving stays set if the task is aborted mid-move, so the next run will not restart
-			// the ability.
+			// isMoving is cleared in OnStart, so each new run starts the ability again.
 			isMoving = true;
 			return TaskStatus.Running;
 		}
