@@ -52,7 +52,7 @@ public class SteerLogic1 : MonoBehaviour
 
 		// foward ray
 		Vector3 sensorStartPos = transform.TransformDirection(new Vector3(0f, 0f, 1f));
-		Vector3 rayCastStart = new Vector3(transform.localPosition.x, transform.position.y + 0.4f, transform.localPosition.z);
+		Vector3 rayCastStart = new Vector3(transform.position.x, transform.position.y + 0.4f, transform.position.z);
 		RaycastHit sensorHit;
 		// Only the forward ray decides a full stop. Its vehicle braking uses priority 2, so
 		// avoidSpeedInput can reach -2; a car at 5 units gives Lerp(-2, 0, 5/20) = -1.5.
@@ -282,7 +282,7 @@ public class SteerLogic1 : MonoBehaviour
 		if (closeHitCount > 3f || (closeHitCount > 2f && closestCar == null) ||
 			(closestCarDistance < 3.5f && (closeHitCount > 2f || (closeHitCount > 1f && (IsCarSideways(myCar, closestCar) == true || IsCarHeadOn(myCar, closestCar) == true)))))
 		{
-			if (avoidSteerInput < -1f || myCar.stop == true)
+			if (avoidSpeedInput < -1f || myCar.stop == true)
 			{
 				stuckTime += Time.fixedDeltaTime;
 
