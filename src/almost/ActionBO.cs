@@ -27,6 +27,7 @@ namespace almost
 
         public override void StartAction(GameObject player, GameObject target)
         {
+            if (!IsAvailable(player, target)) return;
             base.StartAction(player, target);
             StartAction(player, GetBO(target));
             // Sends OnInteract with a null target, ending the interaction after the action.
