@@ -16,9 +16,9 @@ namespace almost
 
         public override bool IsAvailable(GameObject player, BO bo)
         {
-            // With isPot, a non-pot bo throws on the cast.
+            // With isPot, a non-pot bo is not offered.
             return bo.itemData != null && !string.IsNullOrEmpty(bo.itemData.soName) && bo.itemData.Item != null 
-                   && bo.itemData.Quality <= 0 && (!isPot || (bo as PotObject).Weed == null);
+                   && bo.itemData.Quality <= 0 && (!isPot || (bo is PotObject pot && pot.Weed == null));
         }
 
         public override void StartAction(GameObject player, BO bo)
