@@ -48,7 +48,8 @@ namespace almost
 
 		public override void StartAction(GameObject player, BO bo)
 		{
-			// po comes from the last IsAvailable call.
+			// po comes from the object passed in.
+			po = bo as ProductionObject;
 			if(po != null) 
 				po.PickupProduct();
 		}
