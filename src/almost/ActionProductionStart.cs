@@ -46,7 +46,7 @@ namespace almost
 
 		public override void StartAction(GameObject player, BO bo)
 		{
-			
+			po = bo as ProductionObject;
 			if(po != null) {
 			if (po.CanStart)
 				po.StartWorking();
