@@ -14,9 +14,9 @@ namespace almost
         BO bo;
 
         public override bool IsAvailable (GameObject player, BO bo) {
-        // The cast yields null for objects that are not a SetupObject, and reading OptionsMode on
-        // it throws.
-        if (bo == null || bo.IsPickedUp || !(bo as SetupObject).OptionsMode)
+        // The cast yields null for objects that are not a SetupObject, so those are rejected
+        // before OptionsMode is read.
+        if (bo == null || bo.IsPickedUp || !(bo is SetupObject) || !(bo as SetupObject).OptionsMode)
 			return false;
     
 		return true;
