@@ -33,6 +33,7 @@ namespace almost
 				else
 					return (bo as IConsumable).CanConsume();
 			} else {
+				smoke = null;
 				//check if bo is consumable
 				if (bo is IConsumable && (bo as IConsumable).IsConsumed)
 						return true;
@@ -41,12 +42,12 @@ namespace almost
 		}
 
 		/// <summary>
-		/// smoke is set only on the Hold path; other action types leave it null or stale, which
-		/// makes this call unsafe.
+		/// smoke is set only on the Hold path; other action types leave it null, so the call
+		/// is skipped for them.
 		/// </summary>
 		public override void StartAction(GameObject player, BO bo)
 		{
-			if(smoke.CanStartAbility())
+			if(smoke != null && smoke.CanStartAbility())
 				smoke.StartAbility();
 		}
 	}
