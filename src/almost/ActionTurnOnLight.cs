@@ -16,8 +16,7 @@ namespace almost
 
         public override bool IsAvailable(GameObject player, BO bo)
         {
-            // Caches the cast for StartAction, which relies on IsAvailable having run first on the
-            // same object; a non-light leaves it null.
+            // Caches the cast of the checked object; a non-light leaves it null.
             light = bo as LightObject;
             return base.IsAvailable(player, bo);
         }
@@ -32,6 +31,7 @@ namespace almost
 
         public override void StartAction(GameObject player, BO bo)
         {
+            light = bo as LightObject;
             if (light != null)
             {
                 // Each use flips the current state, so one action serves both on and off.
