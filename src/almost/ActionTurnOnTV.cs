@@ -16,7 +16,7 @@ namespace almost
 
         public override bool IsAvailable(GameObject player, BO bo)
         {
-            // Cached here for StartAction, so IsAvailable must run first on the same object.
+            // Cached here; StartAction reads the TV from its own argument.
             tv = bo as TVObject;
             // A TV that is on and in use cannot be switched, so it is not turned off while someone
             // is using it.
@@ -37,6 +37,7 @@ namespace almost
 
         public override void StartAction(GameObject player, BO bo)
         {
+            TVObject tv = bo as TVObject;
             if(tv != null)
             {
                 // Flips the current state, giving one action for both on and off.
