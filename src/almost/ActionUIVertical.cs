@@ -63,7 +63,7 @@ namespace almost
             // Only registered when a target already exists at enable time; a target set later gets
             // no cancel listener from this method.
             if (target != null)
-                EventHandler.RegisterEvent(target.gameObject, "OnInterractCancel", Hide);
+                SetCancelTarget(target.gameObject);
             EventHandler.RegisterEvent<ActionBase, bool>(Singleton<Main>.Instance.Player, "OnShowSecondary", OnShowSecondary);
         }
 
@@ -72,10 +72,22 @@ namespace almost
             EventHandler.UnregisterEvent<GameObject, GameObject>(Singleton<Main>.Instance.Player, "OnInteract", OnInteract);
             EventHandler.UnregisterEvent("OnCancel", Hide);
             EventHandler.UnregisterEvent<ActionBase>("StartAction", StartAction);
-            if (target != null && target.gameObject != null)
-                EventHandler.UnregisterEvent(target.gameObject, "OnInterractCancel", Hide);
+            EventHandler.UnregisterEvent(Singleton<Main>.Instance.Player, "UpdateActions", GetNewActionData);
+            SetCancelTarget(null);
             EventHandler.UnregisterEvent<IActionProvider, bool>("OnShowActions", OnShowActions);
             EventHandler.UnregisterEvent<ActionBase, bool>(Singleton<Main>.Instance.Player, "OnShowSecondary", OnShowSecondary);
+        }
+
+        private GameObject cancelTarget;
+
+        private void SetCancelTarget(GameObject newTarget)
+        {
+            if (ReferenceEquals(cancelTarget, newTarget)) return;
+            if (cancelTarget != null)
+                EventHandler.UnregisterEvent(cancelTarget, "OnInterractCancel", Hide);
+            cancelTarget = newTarget;
+            if (cancelTarget != null)
+                EventHandler.RegisterEvent(cancelTarget, "OnInterractCancel", Hide);
         }
 
         private void Update()
@@ -137,6 +149,7 @@ namespace almost
         {
             this.character = character;
             this.target    = target;
+            if (isActiveAndEnabled) SetCancelTarget(target);
 
             //  обновляем данные, если все правильно
             if (target == null || target.GetCachedComponent<IActionProvider>() == null || target.GetCachedComponent<IActionProvider>().Actions == null)
@@ -158,13 +171,13 @@ namespace almost
         {
             if (isShow) // события старта использования поинта
             {
-                // IsEnabled is cleared so the FadeIn inside RefreshButtons runs again for the new
-                // provider.
-                IsEnabled = false;
                 // Repeated show events from the same provider are ignored to avoid rebuilding the
                 // buttons.
                 if (actionProvider != provider)
                 {
+                    // IsEnabled is cleared so the FadeIn inside RefreshButtons runs again for the new
+                    // provider.
+                    IsEnabled = false;
                     actionProvider = provider;
                     GetNewActionData();
                     Show();
