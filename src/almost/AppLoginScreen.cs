@@ -99,6 +99,7 @@ namespace almost
 
         public void OnLoggedIn()
         {
+            isLoggedIn = true;
             // Fades the blur out over one second while the callback runs at once, without waiting
             // for the fade.
             DOTween.To(() => Progress, x => Progress = x, 0, 1).OnComplete(() =>
