@@ -84,7 +84,7 @@ namespace almost
 		{
 			if (itemData == null) return;
 			PlayPlacementSound();
-			if (parentBO != null)
+			if (parentObject != null)
 				Debug.Log("Placed on object " + parentObject + " has Bo : " + parentObject.GetComponent<BO>());
 
 			if (Manager != null)
