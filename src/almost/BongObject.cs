@@ -118,7 +118,14 @@ namespace almost
                 ConsumableRemaining = weedRequired;
                 (m_Movable as MovableCarry).BlockPlacement = true;
 
-                AnimateWeedSelection();
+                if (character)
+                {
+                    AnimateWeedSelection();
+                }
+                else
+                {
+                    finishedPacking = true;
+                }
             }
             else
             {
