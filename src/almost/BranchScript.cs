@@ -174,6 +174,7 @@ namespace almost
             GameObject crown = Instantiate(this.strain.Crown, pos, rot, parent);
             crown.transform.localRotation = rot;
             var part = crown.AddComponent<Part>();
+            crown.transform.parent = transform;
             // The crown's range begins 0.3 below its relative height, so it starts growing before
             // leaves at the same height.
             part.Setup(this.parent.parent, Vector3.one * LeafSize * scale * Random.Range(0.5f, 0.8f), parentPart, crown.transform.localPosition.y/top.localPosition.y-0.3f, crown.transform.localPosition.y/top.localPosition.y);
