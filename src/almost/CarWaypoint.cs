@@ -71,11 +71,15 @@ namespace almost{
         public float CongestionDistance()
         {
             CarWaypoint carWaypoint = this;
+            HashSet<CarWaypoint> visited = new HashSet<CarWaypoint>();
 
-            //get next non intersection point
-            while (carWaypoint.isIntersection == true)
+            //get next non intersection point, stopping at a dead end or a loop of intersections
+            while (carWaypoint.isIntersection == true && visited.Add(carWaypoint))
             {
-                carWaypoint = carWaypoint.GetNextWaypoint();
+                CarWaypoint next = carWaypoint.connectedWaypoints.Count > 0 ? carWaypoint.connectedWaypoints[0] as CarWaypoint : null;
+                if (next == null)
+                    break;
+                carWaypoint = next;
             }
 
             RaycastHit hit;
