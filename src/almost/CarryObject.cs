@@ -135,7 +135,7 @@ namespace almost
         {
             // A one second cooldown from the last start rejects repeated starts, for example two
             // pickups in the same press.
-            if (IsActive || Time.realtimeSinceStartup - lastStart < 1f)
+            if (IsActive || waitingForUnequipComplete || Time.realtimeSinceStartup - lastStart < 1f)
             {
                 return false;
             }
