@@ -33,6 +33,8 @@ namespace almost
             EventHandler.RegisterEvent<WeedObject>("OnWeedHarvested", OnWeedHarvest);
             EventHandler.RegisterEvent<PurchaseData, NPCCustomer>("OnSold", OnSold);
             EventHandler.RegisterEvent("OnTeddySaved", UpdateTeddy);
+            if (isNaughty)
+                EventHandler.RegisterEvent("OnSave", OnSave);
         }
 
         private void OnDisable()
@@ -45,6 +47,7 @@ namespace almost
             EventHandler.UnregisterEvent<WeedObject>("OnWeedHarvested", OnWeedHarvest);
             EventHandler.UnregisterEvent<PurchaseData, NPCCustomer>("OnSold", OnSold);
             EventHandler.UnregisterEvent("OnTeddySaved", UpdateTeddy);
+            EventHandler.UnregisterEvent("OnSave", OnSave);
         }
 
         private void OnSold(PurchaseData purchase, NPCCustomer npc)
@@ -139,8 +142,10 @@ namespace almost
                 santa.GetComponent<BehaviorTree>().SetVariableValue("naughty", true);
                 santa.GetComponent<NPC>().IsInteracting = true;
                 missionList.OnLoaded(Singleton<MI>.Instance.shops[1]);
-                // Registered only on the naughty path and never unregistered in this class.
-                EventHandler.RegisterEvent("OnSave", OnSave);
+                // Registered only on the naughty path; removed in OnDisable and restored in OnEnable.
+                EventHandler.UnregisterEvent("OnSave", OnSave);
+                if (isActiveAndEnabled)
+                    EventHandler.RegisterEvent("OnSave", OnSave);
             });
         }
 
