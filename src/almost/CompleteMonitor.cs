@@ -44,8 +44,22 @@ namespace almost
             EventHandler.RegisterEvent("OnGameReady", OnReady);
         }
 
+        private void OnDestroy()
+        {
+            EventHandler.UnregisterEvent("OnGameReady", OnReady);
+            UnregisterListeners();
+        }
+
+        private void UnregisterListeners()
+        {
+            EventHandler.UnregisterEvent<int>("OnLevelUp", OnLevelUP);
+            EventHandler.UnregisterEvent<Mission>("OnMissionComplete", OnMissionComplete);
+            EventHandler.UnregisterEvent<GameObject, string, int>("OnPlayerDeath", OnDead);
+        }
+
         private void OnReady()
         {
+            UnregisterListeners();
             EventHandler.RegisterEvent<int>("OnLevelUp", OnLevelUP);
             EventHandler.RegisterEvent<Mission>("OnMissionComplete", OnMissionComplete);
             EventHandler.RegisterEvent<GameObject, string, int>("OnPlayerDeath", OnDead);
