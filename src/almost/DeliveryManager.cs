@@ -12,7 +12,7 @@ namespace almost
         public List<DeliveryObject> delivered = new List<DeliveryObject>();
 
         /// <summary>
-        /// Listeners are registered here and never removed.
+        /// Listeners are registered here and removed in OnDisable.
         /// </summary>
         private void OnEnable()
         {
@@ -20,6 +20,14 @@ namespace almost
             EventHandler.RegisterEvent<List<OrderData>>("OnOrdersLoaded", OnOrdersLoaded);
             EventHandler.RegisterEvent<DeliveryObject>("OnDelivery", OnDelivery);
             EventHandler.RegisterEvent<DeliveryObject>("OnDeliveryPickup", OnDeliveryPickup);
+        }
+
+        private void OnDisable()
+        {
+            EventHandler.UnregisterEvent<OrderData>("OnOrderAdded", OnOrderAdded);
+            EventHandler.UnregisterEvent<List<OrderData>>("OnOrdersLoaded", OnOrdersLoaded);
+            EventHandler.UnregisterEvent<DeliveryObject>("OnDelivery", OnDelivery);
+            EventHandler.UnregisterEvent<DeliveryObject>("OnDeliveryPickup", OnDeliveryPickup);
         }
 
         public void OnOrdersLoaded(List<OrderData> orders)
