@@ -79,6 +79,7 @@ namespace almost
         protected override void AbilityStarted()
         {
             base.AbilityStarted();
+            bool carriedRecovered = false;
 
             if (lastMovable != null && lastMovable.m_GameObject != null)
             {
@@ -101,7 +102,7 @@ namespace almost
                     // lastMovable is cleared before the callback runs.
                     SchedulerBase.Schedule(0.1f, () =>
                     {
-                        if (movable != null) movable.DropWithPhysics(true);
+                        if (movable != null && !carriedRecovered) movable.DropWithPhysics(true);
                     });
                 }
             }
@@ -145,6 +146,12 @@ namespace almost
                                 message = "RECOVERED " + toInv.Quantity.ToString() + "G. OF " + toInv.Item.ItemName,
                                 timeShown = 1.5f
                             });
+                            if (lastMovable != null && lastMovable.m_GameObject != null)
+                            {
+                                carriedRecovered = true;
+                                if (bo != null) bo.Despawn();
+                                else Destroy((lastMovable as MovableCarry).m_GameObject);
+                            }
                         }
                     }
                     else if (worker != null && worker.shop != null)
