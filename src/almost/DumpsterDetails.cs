@@ -50,6 +50,9 @@ namespace almost
 
         public void OnTextValueChanged(string value)
         {
+            // Empty or non-numeric text mid-edit leaves the quantity and the field as they are.
+            if (!int.TryParse(value, out _))
+                return;
             item.Quantity = (int)ConvertText(value);
             UpdateQuantity();
         }
@@ -81,8 +84,7 @@ namespace almost
 
         public float ConvertText(string value)
         {
-            // int.Parse throws on empty or non-numeric text, so clearing the field mid-edit raises
-            // an exception here.
+            // OnTextValueChanged passes only numeric text, which int.Parse takes.
             float newValue = int.Parse(value);
             if ((int)newValue != int.Parse(value))
                 updateText = false;
