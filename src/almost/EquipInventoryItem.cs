@@ -186,9 +186,16 @@ namespace almost
             }
             else
             {
-                // Undoes the decrement when the carry can't start. This restores Quantity even
-                // when the removal above went through PlayerInventory.
-                equippedII.Quantity++;
+                // Undoes the decrement when the carry can't start, through the same path that
+                // lowered the count above.
+                if (m_PlayerInventory != null)
+                {
+                    m_PlayerInventory.ActiveInventory.Add(equippedII.Item, equippedII.SimpleQuality, 1);
+                }
+                else
+                {
+                    equippedII.Quantity++;
+                }
                 equippedII = null;
                 UnityEngine.Object.Destroy(go);
             }
