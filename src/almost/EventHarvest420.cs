@@ -3,6 +3,7 @@ using DarkTonic.MasterAudio.Examples;
 using Opsive.Shared.Inventory;
 using PixelCrushers.DialogueSystem;
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using EventHandler = Opsive.Shared.Events.EventHandler;
 
@@ -34,14 +35,21 @@ namespace almost
 
         PotManager potManager;
         GrowManager growManager;
+        List<BaseObject<PotData>> ownedPots;
 
         public bool IsActive;
 
         private void Start()
         {
-            // This is registered in Start with no unregister, so the handler stays subscribed for
+            // This is registered in Start and unregistered in OnDestroy, so the handler stays subscribed for
             // the life of the object.
             EventHandler.RegisterEvent<AttributeTracker, BI, float>("OnPlayerGotHigh", OnGotHigh);
+        }
+
+        private void OnDestroy()
+        {
+            EventHandler.UnregisterEvent<AttributeTracker, BI, float>("OnPlayerGotHigh", OnGotHigh);
+            EventHandler.UnregisterEvent<WeedObject>("OnWeedHarvested", OnWeedHarvested);
         }
 
         private void OnGotHigh(AttributeTracker tracker, BI strainType, float amount)
@@ -74,7 +82,7 @@ namespace almost
             Debug.Log("weed harvested " + weedObject.itemData.Item.ItemName);
             // The log above reads weedObject before this null check, so a null weedObject would
             // fail on that log line first.
-            if (weedObject != null && weedObject.itemData.Item != null && weedObject.itemData.Item == weed)
+            if (weedObject != null && weedObject.itemData.Item != null && weedObject.itemData.Item == Singleton<WeedDB>.Instance.GetSeed(weed))
             {
                 // The counter is read as an int, incremented, and stored as a double, because Lua
                 // numbers are doubles.
@@ -104,6 +112,8 @@ namespace almost
             growManager = (GrowManager)shop.GetManager<GrowManager>();
 
             StrainItem seed = Singleton<WeedDB>.Instance.GetSeed(weed);
+
+            ownedPots = new List<BaseObject<PotData>>(potManager.objectList.FindAll((p) => p.itemData.Item == pot));
 
 
             // Float plantCount allows a fractional value, e.g. 2.5 spawns 3 plants; a spot whose
@@ -165,10 +175,10 @@ namespace almost
 
             ResetMissionValues();
 
-            foreach (BaseObject<PotData> obj in potManager.objectList.FindAll((p) => p.itemData.Item == pot))
+            foreach (BaseObject<PotData> obj in potManager.objectList.FindAll((p) => p.itemData.Item == pot && (ownedPots == null || !ownedPots.Contains(p))))
             {
-                growManager.RemoveObject(obj);
-                Destroy(obj);
+                potManager.RemoveObject(obj);
+                obj.Despawn();
             }
 
             parent.SetActive(false);
