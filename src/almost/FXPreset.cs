@@ -51,9 +51,10 @@ namespace almost
 
         public void SetFXValue(float percent,float tweenTime)
         {
-            // Each call starts a new tween without stopping earlier ones, and every tween disables
+            // Each call stops any earlier tween and starts a new one, which disables
             // the effect on completion if Percent is then at or below zero.
-            DOTween.To(() => Percent, x => Percent = x, percent, tweenTime).OnComplete(DisableFX);
+            DOTween.Kill(this);
+            DOTween.To(() => Percent, x => Percent = x, percent, tweenTime).SetTarget(this).OnComplete(DisableFX);
 
         }
 
