@@ -29,8 +29,8 @@ namespace almost
                         newPos = hit.position;
                     }
                     uCharacter.SetPosition(newPos);
-                    // This looks for the agent on the trigger object, not on the character.
-                    NavMeshAgent nva = gameObject.GetComponent<NavMeshAgent>();
+                    // This looks for the agent on the character.
+                    NavMeshAgent nva = uCharacter.GetComponent<NavMeshAgent>();
                     if (nva)
                     {
                         nva.Warp(newPos);
