@@ -44,6 +44,10 @@ namespace almost
 				staff = GetComponent<NPCStaff>();
 			}
 			
+			if (staff == null || staff.shop == null)
+			{
+				return;
+			}
 			displays = staff.shop.DisplayManager.GetDisplaysForStaff(true);
 			// Records which list was used, since the skill-based ordering in OnUpdate applies only
 			// to the first list.
