@@ -190,7 +190,7 @@ namespace almost
         {
             // If a different grinder is placed, the selection is replaced by a single item
             // matching it.
-            if (logic.selectedGrinder.Item != grinder.itemData.Item)
+            if (logic.selectedGrinder == null || logic.selectedGrinder.Item != grinder.itemData.Item)
             {
                 logic.selectedGrinder = new InventoryItem(grinder.itemData.Item, 1, grinder.itemData.Quality);
             }
