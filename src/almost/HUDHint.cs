@@ -42,6 +42,7 @@ namespace almost
         {
             EventHandler.UnregisterEvent<HintData>("ShowHint", ShowHint);
             EventHandler.UnregisterEvent<string>("ShowError", ShowError);
+            shownHint = null;
         }
 
         private void ShowError(string message)
@@ -51,9 +52,9 @@ namespace almost
 
         private void ShowHint(HintData hintData)
         {
-            // Instant hints, or any hint when the queue is empty, show at once and replace
+            // Instant hints, or any hint when nothing is showing, show at once and replace
             // whatever is showing.
-            if (hintData.instant || hints.Count < 1)
+            if (hintData.instant || shownHint == null)
             {
                 Show(hintData);
                 return;
