@@ -128,7 +128,8 @@ public class HUDSlidingInventory : SlidingInventory<InventoryItem>, IActionProvi
             holder.RefreshViews();
             return;
         }
-        if (inventoryItem.Quantity > 0)
+        if (inventoryItem.Quantity > 0 && inventory != null && inventory.inventory.Contains(inventoryItem) && inventoryItem.Item != null
+            && (category == null || inventoryItem.Item.category == category || inventoryItem.item.parentCategory == category))
             AddItem(inventoryItem);
     }
 
