@@ -30,12 +30,13 @@ namespace almost
         private float _visibility;
 
         /// <summary>
-        /// Alpha is forced to 0 on enable, so the overlay starts hidden even though isVisible
-        /// starts true. The first high event above the threshold therefore does not tween it in.
+        /// Alpha is forced to 0 on enable and isVisible is cleared, so the overlay starts hidden.
+        /// The first high event above the threshold then tweens it in.
         /// </summary>
         private void OnEnable()
         {
             EventHandler.RegisterEvent<AttributeTracker, BI, float>("OnPlayerGotHigh", OnGotHigh);
+            isVisible = false;
             Visibility = 0;
         }
 
