@@ -25,6 +25,9 @@ namespace almost
 
         public void OnTextValueChanged(string value)
         {
+            // Empty or non-numeric text mid-edit leaves the quantity and the field as they are.
+            if (!int.TryParse(value, out _))
+                return;
             item.Quantity = (int)ConvertText(value);
             // Adding 0 carries the quantity already set on the item through the cart's add path.
             Opsive.Shared.Events.EventHandler.ExecuteEvent(container.parentObject, "AddItem", item, 0);
@@ -34,8 +37,7 @@ namespace almost
 
         public float ConvertText(string value)
         {
-            // Typed quantities are held to 0–10000; non-numeric or empty text makes int.Parse
-            // throw.
+            // Typed quantities are held to 0–10000; OnTextValueChanged passes only numeric text.
             float newValue = Mathf.Clamp(int.Parse(value), 0, 10000);
             if ((int)newValue != int.Parse(value))
                 updateText = false;
