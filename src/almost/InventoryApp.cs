@@ -121,9 +121,8 @@ namespace almost
         {
             if (quantity == -1)
             {
-                // The popup sends its result to MoveItem, which goes source to target, not to
-                // GetItem.
-                quantityPopup.Show(inventoryItem, "Move " + inventoryItem.Item.ItemName + "?", "MOVE", MoveItem);
+                // The popup sends its result back to GetItem, which goes target to source.
+                quantityPopup.Show(inventoryItem, "Move " + inventoryItem.Item.ItemName + "?", "MOVE", GetItem);
                 return;
             }
             var target = GetTarget(inventoryItem);
