@@ -38,6 +38,15 @@ namespace almost
             Opsive.Shared.Events.EventHandler.RegisterEvent<InventoryItemHolder>(parentObject, "OnItemClicked", OnItemClicked);
         }
 
+        private void OnEnable()
+        {
+            if (parentObject != null)
+            {
+                Opsive.Shared.Events.EventHandler.UnregisterEvent<InventoryItemHolder>(parentObject, "OnItemClicked", OnItemClicked);
+                OnSetup();
+            }
+        }
+
         private void OnDisable()
         {
             Opsive.Shared.Events.EventHandler.UnregisterEvent<InventoryItemHolder>(parentObject, "OnItemClicked", OnItemClicked);
