@@ -11,11 +11,12 @@ namespace almost
         public GameObject parentObject;
 
         /// <summary>
-        /// Only stores the parent; the category listener is registered in OnSetup.
+        /// Stores the parent and registers the category listener through OnSetup.
         /// </summary>
         public void Setup(GameObject parentGO)
         {
             parentObject = parentGO;
+            OnSetup();
         }
 
         void OnSetup()
