@@ -30,6 +30,7 @@ namespace almost
         public GameObject GetVisibleObject(ItemType itemType)
         {
             Item item = items.FirstOrDefault(i => i.ItemDefinition == itemType);
+            if (item == null) return null;
 
             GameObject _visibleObject=null;
 
