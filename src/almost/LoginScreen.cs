@@ -93,8 +93,8 @@ namespace almost
         }
         private void Update()
         {
-            // Return submits even while the loading bar is playing, which runs TryLogin again.
-            if (Input.GetKeyDown(KeyCode.Return))
+            // Return submits only while the password field is shown, not while the loading bar plays.
+            if (Input.GetKeyDown(KeyCode.Return) && passInput.gameObject.activeSelf)
             {
                 TryLogin();
             }
