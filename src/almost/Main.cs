@@ -129,7 +129,7 @@ namespace almost
             });
         }
 
-        public int Cash { get => _m; set { _m = value; EventHandler.ExecuteEvent("OnCashChanged", Singleton<MI>.Instance.shops[0]); } }
+        public int Cash { get => _m; set { _m = value; EventHandler.ExecuteEvent("OnCashChanged", Singleton<MI>.Instance.shops[1]); } }
 
         public int XP
         {
