@@ -92,6 +92,7 @@ namespace almost
             // Reapplies the saved shipping index once saved data is ready, since Start may have
             // read it before loading finished.
             Shipping = shippingOptions[ASS.Load(base.name, "SHIPPING", 2)];
+            if (currentOrder != null) { SetOrderShipping(Shipping); }
         }
 
         public ShippingOption Shipping { get; set; }
