@@ -239,6 +239,7 @@ namespace almost
             {
                 // Time scale is reset so the title scene does not start paused.
                 Time.timeScale = 1.0f;
+                RegisterControllerAdded(false);
                 DestroyEverything();
                 BackToTitle();
             }
