@@ -11,6 +11,8 @@ namespace almost
 
         protected Menu menu;
 
+        private bool isHiding;
+
         private void Awake()
         {
             cg = GetComponent<CanvasGroup>();
@@ -24,21 +26,25 @@ namespace almost
             this.menu = menu;
             // Calling again in the current state does nothing, so repeated calls do not restart
             // the fade.
-            if (isShow && IsShown || !isShow && !IsShown)
+            if (isShow && IsShown && !isHiding || !isShow && (!IsShown || isHiding))
             {
                 return;
             }
 
             if (isShow)
             {
+                cg.DOKill();
+                isHiding = false;
                 gameObject.SetActive(true);
                 // Unscaled time keeps the fade running while the game is paused.
                 cg.DOFade(1.0f, 0.5f).SetUpdate(true);
             }
             else
             {
+                isHiding = true;
                 cg.DOFade(0.0f, 0.5f).OnComplete(delegate 
                 {
+                    isHiding = false;
                     gameObject.SetActive(false);
                 }).SetUpdate(true);
             }
