@@ -136,8 +136,8 @@ namespace almost
                 // The list is reused for every requirement, so it is cleared before each one.
                 this.items.Clear();
 
-                // A category requirement skips all matching here, so its progress stays at 0 for
-                // any count above zero.
+                // A category requirement is matched below by category alone, since stored
+                // items carry no quality.
                 if (req.inventoryItem.Item != null)
                 {
                     switch (type)
@@ -181,6 +181,16 @@ namespace almost
                                 }
                             }
                             break;
+                    }
+                }
+                else
+                {
+                    for (int j = 0; j < items.Count; j++)
+                    {
+                        if (items[j].Item.category == req.category || items[j].Item.parentCategory == req.category)
+                        {
+                            this.items.Add(items[j]);
+                        }
                     }
                 }
 
