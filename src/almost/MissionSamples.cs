@@ -168,6 +168,16 @@ namespace almost
 							}
 						break;
 						
+						case Type.Generic:
+							for(int j = 0; j < inv.Count; j++)
+							{
+								if(inv[j].Item == req.inventoryItem.Item)
+								{
+									items.Add(inv[j]);
+								}
+							}
+						break;
+
 						case Type.SpecificJoint:
 							for(int j = 0; j < inv.Count; j++)
 							{
@@ -179,6 +189,18 @@ namespace almost
 						break;
 					}
 					
+				}
+
+				else
+				{
+					//check category
+					for(int j = 0; j < inv.Count; j++)
+					{
+						if(req.category == inv[j].Item.category || req.category == inv[j].Item.parentCategory)
+						{
+							items.Add(inv[j]);
+						}
+					}
 				}
 
 				float count = (float)items.Count;
