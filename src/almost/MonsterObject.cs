@@ -78,7 +78,7 @@ namespace almost
         }
         
         /// <summary>
-        /// The held object moves toward the world position of carrySpot through a local-space
+        /// The held object moves toward the world position of carrySpot through a world-space
         /// tween.
         /// </summary>
         public void Pickup(GameObject target)
@@ -88,8 +88,8 @@ namespace almost
                 carriedObject = target;
                 MovableCarry m = carriedObject.GetCachedComponent<MovableCarry>();
                 if(m != null) m.StartMove(gameObject);
-                target.transform.DOLocalMove(carrySpot.transform.position, 1);
-                target.transform.DOLocalRotateQuaternion(carrySpot.transform.rotation, .5f);
+                target.transform.DOMove(carrySpot.transform.position, 1);
+                target.transform.DORotateQuaternion(carrySpot.transform.rotation, .5f);
             }
         }
 
@@ -124,13 +124,14 @@ namespace almost
             munchieEvent = trippyEvent;
             behaviorTree.SetVariableValue("Attacker", player);
             health = 100;
+            monsterSpot.DOKill();
             monsterSpot.DOLocalMoveY(baseHeight, 2).OnComplete(PingPong);
         }
 
         void PingPong()
         {
             // Loops -1 with Yoyo bobs between baseHeight and baseHeight plus moveHeight forever,
-            // until OnDeath kills the tweens on monsterSpot.
+            // until OnDeath or a new Setup kills the tweens on monsterSpot.
             monsterSpot.DOLocalMoveY(baseHeight + moveHeight, moveSpeed).SetLoops(-1, LoopType.Yoyo);
         }
         
