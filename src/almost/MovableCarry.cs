@@ -78,6 +78,8 @@ namespace  almost
             }
             else
             {
+                targetDisplay = null;
+                targetSpot = null;
                 RaycastHit hit;
                 if (placable != null && Physics.Raycast(position, direction, out hit, 10f, snapToLayers, QueryTriggerInteraction.Ignore))
                 {
