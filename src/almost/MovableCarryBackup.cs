@@ -198,7 +198,7 @@ namespace almost
 
             // Once close (under 0.1) to the carry pose with no target, it locks to the carry
             // offset and goes on the Overlay layer.
-            if (targetObject == null && Vector3.Distance(transform.position, targetPosition) < 0.1f)
+            if (TargetObject == null && Vector3.Distance(transform.position, targetPosition) < 0.1f)
             {
                 transform.localPosition = carryPositionOffset;
                 transform.rotation = targetRotation;
