@@ -30,13 +30,14 @@ namespace almost
         }
 
         /// <summary>
-        /// Dictionary.Add throws on a duplicate npcID, or if OnLoaded runs twice without the
-        /// dictionary being cleared.
+        /// Dictionary.Add throws on a duplicate npcID. The dictionary is cleared before each
+        /// rebuild.
         /// </summary>
         public void OnLoaded()
         {
             // The current npcs list is passed to Load as the fallback value.
             npcs = ASS.Load<List<NPCData>>("", "NPCDB", npcs);
+            nameDic.Clear();
             foreach (var name in npcNames)
             {
                 nameDic.Add(name.npcID, name);
