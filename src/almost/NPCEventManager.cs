@@ -41,15 +41,16 @@ namespace almost
         }
 
         /// <summary>
-        /// Loads every event, then starts its periodic check; events resumed as active still get a
-        /// check, which CanStart rejects while active.
+        /// Loads every event, then starts its periodic check; events resumed as active get their
+        /// check from StopEvent instead.
         /// </summary>
         public void OnGameReady()
         {
             for (int i = 0; i < events.Count; i++)
             {
                 events[i].OnLoaded(this);
-                ScheduleEventCheck(events[i]);
+                if (!activeEvents.Contains(events[i]))
+                    ScheduleEventCheck(events[i]);
             }
         }
 
