@@ -85,13 +85,13 @@ namespace almost {
             CheckEmploymentStatus();
         }
         /// <summary>
-        /// Saving uses the inventory field directly, so it depends on Inventory having been read
-        /// earlier to fill the cache.
+        /// Saving goes through the Inventory property, so the cached component is filled if
+        /// nothing has read it yet.
         /// </summary>
         public override void OnDespawned() {
             base.OnDespawned();
             itemData.SetPayload(Data);
-            inventory.OnSave();
+            Inventory.OnSave();
         }
         protected override void OnEnable() {
             base.OnEnable();
