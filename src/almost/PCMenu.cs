@@ -28,7 +28,6 @@ namespace almost
         protected void OnEnable()
         {
             EventHandler.RegisterEvent<Section>("ShowSection", ShowSection);
-            EventHandler.RegisterEvent("ShowPC", Show);
 
             Main.Instance.DisableInput(true);
 
@@ -37,7 +36,6 @@ namespace almost
         protected void OnDisable()
         {
             EventHandler.UnregisterEvent<Section>("ShowSection", ShowSection);
-            EventHandler.UnregisterEvent("ShowPC", Show);
 
 
             Main.Instance.DisableInput(false);
@@ -45,7 +43,13 @@ namespace almost
 
         private void Awake()
         {
+            EventHandler.RegisterEvent("ShowPC", Show);
             SetupButtons();
+        }
+
+        private void OnDestroy()
+        {
+            EventHandler.UnregisterEvent("ShowPC", Show);
         }
         /// <summary>
         /// Buttons follow the order of the sections list, and each starts highlighted if its
