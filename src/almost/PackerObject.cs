@@ -88,6 +88,11 @@ namespace almost
             // speed is the item's Speed divided by capacity. For example, Speed 10 with capacity 5
             // gives 2 s per pack.
             speed = (float)data.GetItem<ShopItem>().GetRealValue(Value.Type.Speed) / (float)capacity; 
+            if (rData.packItem != null && rData.packItem.Item != null)
+            {
+                jointsPerPack = (rData.packItem.Item as ShopItem).GetRealValue(Value.Type.Capacity);
+                totalJoints = jointsPerPack * capacity;
+            }
             // Joints taken for an unfinished pack are returned before the visuals are rebuilt, so
             // a save made mid-pack loses no joints.
             RestoreJoints();
@@ -124,6 +129,7 @@ namespace almost
 
         void AddPacks(InventoryItem item)
         {
+            if (IsWorking) return;
             if (item == null)
             {
                 RemovePacks();
