@@ -26,7 +26,7 @@ namespace almost{
             // before its parent does.
             if (1 - refPercent < growPercent)
             {
-                totPercent = 1 - startGrowPercent;
+                totPercent = 1 - refPercent;
             }
             else
             {
