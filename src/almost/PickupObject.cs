@@ -47,9 +47,14 @@ namespace almost
 
         public void StartAbility(GameObject target)
         {
+            var hadMovable = m_Movable != null;
             if (ValidateObject(target, null) && CanStartAbility())
             {
                 StartAbility();
+            }
+            else if (!hadMovable)
+            {
+                m_Movable = null;
             }
         }
 
