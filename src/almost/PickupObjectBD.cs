@@ -69,6 +69,11 @@ namespace almost
                     {
                         ik.UpdateHandRotation = false;
                         ability.StartAbility(targetObject.Value);
+                        if (!ability.IsActive)
+                        {
+                            ik.UpdateHandRotation = true;
+                            return TaskStatus.Failure;
+                        }
                     }
                     
                     pickupStarted = true;
