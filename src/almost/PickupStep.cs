@@ -54,7 +54,7 @@ namespace almost
                     var bo = j as BO;
                     Debug.Log("BO " + j);
                     Debug.Log("Itemdata " + j.itemData);
-                    Debug.Log("Item " + j.itemData.Item);
+                    Debug.Log("Item " + (j.itemData != null ? j.itemData.Item : null));
                     if (bo != null && bo.itemData != null && bo.itemData.Item != null)
                     {
                         // Each joint adds one item at the quality stored with it.
