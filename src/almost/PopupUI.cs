@@ -93,12 +93,14 @@ namespace almost
         private void Show()
         {
             parentObject.SetActive(true);
+            DOTween.Kill(this);
             // Fades over a full second on unscaled time, so it works while the game is paused.
-            DOTween.To(()=> Progress, x=> Progress = x, 1.0f, 1.0f).SetUpdate(true);
+            DOTween.To(()=> Progress, x=> Progress = x, 1.0f, 1.0f).SetTarget(this).SetUpdate(true);
         }
         private void Hide()
         {
-            DOTween.To(() => Progress, x => Progress = x, 0.0f, 1.0f).OnComplete(delegate
+            DOTween.Kill(this);
+            DOTween.To(() => Progress, x => Progress = x, 0.0f, 1.0f).SetTarget(this).OnComplete(delegate
             {
                 parentObject.SetActive(false);
             }).SetUpdate(true);
