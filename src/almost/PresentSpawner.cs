@@ -74,12 +74,18 @@ namespace almost
         {
             base.StartEvent();
             santaParent.SetActive(true);
-            // Subscribed here with no matching unregister in this class.
+            // Subscribed here once per spawner; a destroyed spawner unregisters on the next call.
+            EventHandler.UnregisterEvent<NPCCustomer>("OnCustomerSpawned", OnCustomerSpawned);
             EventHandler.RegisterEvent<NPCCustomer>("OnCustomerSpawned", OnCustomerSpawned);
         }
 
         private void OnCustomerSpawned(NPCCustomer npc)
         {
+            if (this == null)
+            {
+                EventHandler.UnregisterEvent<NPCCustomer>("OnCustomerSpawned", OnCustomerSpawned);
+                return;
+            }
             // Every spawned customer loses its preferences and attachments, even those that do not
             // get a holiday hat.
             npc.preferredMerch.Clear();
