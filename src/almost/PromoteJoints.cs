@@ -73,6 +73,7 @@ namespace almost
         {
             // The sphere is 5 units in radius and centred 2.5 units ahead. The buffer holds 100
             // results, and any extra hits are dropped.
+            System.Array.Clear(sphereCastResults, 0, sphereCastResults.Length);
             Physics.OverlapSphereNonAlloc(m_GameObject.transform.position + m_GameObject.transform.forward * 2.5f, 5f, sphereCastResults, characterLayer);
             ValidateResults();
             // The same results are re-sent once after 0.5 s without a new overlap, so targets
@@ -84,8 +85,8 @@ namespace almost
 
         private void ValidateResults()
         {
-            // Stops at the first null slot. Stale colliders from an earlier, larger scan stay in
-            // the array past the new hit count.
+            // Stops at the first null slot. The array is cleared before each scan, so slots past
+            // the new hit count are null.
             for (int i = 0; i < sphereCastResults.Length; i++)
             {
                 if (sphereCastResults[i] == null)
