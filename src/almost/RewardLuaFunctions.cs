@@ -57,9 +57,8 @@ namespace almost
             }
             else
             {
-				// Reading items[0] requires at least one item, so a loadout with none fails here
-				// after its rewards were already granted.
-				string str = "YOU'VE RECEIVED A " + load.items[0].Item.ItemName;
+				// items[0] is read only when the loadout has exactly one item; otherwise no item is named.
+				string str = load.items.Count == 1 ? "YOU'VE RECEIVED A " + load.items[0].Item.ItemName : "YOU'VE RECEIVED";
 				if (load.cash > 0)
 				{
 					str += " + $" + load.cash.ToString();
