@@ -144,7 +144,7 @@ namespace almost
 
         private void SelectWeed(InventoryItem item)
         {
-            if (selectedPapers.Item == null)
+            if (selectedPapers == null || selectedPapers.Item == null)
             {
                 SetClipboardText("Get some papers first!");
                 return;
