@@ -23,6 +23,7 @@ namespace almost
         /// </summary>
         protected override void OnSetup(ItemData data)
         {
+            IsBroken = false;
             base.OnSetup(data);
             InstantiateChildren();
             Reconfigure();
