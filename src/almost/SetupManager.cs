@@ -51,7 +51,7 @@ namespace almost
             {
                 // Lifts the pot along its up axis by the snap offset so it sits on the spot, not
                 // inside it.
-                pot.transform.localPosition = slot.position + pot.transform.up * movable.snapOffset;
+                pot.transform.localPosition = slot.position + pot.transform.localRotation * Vector3.up * movable.snapOffset;
             }
             // The spot index is set before placing, so placement sees which spot it takes.
             pot.foundSpotIndex = spot.index;
