@@ -100,8 +100,8 @@ namespace almost
         public DisplayManager DisplayManager {
             get {
                 if (displayManager == null) {
-                    // Cached after the first lookup; GetManager<T> never returns null, so this may
-                    // hold a default manager of another type.
+                    // Cached after the first lookup; GetManager<T> returns null when no manager of
+                    // this type exists.
                     displayManager = this.GetManager<DisplayManager>() as DisplayManager;
                 }
                 return displayManager;
@@ -232,8 +232,14 @@ namespace almost
                 }
             }
 
-            //No custom manager of that type, so return default.
-            return defaultManagers[1];
+            //No custom manager of that type, so search the defaults.
+            for (int i = 0; i < defaultManagers.Count; i++) {
+                if(defaultManagers[i].GetType() == typeof(T)) {
+                    return defaultManagers[i];
+                }
+            }
+
+            return null;
         }
         
         /// <summary>
