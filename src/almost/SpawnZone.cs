@@ -26,6 +26,7 @@ namespace almost {
 
         bool m_KeepActive;
         bool m_shouldBeActive;
+        int m_zoneTriggersInside;
 
         /// <summary>
         /// A true value forces spawning no matter where the player is. A false value only despawns
@@ -118,6 +119,7 @@ namespace almost {
             {
                 // Set before the IsActive check so a second overlapping trigger still records
                 // presence.
+                m_zoneTriggersInside++;
                 m_shouldBeActive = true;
 
                 if (IsActive)
@@ -165,12 +167,13 @@ namespace almost {
         {
             // Only the first clause depends on IsActive, so an NPC leaving is still removed after
             // the zone deactivates.
-            if (IsActive && (other.CompareTag(enterZoneTag) || other.CompareTag(exitZoneTag)))
+            if (other.CompareTag(enterZoneTag) || other.CompareTag(exitZoneTag))
             {
-                m_shouldBeActive = false;
+                m_zoneTriggersInside = Mathf.Max(0, m_zoneTriggersInside - 1);
+                m_shouldBeActive = m_zoneTriggersInside > 0;
 
                 // KeepActive pins the zone active even after the player's triggers leave.
-                if (!IsActive || KeepActive)
+                if (!IsActive || KeepActive || m_shouldBeActive)
                     return;
 
                 IsActive = false;
