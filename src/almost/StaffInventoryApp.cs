@@ -117,7 +117,7 @@ namespace almost
                 ( x.Item != null && x.Item is StrainItem && ( x.Item as StrainItem ).weed != null )
                 || x.Item is PotItem
                 || x.Item is SupplementItem
-                || x.Item.parentCategory == merchCat );
+                || ( x.Item != null && x.Item.parentCategory == merchCat ) );
         }
 
 
