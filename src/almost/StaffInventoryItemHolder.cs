@@ -40,12 +40,16 @@ namespace almost
         }
 
         /// <summary>
-        /// Clamps to 0–10000 and writes the clamped value back to the field. int.Parse throws on
-        /// empty or non-numeric text.
+        /// Clamps to 0–10000 and writes the clamped value back to the field. Empty or non-numeric
+        /// text leaves the field as is and returns the current count.
         /// </summary>
         public float ConvertText( string value ) {
-            float quantity = Mathf.Clamp( int.Parse( value ), 0, 10000 );
-            if ( ( int )quantity != int.Parse( value ) ) {
+            int parsed;
+            if ( !int.TryParse( value, out parsed ) ) {
+                return item.Quantity;
+            }
+            float quantity = Mathf.Clamp( parsed, 0, 10000 );
+            if ( ( int )quantity != parsed ) {
                 updateText = false;
             }
             quantityInput.text = quantity.ToString();
