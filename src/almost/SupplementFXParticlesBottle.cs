@@ -54,7 +54,7 @@ namespace almost
         {
              // Faces the target, then tilts forward by rotateAngle around the bottle's own right
              // axis so the neck points down.
-             var targetRotation = Quaternion.LookRotation(m_Target.transform.position - transform.position) * Quaternion.AngleAxis(rotateAngle, transform.right);
+             var targetRotation = Quaternion.LookRotation(m_Target.transform.position - transform.position) * Quaternion.AngleAxis(rotateAngle, Vector3.right);
             transform.DORotate(targetRotation.eulerAngles, 0.5f).OnComplete( () =>
             {  
                 // The collider turns solid here so the bottle can land physically once it is
