@@ -280,7 +280,7 @@ namespace almost
         private void SetVolume()
         {
             Debug.Log("Setting tv volume to "+Volume);
-            if (webViewPrefab != null)
+            if (webViewPrefab != null && webViewPrefab.WebView != null && webViewPrefab.WebView.IsInitialized)
             {
                 // The volume is pushed into the page as a script; the invariant culture keeps the
                 // decimal point as a dot, e.g. 0.4 and not 0,4.
