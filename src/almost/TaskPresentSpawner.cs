@@ -51,6 +51,12 @@ namespace almost
 
         void OnMissionActive(Mission mission, bool isActive)
         {
+            if (this == null)
+            {
+                EventHandler.UnregisterEvent<Mission, bool>("OnMissionActive", OnMissionActive);
+                return;
+            }
+
             if (isActive)
             {
                 if (mission == relatedMission)
