@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using BehaviorDesigner.Runtime;
 using DarkTonic.MasterAudio;
 using Opsive.Shared.Events;
@@ -15,6 +16,8 @@ namespace almost
         public GameObject target;
         public TeddySpawner spawner;
 
+        private readonly HashSet<GameObject> m_Pending = new HashSet<GameObject>();
+
         private void OnTriggerEnter(Collider other)
         {
             if(other.attachedRigidbody != null)
@@ -25,13 +28,22 @@ namespace almost
                     {
                         n.GetComponent<BehaviorTree>().SetVariableValue("Target", target);
 
-                        // The save fires on a timer whether or not the teddy reached target, and a
-                        // second entry schedules it again.
-                        SchedulerBase.Schedule(5, () =>
+                        // The save fires on a timer whether or not the teddy reached target. A teddy
+                        // is scheduled once and is only saved if it is still alive and active.
+                        var teddy = n.gameObject;
+                        if (m_Pending.Add(teddy))
                         {
-                            EventHandler.ExecuteEvent("OnTeddySaved");
-                            spawner.OnTeddySaved(n.gameObject);
-                        });
+                            SchedulerBase.Schedule(5, () =>
+                            {
+                                m_Pending.Remove(teddy);
+                                if (n == null || teddy == null || !teddy.activeInHierarchy) return;
+                                // A teddy already finished (made to explode) is not saved as well.
+                                var sob = teddy.GetComponent<SpawnedObjectBase>();
+                                if (sob != null && !sob.CanInteract(null)) return;
+                                EventHandler.ExecuteEvent("OnTeddySaved");
+                                spawner.OnTeddySaved(teddy);
+                            });
+                        }
                     }
                 }
             }
