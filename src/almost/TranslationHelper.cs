@@ -65,7 +65,7 @@ namespace almost
                 if (source.mLanguages[i].IsEnabled() && (string.IsNullOrEmpty(termdata.Languages[i]) | overwriteTranslation))
                 {
                     int i1 = i;
-                    termdata.Languages[i1] = Translate(keyOri, ref termdata, source.mLanguages[i].Code, null);
+                    termdata.Languages[i1] = Translate(keyOri, ref termdata, source.mLanguages[i].Code, null) ?? termdata.Languages[i1] ?? "";
                 }
             }
         }
@@ -75,7 +75,7 @@ namespace almost
             if (!I2.Loc.GoogleTranslation.CanTranslate())
             {
                 Debug.LogError("WebService is not set correctly or needs to be reinstalled");
-                return "";
+                return null;
             }
             // Picks the first enabled, non-empty language as the source text. If none is found it
             // falls back to the key itself with automatic language detection.
