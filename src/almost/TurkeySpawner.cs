@@ -68,6 +68,7 @@ namespace almost
             // The mission list is loaded only after the event activates, so missions exist only
             // during the season.
             missionList.OnLoaded(MI.Instance.shops[1]);
+            EventHandler.UnregisterEvent<NPCCustomer>("OnCustomerSpawned",OnCustomerSpawned);
             EventHandler.RegisterEvent<NPCCustomer>("OnCustomerSpawned",OnCustomerSpawned);
         }
         
@@ -81,6 +82,11 @@ namespace almost
         {
             // Every spawned customer loses earlier preferences; at level 5 or higher,
             // preferrredProbability of them get the event strain and merch.
+            if (this == null)
+            {
+                EventHandler.UnregisterEvent<NPCCustomer>("OnCustomerSpawned",OnCustomerSpawned);
+                return;
+            }
             npc.preferredMerch.Clear();
             npc.preferredStrains.Clear();
             if (UnityEngine.Random.Range(0f, 1f) < preferrredProbability && Main.Instance.Level >=5)
