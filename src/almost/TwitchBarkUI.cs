@@ -56,8 +56,9 @@ namespace almost
         {
             Initailize();
             this.target = target;
-            // Stops any running tween on this transform before the new bubble pops in.
+            // Stops any running tween on this transform and the panel before the new bubble pops in.
             transform.DOKill();
+            panel.DOKill();
             barkText.text = "\""+message.ToUpper()+"\"";
             // Restarts the hide timer so a new message gets the full timeout.
             CancelInvoke();
@@ -70,6 +71,7 @@ namespace almost
             Initailize();
             this.target = target;
             transform.DOKill();
+            panel.DOKill();
             barkText.text = "@"+message.ToUpper();
             // Username bubbles cancel any pending hide and set none, so they stay up until Hide is
             // called.
