@@ -132,8 +132,8 @@ namespace almost
                 {
                     SchedulerBase.Cancel(reqCheck);
                 }
-                // Runs one check after 1.1 seconds; any earlier pending check is cancelled first
-                // so only one is ever scheduled.
+                // Checks every 1.1 seconds while enabled; any earlier pending check is cancelled
+                // first so only one is ever scheduled.
                 reqCheck = SchedulerBase.Schedule(1.1f, RequirementsCheck);
             }
         }
@@ -199,6 +199,15 @@ namespace almost
                 {
                     OnFeatureComplete();
                 }
+            }
+
+            if(IsTimed && IsEnabled)
+            {
+                if(reqCheck != null)
+                {
+                    SchedulerBase.Cancel(reqCheck);
+                }
+                reqCheck = SchedulerBase.Schedule(1.1f, RequirementsCheck);
             }
         }
 
