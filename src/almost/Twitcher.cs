@@ -306,7 +306,7 @@ namespace almost
             if (permission == null || feature=="Command list")
                 return true;
 
-            if(!silent)
+            if(!silent && message != null)
                 WriteToChat("Sorry, " + message.Username + ", this feature is only available to " + failString);
             return false;
         }
