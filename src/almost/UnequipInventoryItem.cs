@@ -152,7 +152,9 @@ namespace almost
             m_InstantUnequip = false;
             skipInventory = false;
             destroy = false;
-            onStopped?.Invoke();
+            var callback = onStopped;
+            onStopped = null;
+            callback?.Invoke();
             base.AbilityStopped(force);
         }
 
