@@ -16,8 +16,9 @@ namespace almost
             if (this.shopController.upgradeInventory.IsUpgradeInUse(upgradeItem)) {
                 gameObject.SetActive(true);
 
-                // Setup runs on every upgrade change, so this registration may repeat while the
-                // bell stays installed.
+                // Setup runs on every upgrade change, so any earlier registration is removed
+                // before registering again while the bell stays installed.
+                EventHandler.UnregisterEvent(shopController.shop.gameObject, "OnEnterShop", PlaySound);
                 EventHandler.RegisterEvent(shopController.shop.gameObject, "OnEnterShop", PlaySound);
             }
             else {
