@@ -88,14 +88,16 @@ namespace almost
             requirements.SetItems(item.itemRequirements);
             price.text = "$" + item.Price.ToString();
 
-            // Owned items: unused and switchable gives USE; unused and not switchable keeps the
-            // previous button.
+            // Owned items: unused and switchable gives USE; unused and not switchable gives a
+            // button with no action.
             if (app.shop.structureController.upgradeInventory.Quantity(item) > 0)
             {
                 if (!app.shop.structureController.upgradeInventory.IsUpgradeInUse(item))
                 {
                     if (item.canSwitchTo)
                         buyButton.Setup("USE", Use);
+                    else
+                        buyButton.Setup("DEMOLISHED", null);
                 }
                 else
                 {
