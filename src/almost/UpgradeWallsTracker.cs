@@ -12,9 +12,11 @@ namespace almost
         public UpgradeItem[] upgrades;
 
         private void OnEnable() {
-            // Resetting on enable clears the tracked upgrades, so values applied before a disable
-            // are not removed later.
-            upgrades = new UpgradeItem[upgradeCats.Length];
+            // The tracked upgrades are kept across a disable, so values applied before it
+            // can still be removed later.
+            if (upgrades == null || upgrades.Length != upgradeCats.Length) {
+                upgrades = new UpgradeItem[upgradeCats.Length];
+            }
         }
 
         public override void Setup(StructureController shopController) {
