@@ -44,6 +44,24 @@ namespace almost.WF
             MessageDispatcher.AddListener("onComboEnd", OnComboEnd);
         }
 
+        void OnDisable()
+        {
+            MessageDispatcher.RemoveListener("onGameLoaded", OnLoaded);
+            MessageDispatcher.RemoveListener("onGameReset", OnReset);
+            MessageDispatcher.RemoveListener("onGameSave", OnSave);
+            MessageDispatcher.RemoveListener("onSubmitScore", OnSubmitScore);
+            MessageDispatcher.RemoveListener("revealAchievement", OnRevealAchievement);
+            MessageDispatcher.RemoveListener("onTapPothead", OnTap);
+            MessageDispatcher.RemoveListener("onMakeXP", OnXP);
+            MessageDispatcher.RemoveListener("onMakeMoney", OnCash);
+            MessageDispatcher.RemoveListener("onUnlockedProduct", OnUnlockedNew);
+            MessageDispatcher.RemoveListener("onMergeProduct", OnMerge);
+            MessageDispatcher.RemoveListener("onLevelUp", OnLevel);
+            MessageDispatcher.RemoveListener("onBoxOpen", OnBoxOpen);
+            MessageDispatcher.RemoveListener("onGotNewShelf", OnGotShelf);
+            MessageDispatcher.RemoveListener("onComboEnd", OnComboEnd);
+        }
+
         /// <summary>
         /// Only a hidden achievement is revealed and saved; unknown or already visible IDs do
         /// nothing.
