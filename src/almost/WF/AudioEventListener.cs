@@ -21,6 +21,14 @@ events.Add(ae.message, ae.sound);
 MessageDispatcher.AddListener("playDefault", OnPlayDefault);
 }
 
+void OnDisable () {
+foreach (var message in events.Keys) {
+MessageDispatcher.RemoveListener(message, OnAudioEvent);
+}
+
+MessageDispatcher.RemoveListener("playDefault", OnPlayDefault);
+}
+
 void OnPlayDefault(IMessage rMessage)
 {
 Singleton<AudioManager>.Instance.PlayBGR("bgr");
