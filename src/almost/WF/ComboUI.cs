@@ -42,6 +42,14 @@ namespace almost.WF
             MessageDispatcher.AddListener("onComboEnd", OnComboEnd);
         }
 
+        void OnDisable()
+        {
+            MessageDispatcher.RemoveListener("onComboIncrease", OnComboIncrease);
+            MessageDispatcher.RemoveListener("onComboExtend", OnComboExtend);
+            MessageDispatcher.RemoveListener("onComboUpdate", OnComboUpdate);
+            MessageDispatcher.RemoveListener("onComboEnd", OnComboEnd);
+        }
+
         void OnComboExtend(IMessage rMessage)
         {
             if(!isVisible) return;
@@ -68,6 +76,7 @@ namespace almost.WF
                 // Starts full, with the tip at the top of its scale range.
                 SetSliderValues(1);
                 rewardCG.alpha = 0;
+                cg.DOKill(false);
                 cg.DOFade(1, 0.3f);
                 SetText("Combo Started!");
                 // Kills running transform tweens such as the shake and punch without completing
