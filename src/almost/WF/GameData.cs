@@ -17,7 +17,10 @@ namespace almost.WF
             get
             {
                 if (pauseTime == -1)
+                {
                     Debug.Log("pausetime not loaded");
+                    return DateTime.UtcNow;
+                }
                 return DateTime.FromFileTimeUtc(pauseTime);
             }
             // Any assignment stamps the current UTC time; the assigned value is not used.
