@@ -49,6 +49,14 @@ namespace almost.WF
            CheckIfEnable(null);
         }
 
+        void OnDestroy()
+        {
+            if (!isInitialized) return;
+            MessageDispatcher.RemoveListener("onTutorialDone", CheckIfEnable);
+            MessageDispatcher.RemoveListener("onMergeProduct", CheckIfEnable);
+            MessageDispatcher.RemoveListener("onLevelUp", CheckIfEnable);
+        }
+
         void CheckIfEnable(IMessage rMessage)
         {
             if (isEnabled) return;
