@@ -43,7 +43,7 @@ namespace almost.WF
             {
                 // With no override ID, or before WFDB is ready, this falls back to the product's
                 // own MakesProduct. The result is not cached.
-                if (string.IsNullOrEmpty(_makesID)|| !WFDB.isReady) return Product.MakesProduct;
+                if (string.IsNullOrEmpty(_makesID)|| !WFDB.isReady) return Product != null ? Product.MakesProduct : null;
 
                 return WFDB.GetItem<ProductItem>(_makesID);
             }
