@@ -15,6 +15,11 @@ namespace almost.WF
             MessageDispatcher.AddListener("onDragProduct", OnDragProduct);
         }
 
+        private void OnDisable()
+        {
+            MessageDispatcher.RemoveListener("onDragProduct", OnDragProduct);
+        }
+
         private void OnDragProduct(IMessage rMessage)
         {
             product = rMessage.Sender as ProductScript;
