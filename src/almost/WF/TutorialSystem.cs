@@ -32,6 +32,13 @@ namespace almost.WF
             MessageDispatcher.AddListener("onGameReset", OnGameReset);
         }
 
+        void OnDisable()
+        {
+            MessageDispatcher.RemoveListener("onShelvesReady", OnShelvesReady);
+            MessageDispatcher.RemoveListener("onStepComplete", OnStepComplete);
+            MessageDispatcher.RemoveListener("onGameReset", OnGameReset);
+        }
+
         void OnGameReset(IMessage rMessage)
         {
             StepsComplete = 0;
