@@ -174,7 +174,7 @@ public class Waypoint : MonoBehaviour
         // In the editor, deleting a waypoint removes it from its neighbours' lists.
         if (!Application.isPlaying)
         {
-            foreach (Waypoint wp in connectedWaypoints)
+            foreach (Waypoint wp in connectedWaypoints.ToList())
             {
                 wp.UnLinkWaypoints(this);
             }
