@@ -90,7 +90,7 @@ namespace almost
 
             plantName.text = weed.Data.Item.ItemName.ToUpper();
             // Dead takes precedence over busted; the tag is appended to the category name.
-            strainType.text = weed.Data.Item.category.CategoryName.ToUpper()+ (weed.IsDead ? weed.ColorString("#000000FF", "   [DEAD PLANT]") : weed.Pot.IsBusted ? weed.ColorString("#EC7F5FFF", "   [BUSTED POT!]") : "");
+            strainType.text = weed.Data.Item.category.CategoryName.ToUpper()+ (weed.IsDead ? weed.ColorString("#000000FF", "   [DEAD PLANT]") : weed.Pot != null && weed.Pot.IsBusted ? weed.ColorString("#EC7F5FFF", "   [BUSTED POT!]") : "");
             strainImage.sprite = weed.Data.Item.category.icon;
             seedPreview.sprite = weed.Data.Item.preview;
 
