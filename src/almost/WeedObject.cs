@@ -509,10 +509,12 @@ namespace almost
                     if (miteParticles != null)
                     {
                         miteParticles.Stop();
-                        // The 10-second delay lets the stopped particles fade. The field stays
-                        // non-null until then, so a cure supplement does nothing during the fade.
+                        ParticleSystem fading = miteParticles;
+                        // The 10-second delay lets the stopped particles fade; a particle set again
+                        // meanwhile is kept.
                         SchedulerBase.Schedule(10, delegate ()
                         {
+                            if (miteParticles != fading) { return; }
                             Singleton<ParticleManager>.Instance.Despawn(miteParticles.transform);
                             miteParticles = null;
                         });
@@ -588,8 +590,10 @@ namespace almost
                     if (miteParticles2 != null)
                     {
                         miteParticles2.Stop();
+                        ParticleSystem fading = miteParticles2;
                         SchedulerBase.Schedule(10, delegate ()
                         {
+                            if (miteParticles2 != fading) { return; }
                             Singleton<ParticleManager>.Instance.Despawn(miteParticles2.transform);
                             miteParticles2 = null;
                         });
@@ -674,8 +678,10 @@ namespace almost
                     if (moldParticles != null)
                     {
                         moldParticles.Stop();
+                        ParticleSystem fading = moldParticles;
                         SchedulerBase.Schedule(10, delegate ()
                         {
+                            if (moldParticles != fading) { return; }
                             Singleton<ParticleManager>.Instance.Despawn(moldParticles.transform);
                             moldParticles = null;
                         });
@@ -825,21 +831,21 @@ namespace almost
             //CHECK FOR MITE CURE
             if ((supplementData.Item as ShopItem).GetRealValue(Value.Type.CureMites) > 0)
             {
-                if (miteParticles != null)
+                if (activeInfections.ContainsKey(miteValue.type))
                 {
                     AddMites(false);
                 }
             }
             if ((supplementData.Item as ShopItem).GetRealValue(Value.Type.CureMites2) > 0)
             {
-                if (miteParticles2 != null)
+                if (activeInfections.ContainsKey(miteValue2.type))
                 {
                     AddMites2(false);
                 }
             }
             if ((supplementData.Item as ShopItem).GetRealValue(Value.Type.CureMold) > 0)
             {
-                if (moldParticles != null)
+                if (activeInfections.ContainsKey(moldValue.type))
                 {
                     AddMold(false);
                 }
@@ -876,14 +882,17 @@ namespace almost
             if (miteParticles != null)
             {
                 Singleton<ParticleManager>.Instance.Despawn(miteParticles.transform);
+                miteParticles = null;
             }
             if (miteParticles2 != null)
             {
                 Singleton<ParticleManager>.Instance.Despawn(miteParticles2.transform);
+                miteParticles2 = null;
             }
             if (moldParticles != null)
             {
                 Singleton<ParticleManager>.Instance.Despawn(moldParticles.transform);
+                moldParticles = null;
             }
 
             base.OnDespawned();
