@@ -53,7 +53,7 @@ namespace almost
                 EventHandler.UnregisterEvent<Shop>("OnWeedChanged", OnWeedChanged);
                 cg.DOFade(0,1).OnComplete(() =>
                 {
-                    gameObject.SetActive(true);
+                    gameObject.SetActive(false);
                 });
             }
         }
