@@ -35,7 +35,7 @@ namespace almost
             if (logic == null)
                 return false;
             // Needs a paper out and an empty grinder before a nug can be taken.
-            return !IsFinished && logic.selectedWeed.Item != null && weedNug == null && logic.weedInGrinder <= 0
+            return !IsFinished && logic.selectedWeed != null && logic.selectedWeed.Item != null && weedNug == null && logic.weedInGrinder <= 0
                 && logic.pStep.rollingPaper != null;
         }
 
