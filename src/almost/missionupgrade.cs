@@ -88,7 +88,7 @@ namespace almost
 					for(int j = 0; j < inv.Count; j++)
 					{
 						InventoryItem item = inv[j];
-						if(item.Item == req.inventoryItem.Item)
+						if(item.Item == req.inventoryItem.Item && !items.Contains(item))
 						{
 							items.Add(item);
 						}
@@ -107,7 +107,7 @@ namespace almost
 		
 		public override string FormatDescription(MissionRequirement req)
 		{
-			string Name = "<b>" + req.inventoryItem.Item.ItemName + "</b>";
+			string Name = "<b>" + (req.inventoryItem.Item != null ? req.inventoryItem.Item.ItemName : req.category.CategoryName) + "</b>";
 
 			return "Upgrade to " + Name;
 		}
