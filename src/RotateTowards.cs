@@ -54,6 +54,8 @@ public class RotateTowards : Ability
         var normalizedLookDirection = MathUtility.InverseTransformDirection(lookDirection, characterDesiredRotation);
         normalizedLookDirection.y = 0; // The character shouldn't look up or down.
         var normalizedLookRotation = Quaternion.LookRotation(MathUtility.TransformDirection(normalizedLookDirection, characterDesiredRotation), characterDesiredRotation * Vector3.up);
+        // With no RotateSpeed set (a plain StartAbility) the character turns fully at once.
+        if (RotateSpeed > 0) { normalizedLookRotation = Quaternion.Slerp(characterDesiredRotation, normalizedLookRotation, RotateSpeed * Time.deltaTime); }
 
         // Set the delta.
         m_CharacterLocomotion.DeltaRotation = (Quaternion.Inverse(m_Transform.rotation) * normalizedLookRotation).eulerAngles;
