@@ -25,6 +25,7 @@ namespace almost
 
         public override void StartAction(GameObject player, GameObject target)
         {
+            if (!IsAvailable(player, target)) return;
             base.StartAction(player, target);
             target.GetCachedComponent<DealUI>().IncreasePrice(positive);
         }

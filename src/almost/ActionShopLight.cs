@@ -24,6 +24,7 @@ namespace almost
 
 		public override void StartAction(GameObject player, GameObject target)
 		{
+			if (!IsAvailable(player, target)) return;
 			base.StartAction(player, target);
 
 		// Resolves the switch from the GameObject, since this override takes no BO.
