@@ -112,8 +112,8 @@ namespace almost
 
         private void Update()
         {
-            // Pressing Return submits the password, the same as the button.
-            if (Input.GetKeyDown(KeyCode.Return))
+            // Pressing Return submits the password, the same as the button, while the field is shown.
+            if (Input.GetKeyDown(KeyCode.Return) && passInput.gameObject.activeSelf)
                 TryLogin();
         }
     }
