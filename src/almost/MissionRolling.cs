@@ -172,6 +172,7 @@ namespace almost
                                 }
                             }
                             break;
+                        case Type.Generic:
                         case Type.Pack:
                             for (int j = 0; j < items.Count; j++)
                             {
