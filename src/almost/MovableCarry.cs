@@ -249,7 +249,9 @@ namespace  almost
 
             if (go.GetCachedComponent<ItemTracker>() != null)
             {
-                carryTarget = go.GetCachedComponent<ItemTracker>().GetVisibleObject(equipItemType).transform;
+                // A tracker holding no item of that type gives no visible object; the character carries it then.
+                var visibleObject = go.GetCachedComponent<ItemTracker>().GetVisibleObject(equipItemType);
+                carryTarget = visibleObject != null ? visibleObject.transform : go.transform;
                 gameObject.transform.SetParent(carryTarget);
             }
             else

@@ -246,7 +246,9 @@ namespace almost
             // Raycast.
             ownLayer = gameObject.layer;
 
-            carryTarget  = go.GetCachedComponent<ItemTracker>().GetVisibleObject(equipItemType).transform;
+            // A tracker holding no item of that type gives no visible object; the character carries it then.
+            var visibleObject = go.GetCachedComponent<ItemTracker>().GetVisibleObject(equipItemType);
+            carryTarget = visibleObject != null ? visibleObject.transform : go.transform;
             gameObject.transform.SetParent(carryTarget);
 
             carryObjectAbility = m_Character.GetCachedComponent<UltimateCharacterLocomotion>().GetAbility<CarryObject>();
