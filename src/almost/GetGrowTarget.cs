@@ -26,7 +26,7 @@ namespace almost
 			{
 				staff = GetComponent<NPCStaff>();
 			}
-			if (staff != null)
+			if (staff != null && staff.shop != null)
             {
 				// A missing manager leaves the field null, which makes OnUpdate fail.
 				growManager = staff.shop.GetManager<GrowManager>() as GrowManager;
