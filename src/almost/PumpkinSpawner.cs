@@ -67,7 +67,8 @@ public class PumpkinSpawner : TimedSpawner
         base.StartEvent();
         missionList.enabled = true;
         missionList.OnLoaded(Singleton<MI>.Instance.shops[1]);
-        // Registered on every StartEvent call; a second start would subscribe the handler twice.
+        // Subscribed once per spawner; a destroyed spawner unregisters on the next call.
+        EventHandler.UnregisterEvent<NPCCustomer>("OnCustomerSpawned", OnCustomerSpawned);
         EventHandler.RegisterEvent<NPCCustomer>("OnCustomerSpawned", OnCustomerSpawned);
     }
 
@@ -79,6 +80,11 @@ public class PumpkinSpawner : TimedSpawner
 
     void OnCustomerSpawned(NPCCustomer npc)
     {
+        if (this == null)
+        {
+            EventHandler.UnregisterEvent<NPCCustomer>("OnCustomerSpawned", OnCustomerSpawned);
+            return;
+        }
         // Every spawned customer loses their preferences and attachments, even when no mask is
         // added afterwards.
         npc.preferredMerch.Clear();
