@@ -37,7 +37,7 @@ namespace almost
 
         public bool CanInteract(GameObject character)
         {
-            if (logic == null || logic.selectedPapers.Item == null)
+            if (logic == null || logic.selectedPapers == null || logic.selectedPapers.Item == null)
                 return false;
             // No new paper while a rolled joint is still out.
             return !IsFinished && logic.rStep.joint == null;
