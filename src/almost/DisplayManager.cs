@@ -36,7 +36,7 @@ namespace almost
             {
                 // Lifts the item along its own up axis by the snap offset so it rests on the spot
                 // instead of sinking into it.
-                display2.transform.localPosition = sd.position + display2.transform.up * movable.snapOffset;
+                display2.transform.localPosition = sd.position + display2.transform.localRotation * Vector3.up * movable.snapOffset;
             }
 
             display2.foundSpotIndex = spot.index;
