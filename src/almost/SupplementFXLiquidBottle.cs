@@ -41,7 +41,7 @@ namespace almost
         private void Rotate()
         {
             // Faces the target, then tilts 90 degrees about its right axis to pour.
-            Quaternion rot = Quaternion.LookRotation(m_Target.transform.position - transform.position) * Quaternion.AngleAxis(90, transform.right);
+            Quaternion rot = Quaternion.LookRotation(m_Target.transform.position - transform.position) * Quaternion.AngleAxis(90, Vector3.right);
 
             transform.DORotate(rot.eulerAngles, 0.5f).OnComplete(() => {
 
