@@ -102,7 +102,8 @@ namespace almost
 
         public virtual void OnDataChanged(WeedObject weed)
         {
-            if (this.weed != weed)
+            // A plant with no pot is skipped, since the water bar reads from the pot.
+            if (this.weed != weed || weed.Pot == null)
                 return;
 
             // WaterRemaining, Quality and Yield bars must exist in valueBars, or the indexer
