@@ -78,7 +78,7 @@ namespace almost
             for (int i = 0; i < requirements.Count; i++)
             {
                 // The list is rebuilt for each requirement; an object that matches both the
-                // category and the item test is counted twice.
+                // category and the item test is counted once.
                 items.Clear();
                 req = requirements[i];
 
@@ -101,7 +101,7 @@ namespace almost
                     {
                         var bo = bos[j];
 
-                        if (bo.itemData.Item == req.inventoryItem.Item)
+                        if (bo.itemData.Item == req.inventoryItem.Item && !items.Contains(bo))
                         {
                             items.Add(bo);
                         }
