@@ -315,6 +315,8 @@ namespace  almost
             }
 
             moveState = MoveState.Stopped;
+            collisions.Clear();
+            activeCollisions = 0;
             rendererFader.SetFade(false);
             transform.parent = null;
             m_Character = null;
