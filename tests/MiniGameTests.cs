@@ -260,6 +260,23 @@ public class MiniGameTests : IDisposable
             Assert.Equal(7, VSS.Get("shelfData", new List<ShelfData>()).Count(s => s.productData != null));
         }
         finally { SceneManager.sceneLoaded -= OnSceneLoaded; }
+
+        // A first session: the tutorial played through, then only autosaved (never paused) before the app was closed.
+        var path = GameScenes.Fresh();
+        var first = Start();
+        foreach (var spot in new[] { 4, 6 }) ((BoxScript)Spot(first, spot).ProductScript).OnPointerDown(Pointer(Vector3.zero));
+        Run(0.5f);
+        Drag(Spot(first, 6).ProductScript, Spot(first, 4).productAnchor.position);
+        Assert.True(Engine.RunUntil(() => VSS.Get("Tutorial", 0) == 3, maxFrames: 600));
+        Run(30f); // the autosave
+        Assert.Equal(-1, VSS.Get<GameData>("GD", null).pauseTime);
+
+        GameScenes.Fresh(path);
+        var again = Listen("onResumeGame");
+        Start();
+        Run(2f);
+        Assert.Empty(Engine.Exceptions); // the resume counts from now: it runs through
+        Assert.Empty(again); // no time away, no pay
     }
 
     [Fact]
