@@ -207,6 +207,14 @@ public class WorldTests
         Assert.Equal(NPC.Gender.Male, npc.gender);
         Assert.Matches("^[A-Z][a-z]+ [A-Z][a-z]+$", npc.npcData.npcName);
         Assert.Equal(new Vector3(300, 0.01f, 300), npc.transform.position);
+
+        // The player's exit trigger is inside too; the enter trigger leaving keeps the zone live.
+        Follower("ExitZone", new Vector3(270, 0, 270));
+        Run(1);
+        GameObject.Find("EnterZone").transform.position = Vector3.zero;
+        Run(1);
+        Assert.True(zone.IsActive);
+        Assert.Equal(4, pool.spawned.Count);
     }
 
     [Fact]
@@ -763,6 +771,17 @@ public class WorldTests
         Engine.Step(0.1f);
         Assert.False(ev.IsActive || ev.parent.activeSelf);
         Assert.Empty(pots);
+
+        // With the strain the event's data names: its seed's harvest counts, and the player's own pot stays.
+        var own = g.PlacePot();
+        ev.weed = w.bud;
+        EventHandler.ExecuteEvent<BI, float>(w.player, "GetHigh", w.joint, 40);
+        Assert.True(ev.IsActive);
+        EventHandler.ExecuteEvent<WeedObject>("OnWeedHarvested", ((PotObject)pots[1]).Weed);
+        Assert.Equal(1, DialogueLua.GetVariable("plantsGrown").asInt);
+        EventHandler.ExecuteEvent<BI, float>(w.player, "GetHigh", null, -40);
+        Engine.Step(0.1f);
+        Assert.Same(own, Assert.Single(pots));
     }
 
     [Fact]
@@ -792,7 +811,11 @@ public class WorldTests
         EventHandler.RegisterEvent("OnTeddySaved", () => saved++);
 
         teddy.transform.position = home.transform.position;    // led home
-        Run(4.5f);
+        Run(2);
+        teddy.transform.position = Vector3.zero;               // wanders out and back in
+        Run(0.5f);
+        teddy.transform.position = home.transform.position;
+        Run(2);
         Assert.Equal(0, saved);
         Run(1);
         Assert.Equal(1, saved);
@@ -800,5 +823,7 @@ public class WorldTests
         var present = Assert.Single(teddies.GetComponentsInChildren<SpawnedObjectBase>());
         present.Interact(w.player);
         Assert.Equal(1, w.player.GetComponent<PlayerInventory>().ActiveInventory.Quantity(w.pot));
+        Run(5);
+        Assert.Equal(1, saved); // saved once, though it entered twice
     }
 }
