@@ -11,18 +11,16 @@ namespace almost
         /// </summary>
         public static void LocalizeName(string key, string itemName, bool translate, bool overwrite)
         {
-            string keyFix = key;
-            string keyOri = keyFix;
-            LanguageSourceData.ValidateFullTerm(ref keyOri);
+            string validatedKey = key;
+            LanguageSourceData.ValidateFullTerm(ref validatedKey);
             LanguageSourceData source = LocalizationManager.Sources[0];
-            // Despite the name, this is true when the term is NOT yet present.
-            bool isKeyInLanguageData = source.GetTermData(keyOri) == null;
+            bool isNewTerm = source.GetTermData(validatedKey) == null;
 
             // With an empty key this branch falls through to the else branch, which looks the term
             // up.
-            if (!string.IsNullOrEmpty(keyFix) & isKeyInLanguageData)
+            if (!string.IsNullOrEmpty(key) & isNewTerm)
             {
-                TermData termData = source.AddTerm(keyFix);
+                TermData termData = source.AddTerm(key);
 
                 if (termData.Languages.Length > 0 && itemName != null)
                 {
@@ -36,8 +34,7 @@ namespace almost
             }
             else
             {
-                // The lookup uses the raw key, not the validated keyOri used in the existence
-                // check.
+                // The lookup uses the raw key, not the validatedKey used in the existence check.
                 TermData data = source.GetTermData(key);
 
                 if (data.Languages.Length > 0 && itemName != null)
@@ -64,8 +61,7 @@ namespace almost
                 // Filled only if the slot is empty, unless overwriteTranslation is set.
                 if (source.mLanguages[i].IsEnabled() && (string.IsNullOrEmpty(termdata.Languages[i]) | overwriteTranslation))
                 {
-                    int i1 = i;
-                    termdata.Languages[i1] = Translate(keyOri, ref termdata, source.mLanguages[i].Code, null) ?? termdata.Languages[i1] ?? "";
+                    termdata.Languages[i] = Translate(keyOri, ref termdata, source.mLanguages[i].Code, null) ?? termdata.Languages[i] ?? "";
                 }
             }
         }
@@ -79,8 +75,8 @@ namespace almost
             }
             // Picks the first enabled, non-empty language as the source text. If none is found it
             // falls back to the key itself with automatic language detection.
-            FindTranslationSource(Key, termdata, TargetLanguageCode, overrideSpecialization, out var sourceLanguageCode, out var sourceText);
-            return I2.Loc.GoogleTranslation.ForceTranslate(sourceLanguageCode, sourceText, TargetLanguageCode);
+            FindTranslationSource(Key, termdata, TargetLanguageCode, overrideSpecialization, out var sourceText, out var sourceLanguageCode);
+            return I2.Loc.GoogleTranslation.ForceTranslate(sourceText, sourceLanguageCode, TargetLanguageCode);
         }
 
         private static void FindTranslationSource(string Key, TermData termdata, string TargetLanguageCode, string forceSpecialization, out string sourceText, out string sourceLanguageCode)
