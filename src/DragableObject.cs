@@ -67,7 +67,7 @@ public class DragableObject : MonoBehaviour
         Vector3 toObst = obstacle.position - robot.position;
         float mag = toObst.magnitude;
         float angle = Vector3.Angle(toTarget, toObst);
-        float tblagnitude = Mathf.Cos(angle * Mathf.Deg2Rad) * mag;
-        return robot.position + toTarget.normalized * tblagnitude;
+        float projectedDistance = Mathf.Cos(angle * Mathf.Deg2Rad) * mag;
+        return robot.position + toTarget.normalized * projectedDistance;
     }
 }
