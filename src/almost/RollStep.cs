@@ -128,14 +128,14 @@ namespace almost
 			joint.gameObject.GetComponent<MovableCarry>().CancelPhysics(1f);
 			
 			EventHandler.ExecuteEvent<JointObject>("OnJointRolled", joint);
-			var sut = joint;
+			var rolledJoint = joint;
 
 			// The joint is given one second to settle under physics before it is attached to the
 			// table.
 			SchedulerBase.Schedule(1f,
 				() =>
 				{
-					AddJointToTable(sut);
+					AddJointToTable(rolledJoint);
 				});
 
 			joint = null;
