@@ -17,7 +17,7 @@ public class PhysicsOptimizer : MonoBehaviour
     }
 
     void CheckPerformance() {
-        var frames = (float)(GraphyManager.Instance.AverageFPS);
+        var frames = GraphyManager.Instance.AverageFPS;
         var c = settings[0];
         current = c;
         // Keeps the last entry whose framerate is below average FPS, so list thresholds in

@@ -193,7 +193,7 @@ namespace almost
             }
 
             // For example, 10 at 0.5 plus 10 at 0.9 gives (5 + 9) / 20 = 0.7.
-            float quality = (float)((first.quality * first.quantity) + (rawQuality * quantity)) / total;
+            float quality = ((first.quality * first.quantity) + (rawQuality * quantity)) / total;
 
             first.quality = Mathf.Clamp(quality , 0, 1);
 

@@ -39,7 +39,7 @@ namespace almost
 
             if (capCount > 0)
             {
-                timeReamining = (int)((float)sumTime / (float)capCount);
+                timeReamining = (int)(sumTime / (float)capCount);
             }
             else
             {

@@ -501,7 +501,7 @@ namespace almost
             if (deal.item.Item == deal.originalItem.Item)
             {
                 //strain was the same
-                int xp = Mathf.CeilToInt((float)(income / 50f));
+                int xp = Mathf.CeilToInt(income / 50f);
                 if (preferredStrains.Count > 0) xp *= 2;//doubles
                 if (!character.CompareTag("Player"))
                 {

@@ -152,9 +152,9 @@ namespace almost
          if (item.Quantity >= neededWeed)
          {
             RemoveWeed();
-            Debug.LogError("Remove weed " + shop.shopInventory.RemoveWeed(item.Item, (int)neededWeed));
+            Debug.LogError("Remove weed " + shop.shopInventory.RemoveWeed(item.Item, neededWeed));
 
-            rData.selectedWeed = new InventoryItem { Item = item.Item, quality = item.quality, quantity = (int)neededWeed };
+            rData.selectedWeed = new InventoryItem { Item = item.Item, quality = item.quality, quantity = neededWeed };
             UpdateWeed();
          }
          else
