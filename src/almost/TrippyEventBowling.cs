@@ -29,7 +29,7 @@ namespace almost {
                     for (int i = 0; i < drives.Length; i++) {
                         // A specific Drive object ID counts as the wheelchair; the event requires
                         // that drive to be active.
-                        if (drives[i].ObjectID == 16 && drives[i].IsActive) {
+                        if (drives[i].ObjectID == (int)ObjectIdentifier.OBJECT_ID_WHEELCHAIR && drives[i].IsActive) {
                             return true;
                         }
                     }

@@ -59,7 +59,7 @@ namespace almost
 
                     for (int i = 0; i < abilities.Length; i++)
                     {
-                        if (abilities[i].ObjectID == 16 && abilities[i].IsActive) // chair
+                        if (abilities[i].ObjectID == (int)ObjectIdentifier.OBJECT_ID_WHEELCHAIR && abilities[i].IsActive)
                         {
                             return true;
                         }
