@@ -12,7 +12,7 @@ public class Teleport : Ability
         base.AbilityStarted();
 
         // Searches all areas within 5 units. With no hit the character stays put.
-        if (NavMesh.SamplePosition(m_Transform.position, out var hit, 5, -1))
+        if (NavMesh.SamplePosition(m_Transform.position, out var hit, 5, NavMesh.AllAreas))
         {
             m_CharacterLocomotion.SetPositionAndRotation(hit.position + Vector3.up * .1f, m_Transform.rotation);
         }

@@ -88,7 +88,7 @@ namespace almost
 			displays.Remove(dis);
 			// Fails when no NavMesh point lies within 1.5 units of the seek position or no
 			// complete path reaches it.
-			if (NavMesh.SamplePosition(SeekToPosition(dis), out hit, 1.5f, -1) && !PathBlocked(hit.position))
+			if (NavMesh.SamplePosition(SeekToPosition(dis), out hit, 1.5f, NavMesh.AllAreas) && !PathBlocked(hit.position))
 			{
 				display.Value = dis.gameObject;
 				targetPosition.Value = hit.position;

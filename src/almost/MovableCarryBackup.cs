@@ -323,7 +323,7 @@ namespace almost
             // Casts down 5 units from 1 unit ahead of and 1 above the character, skipping layer 2
             // (Ignore Raycast), so the object lands on the ground with its up axis along the
             // surface normal.
-            if (Physics.Raycast(go.transform.position + Vector3.up + go.transform.forward * 1f, Vector3.down, out hit, 5, ~(1 << 2), QueryTriggerInteraction.Ignore))
+            if (Physics.Raycast(go.transform.position + Vector3.up + go.transform.forward * 1f, Vector3.down, out hit, 5, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore))
             {
                 targetPosition = hit.point;
                 targetRotation = Quaternion.FromToRotation(Vector3.up, hit.normal);

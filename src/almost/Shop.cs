@@ -83,7 +83,7 @@ namespace almost
 
             // Keeps every spawn zone within 25 units of the shop active; the -1 mask hits all
             // layers and triggers are included.
-            Collider[] colliders = Physics.OverlapSphere(transform.position, 25f, -1, QueryTriggerInteraction.Collide);
+            Collider[] colliders = Physics.OverlapSphere(transform.position, 25f, Physics.AllLayers, QueryTriggerInteraction.Collide);
             foreach (Collider col in colliders) {
                 SpawnZone spawnZone = col.GetComponent<SpawnZone>();
 

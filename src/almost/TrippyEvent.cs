@@ -291,7 +291,7 @@ namespace almost {
                 var point = player.transform.position + player.transform.forward * 2;
                 // Puts the reward on the navmesh within 5 units of a point 2 units in front of the
                 // player, or uses the raw point if none is found.
-                if (NavMesh.SamplePosition(point, out var hit, 5, -1)) {
+                if (NavMesh.SamplePosition(point, out var hit, 5, NavMesh.AllAreas)) {
                     SpawnFinalReward(hit.position);
                 } else {
                     SpawnFinalReward(point);

@@ -105,7 +105,7 @@ namespace almost
                 {
                     // Searches the NavMesh within 5 units across all areas; the character respawns
                     // on the nearest point found.
-                    if (NavMesh.SamplePosition(go.transform.position, out var hit, 5,-1))
+                    if (NavMesh.SamplePosition(go.transform.position, out var hit, 5, NavMesh.AllAreas))
                     {
                         go.transform.position = hit.position;
                         respawner.Respawn(hit.position, go.transform.rotation, true);
