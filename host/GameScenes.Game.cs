@@ -108,7 +108,7 @@ public static partial class GameScenes
         return asset;
     }
 
-    /// <summary>The objects of the game scene (survey jobs.md §1.4 B), made inactive and woken together as a scene is.</summary>
+    /// <summary>The objects of the game scene, made inactive and woken together as a scene is.</summary>
     public static GameWorld BuildGame()
     {
         var w = new GameWorld();
