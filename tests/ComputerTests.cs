@@ -205,8 +205,14 @@ public class ComputerTests
 
         pc.login.passInput.text = "420";
         pc.login.TryLogin();
+        Engine.Step(0.5f);
+        Input.SetKey(KeyCode.Return, true); // Return again while the loading bar plays: no second login
+        Engine.Step(0.1f);
+        Input.SetKey(KeyCode.Return, false);
         Engine.RunUntil(() => !pc.login.gameObject.activeSelf || Time.time > 20f);
         Assert.False(pc.login.gameObject.activeSelf);
+        Engine.Step(0.1f);
+        Assert.Equal(0f, pc.login.Blur); // cleared: no second boot completion still tweening it
 
         var icon = pc.icons.Single(i => i.app == notes);
         icon.OnPointerUp(null);
@@ -282,6 +288,7 @@ public class ComputerTests
             var details = d.dumpsterDetails = UI<DumpsterDetails>("Details", d.transform);
             details.main = details.gameObject;
             details.quantityInput = UI<InputField>("Quantity", details.transform);
+            details.quantityInput.onValueChanged.AddListener(details.OnTextValueChanged); // as the prefab wires it
             details.preview = UI<Image>("Preview", details.transform);
             details.priceText = UI<Text>("Price", details.transform);
             details.buttons = Many<InventoryItemActionButton>(3, details);
@@ -289,6 +296,12 @@ public class ComputerTests
         var row = UI<DumpsterItemHolder>("Row", null);
         row.item = w.Home.shopInventory.First(w.seed, 80);
         EventHandler.ExecuteEvent(app.gameObject, "OnClickedDI", row);
+        var quantity = app.dumpsterDetails.quantityInput;
+        quantity.text = ""; // cleared to type another quantity: both left as they are
+        Assert.Equal(("", "$10"), (quantity.text, app.dumpsterDetails.priceText.text));
+        quantity.text = "2";
+        Assert.Equal("$4", app.dumpsterDetails.priceText.text);
+        quantity.text = "5";
         int cash = w.main.Cash;
 
         app.dumpsterDetails.buttons[2].OnClick();
@@ -515,6 +528,13 @@ public class ComputerTests
         ((IIHCart)app.secondary.holders.Single()).buttons[1].OnClick(); // "+"
         Assert.Equal(2, market.ShoppingCart.Quantity(w.joint));
         Assert.Equal(42, market.Total); // $40 and 5% shipping
+        var cart = (IIHCart)app.secondary.holders.Single();
+        cart.quantityInput.onValueChanged.AddListener(cart.OnTextValueChanged); // as the row prefab wires it
+        cart.quantityInput.text = ""; // cleared to type another quantity: both left as they are
+        Assert.Equal(("", 2), (cart.quantityInput.text, market.ShoppingCart.Quantity(w.joint)));
+        cart.quantityInput.text = "3";
+        Assert.Equal(3, market.ShoppingCart.Quantity(w.joint));
+        cart.quantityInput.text = "2";
         w.main.Cash = 41;
         app.orderDetails.buttons[0].OnClick();
         Assert.Equal(41, w.main.Cash);
