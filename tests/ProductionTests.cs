@@ -624,7 +624,7 @@ public class ProductionTests
     [Fact]
     public void Job24_AutoPacker_PacksJointsOverTime_PickedUpFromItsWorkstation()
     {
-        GameScenes.Fresh();
+        var path = GameScenes.Fresh();
         var g = new GrowingTests.Grow(before: PackerParts);
         var p = g.w.player;
         var packer = PlacePacker(g, out var bench);
@@ -638,6 +638,14 @@ public class ProductionTests
         EventHandler.ExecuteEvent<InventoryItem>(packer.gameObject, "UseInventoryItem", inv.First(g.w.joint));
         Assert.Equal(1, inv.First(packerKits).Quantity);
         Assert.Equal(1, inv.First(g.w.joint).Quantity); // two kits of three joints take six
+        // Saved and loaded back: still full at six, the last joint is not taken.
+        ASS.AutoSave();
+        GameScenes.Fresh(path);
+        g = new GrowingTests.Grow(before: PackerParts);
+        p = g.w.player; inv = g.shop.shopInventory;
+        packer = Object.FindObjectOfType<PackerObject>(); bench = Object.FindObjectOfType<DecoObject>();
+        EventHandler.ExecuteEvent<InventoryItem>(packer.gameObject, "UseInventoryItem", inv.First(g.w.joint));
+        Assert.Equal(6, packer.rData.JointCount);
         var start = ScriptableObject.CreateInstance<ActionProductionStart>();
         Assert.True(start.IsAvailable(p, packer.gameObject));
         start.StartAction(p, packer.gameObject);
@@ -740,6 +748,16 @@ public class ProductionTests
         // The held button starts the smoking ability: 1 s to light up, then 2 g at THC 20 smoked at 5 a second.
         float got = 0;
         EventHandler.RegisterEvent<AttributeTracker, BI, float>("OnPlayerGotHigh", (t, item, amount) => got += item == g.w.bud ? amount : 0);
+        // A puff over 1 s, used again before its exhale and let go before lighting up: the smoke still goes off.
+        smoke.StartAbility();
+        Frames(1.5f);
+        smoke.StopAbility();
+        Frames(0.2f);
+        smoke.StartAbility();
+        Frames(0.5f);
+        smoke.StopAbility();
+        Frames(1);
+        Assert.False(bong.smoke.isPlaying);
         smoke.StartAbility();
         Frames(4);
         Assert.False(smoke.IsActive);
