@@ -178,6 +178,11 @@ public class InteractionTests
         Engine.Step(0.1f);
         Assert.Equal(1, w.main.Inventory.Quantity(w.pot, 70));
         Assert.True(box == null);
+
+        // Clicked again while the panel fades out, the box gone: no longer available, so it does not run.
+        button.OnClick();
+        Engine.Step(0.1f);
+        Assert.Equal(1, w.main.Inventory.Quantity(w.pot, 70));
     }
 
     [Fact]
@@ -240,6 +245,15 @@ public class InteractionTests
         Engine.RunUntil(() => Time.time > t + 1f);
         Assert.True(slot.selected.activeSelf);
         Assert.False(((HUDInventoryItemHolder)hud.holders[0]).selected.activeSelf);
+
+        // A tab click while the slide runs does not freeze selection: dragged onto the other slot, it selects it.
+        ((HUDInventoryItemHolder)hud.holders[0]).OnClick();
+        hud.catTabs.holders[0].GetComponent<CategoryTabHolder>().OnClick();
+        Engine.Step(0.1f);
+        slot = (HUDInventoryItemHolder)hud.holders[1];
+        hud.content.anchoredPosition = new Vector2(-slot.rect.anchoredPosition.x, 0);
+        Engine.Step(0.1f);
+        Assert.True(slot.selected.activeSelf);
     }
 
     [Fact]
@@ -319,6 +333,20 @@ public class InteractionTests
         Assert.Empty(pot.Manager.dataList);
         crate.transform.position = new Vector3(3, 0, 3);        // clear of it
         Engine.Step(0.1f);
+        Assert.True(place.IsAvailable(w.player, pot.gameObject));
+
+        // Set on the crate's stack spot (overlapping it), then picked up again clear of it: it can be placed.
+        pot.GetComponent<MovableBase>().stackSpotCompatible = true;
+        crate.gameObject.AddComponent<StackSpot>().spot = crate.transform;
+        crate.transform.position = pot.transform.position;
+        Engine.Step(0.1f);
+        place.StartAction(w.player, pot.gameObject);
+        Assert.False(carry.IsActive || pot.IsPickedUp);
+        crate.transform.position = new Vector3(3, 0, 3);
+        Engine.Step(0.1f);
+        ScriptableObject.CreateInstance<ActionPickup>().StartAction(w.player, pot.gameObject);
+        Engine.RunUntil(() => Time.time > 10f);
+        Assert.True(carry.IsActive && pot.IsPickedUp);
         Assert.True(place.IsAvailable(w.player, pot.gameObject));
     }
 
