@@ -707,7 +707,7 @@ public class ComputerTests
         Assert.False(s.Data.Data.isHired);
     }
 
-    // --- Job 37, the staff's tree tasks (round 2) ---
+    // --- Job 37, the staff's tree tasks ---
     // One tick of a tree task on the staff member's tree, as the tree runs it: OnStart, then OnUpdate.
     static BehaviorDesigner.Runtime.Tasks.TaskStatus Tick(BehaviorDesigner.Runtime.Tasks.Task task, NPC owner)
     {
@@ -841,7 +841,7 @@ public class ComputerTests
         Assert.Equal(49, npc.Data.GetStat(Stat.Type.Stoned).value);
     }
 
-    // ---- Round 2 (apps): job 36's quantity popup and sorting, job 42's viewers, HUD, log and saved settings.
+    // ---- Apps: job 36's quantity popup and sorting, job 42's viewers, HUD, log and saved settings.
 
     // The inventory window with its bulk actions panel, its quantity popup (slider and text wired to it as the
     // prefab wires them) and a price sort button under the search/sort bar.

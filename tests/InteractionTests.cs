@@ -508,7 +508,7 @@ public class InteractionTests
         Assert.Equal(7, changes);
     }
 
-    // --- Round 2 (pickups): crates, item showers, loadouts; rotate and place mode, weed pots; category, search and sort.
+    // --- Pickups: crates, item showers, loadouts; rotate and place mode, weed pots; category, search and sort.
 
     [Fact]
     public void Job16_RewardCrate_PaysOnce_ThenGoesBackToItsPool()

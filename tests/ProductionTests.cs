@@ -574,7 +574,7 @@ public class ProductionTests
         Assert.Equal(1, ASS.Load<TrippyEventData>("TE", "crabs", null).s);
     }
 
-    // ---- Round 2 (packer): the automatic packer on a workstation, the bong. ----
+    // ---- Packer: the automatic packer on a workstation, the bong. ----
 
     // The packer's item and prefab (two kits a run, 4 s a run), its packaging (three joints a pack, made for THC 20), and a workstation; made before the shop loads.
     static ShopItem packerItem, packOf3, benchItem;

@@ -264,7 +264,7 @@ public class ProgressionTests
         return respawner;
     }
 
-    // ---- missions: round 2 (each kind of mission, the next-mission reward; forbidden zone and fall respawner) ----
+    // ---- missions (each kind of mission, the next-mission reward; forbidden zone and fall respawner) ----
 
     [Fact]
     public void Job10_EachMissionKind_CountsItsGameEvent_PaysAndChainsTheNextMission()

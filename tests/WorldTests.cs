@@ -586,7 +586,7 @@ public class WorldTests
         Assert.False(customer.IsInteracting);
     }
 
-    // ---- Round 2, jobs 49 and 46 (combat, monsters, holiday quests) ----
+    // ---- Jobs 49 and 46 (combat, monsters, holiday quests) ----
 
     // A launcher the player holds: an Opsive item with a ShootableProjectileWeapon firing `projectile`, equipped in slot 0, and the Use ability.
     static ShootableProjectileWeapon Launcher(GameWorld w, GameObject projectile)
