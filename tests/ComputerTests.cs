@@ -262,7 +262,7 @@ public class ComputerTests
         Assert.Equal(2, w.player.GetComponent<PlayerInventory>().Quantity(w.bud, 80));
         int cash = w.main.Cash;
         EventHandler.ExecuteEvent(app.gameObject, "SellItem", bud, 1);
-        Assert.Equal(cash + 80 * w.bud.Price, w.main.Cash);
+        Assert.Equal(cash + 8, w.main.Cash); // quality 80% of the bud's $10
         EventHandler.ExecuteEvent(app.gameObject, "DisposeItem", bud, 2);
         Assert.Equal(0, shop.Quantity(w.bud));
         Assert.DoesNotContain(bud, shop.inventory);
@@ -850,6 +850,7 @@ public class ComputerTests
         InventoryUI(a);
         a.actions = UI<InventoryItemBulkActionsUI>("Actions", a.transform);
         a.actions.buttons = Many<InventoryItemActionButton>(2, a.actions);
+        a.actions.buttons[1].title = UI<Text>("Label", a.actions.buttons[1].transform);
         a.actions.arrows = new GameObject[0];
         var p = a.quantityPopup = UI<InventoryQuantityPopupUI>("QuantityPopup", a.transform, false);
         p.title = UI<Text>("Title", p.transform);
@@ -887,13 +888,14 @@ public class ComputerTests
         Assert.Equal(3, shop.Quantity(w.bud, 80));
 
         int cash = w.main.Cash;
+        Assert.Equal("Sell for $8", app.actions.buttons[1].title.text);
         app.actions.buttons[1].OnClick();
         popup.quantityInput.text = "9";
         Assert.Equal("3", popup.quantityInput.text);
         popup.quantityInput.text = "1";
         Assert.Equal(1, popup.quantitySlider.value);
         popup.positiveButton.OnClick();
-        Assert.Equal(cash + 80 * w.bud.Price, w.main.Cash);
+        Assert.Equal(cash + 8, w.main.Cash); // quality 80% of the bud's $10
         Assert.Equal(2, shop.Quantity(w.bud, 80));
 
         var sort = app.searchSortUI.GetComponentInChildren<InventorySortButton>();

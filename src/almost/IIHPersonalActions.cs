@@ -47,9 +47,9 @@ namespace almost
         {
             buttons[0].Setup("Move", MoveItem);
 
-            // Quality times base price, with no halving: quality 50 at price 10 offers $500. A
-            // zero quality or price gives 0, which turns the button into Dispose.
-            int saleValue = (iiUI.item.SimpleQuality * iiUI.item.Item.Price);
+            // Base price scaled by the quality percentage, with no halving: quality 50 at price 10
+            // offers $5. A value under $1 gives 0, which turns the button into Dispose.
+            int saleValue = (iiUI.item.SimpleQuality * iiUI.item.Item.Price / 100);
             if (saleValue > 0)
                 buttons[1].Setup("Sell: $" + (saleValue).ToString(), SellItem);
             else

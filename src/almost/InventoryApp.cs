@@ -149,9 +149,9 @@ namespace almost
             // earned and the view is not refreshed.
             if (GetSource(inventoryItem).Remove(inventoryItem.Item, inventoryItem.SimpleQuality, quantity))
             {
-                // Profit is quality times price times amount: quality 80, price 5 and 2 units give
-                // 800.
-                var profit = inventoryItem.SimpleQuality * inventoryItem.Item.Price * quantity;
+                // Profit is price times amount, scaled by the quality percentage: quality 80,
+                // price 5 and 2 units give 8.
+                var profit = inventoryItem.SimpleQuality * inventoryItem.Item.Price * quantity / 100;
                 Singleton<Main>.Instance.EarnCash(profit);
                 if (actions != null)
                     actions.RefreshView();

@@ -109,9 +109,9 @@ namespace almost
         {
             buttons[0].Setup("Move to " + targetInv.InventoryName, MoveItem);
 
-            // Shows quality times price for one unit, while the actions below send -1 as the
-            // quantity.
-            int saleValue = (iiUI.item.SimpleQuality * iiUI.item.Item.Price);
+            // Shows the price for one unit, scaled by its quality percentage, while the actions
+            // below send -1 as the quantity.
+            int saleValue = (iiUI.item.SimpleQuality * iiUI.item.Item.Price / 100);
             if (saleValue > 0)
                 buttons[1].Setup("Sell for $" + (saleValue).ToString(), SellItem);
             else
