@@ -185,6 +185,17 @@ public class GrowingTests
         Assert.Equal(yield, g.shop.shopInventory.TotalWeed);
         Assert.Equal(g.w.bud, g.shop.shopInventory.FindWeed()[0].Item);
         Assert.True(g.w.main.XP > xp);
+
+        // A plant harvested while dry leaves the staff's water list, so the next dry plant is theirs.
+        var early = g.Plant(pot);
+        Act<ActionWater>(g.w.player, early.gameObject);
+        Engine.RunUntil(() => early.Data.waterRemaining <= 0, 0.25f);
+        var next = g.Plant(g.PlacePot());
+        Engine.Step(1.5f);
+        Act<ActionHarvest>(g.w.player, early.gameObject);
+        Engine.Step(0.1f);
+        Assert.True(early == null);
+        Assert.Same(next.gameObject, g.shop.managerParent.GetComponentInChildren<GrowManager>().GetWaterTarget(null));
     }
 
     [Fact]

@@ -199,11 +199,12 @@ namespace almost
             try
             {
                 // Removes the plant from every staff and notification list so no list keeps a
-                // destroyed object. It is not removed from dryPlants.
+                // destroyed object.
                 OnMites(weedObject, false);
                 OnMites2(weedObject, false);
                 OnMold(weedObject, false);
                 OnHarvest(weedObject, false);
+                OnDry(weedObject, false);
                 if (weedObject.Pot != null)
                 {
                     weedObject.Pot.Weed = null;
