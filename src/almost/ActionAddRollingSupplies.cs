@@ -25,13 +25,11 @@ namespace almost
         {
             if (bo == null || bo.IsPickedUp) return false;
 
-            // The logic null check comes after this use, so a missing logic throws for Weed
-            // instead of returning false.
             logic = ((bo as RollingTableObject).logic);
+            if (logic == null || !(bo as RollingTableObject).isInUse) return false;
+
             // Weed needs papers selected first.
             if(type == Type.Weed && (logic.selectedPapers == null || logic.selectedPapers.Item == null)) return false;
-            
-            if (logic == null || !(bo as RollingTableObject).isInUse) return false;
 
             // Locked while any weed is in the grinder or paper.
             if (logic.weedInGrinder > 0 || logic.weedInPaper > 0) return false;
