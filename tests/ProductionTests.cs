@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using almost;
 using Opsive.UltimateCharacterController.Character;
 using UnityEngine;
@@ -383,6 +384,9 @@ public class ProductionTests
         inv.Add(rollerPapers, 100, 5);
         EventHandler.ExecuteEvent<InventoryItem>(roller.gameObject, "UseInventoryItem", inv.First(rollerPapers));
         inv.AddWeed(g.w.bud, 0.6f, 10);
+        add.type = ActionAutoRollAdd.Type.Weed; // with papers in, the HUD offers only weed
+        Assert.True(add.IsAvailable(p, roller.gameObject));
+        Assert.Equal(new BI[] { g.w.bud }, add.Filter(inv.inventory).Select(x => x.Item));
         EventHandler.ExecuteEvent<InventoryItem>(roller.gameObject, "UseInventoryItem", inv.First(g.w.bud));
         Assert.Equal(2, inv.First(rollerPapers).Quantity);
         Assert.Equal(4, inv.TotalWeed);

@@ -52,8 +52,9 @@ namespace almost
                         Debug.LogError(inventory.Count + " Grinders found " +
                                        inventory.FindAll(x => x.Item is GrinderItem).ToList().Count);
                     return inventory.FindAll(x => x.Item is GrinderItem);
-                // Weed is not filtered, only sorted by item level, lowest first.
-                case Type.Weed: return inventory.OrderBy(x => x.Item.ItemLevel).ToList();
+                // Weed (a strain that grows into nothing further, as FindWeed has it), sorted by
+                // item level, lowest first.
+                case Type.Weed: return inventory.FindAll(x => x.Item is StrainItem && (x.Item as StrainItem).weed == null).OrderBy(x => x.Item.ItemLevel).ToList();
                 default: return base.Filter(inventory);
             }
         }

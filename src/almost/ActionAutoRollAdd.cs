@@ -44,7 +44,7 @@ namespace almost
                     // With no paper item, weed falls back to the base filter.
                     if (roller.rData.selectedPapers == null || roller.rData.selectedPapers.Item == null)
                         return base.Filter(inventory);
-                    return inventory.OrderBy(x => x.Item.ItemLevel).ToList();
+                    return inventory.FindAll(x => x.Item is StrainItem && (x.Item as StrainItem).weed == null).OrderBy(x => x.Item.ItemLevel).ToList();
                 default: return base.Filter(inventory);
             }
         }
