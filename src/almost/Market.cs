@@ -283,8 +283,8 @@ namespace almost
         }
 
         /// <summary>
-        /// Returns true once the player's level reaches unlockLevel.
+        /// Returns true until the player's level reaches unlockLevel.
         /// </summary>
-        public override bool Locked { get { return (item as ShopItem).unlockLevel <= Main.Instance.Level; } set => base.Locked = value; }
+        public override bool Locked { get { return (item as ShopItem).unlockLevel > Main.Instance.Level; } set => base.Locked = value; }
     }
 }
