@@ -113,6 +113,27 @@ public class ProgressionTests
     }
 
     [Fact]
+    public void Job10_MissionScreen_ShowsTheRewardsOfTheMissionJustDone()
+    {
+        GameScenes.Fresh();
+        ASS.Save("", "Tutorial", false); // a saved game past the tutorial
+        ASS.AutoSave();
+        var paid = Sales("Paid", 1, 1);
+        paid.rewards.Add(new MissionReward { type = MissionReward.Type.Cash, amount = 100, value = ScriptableObject.CreateInstance<Value>() });
+        var unpaid = Sales("Unpaid", 1, 2);
+        CompleteMonitor monitor = null;
+        var w = Start(s => { s.Home.missions.missions.Add(paid); s.Home.missions.missions.Add(unpaid); monitor = Monitor(); });
+
+        Sell(w);
+        Assert.True(Engine.RunUntil(() => monitor.mission.missionTitle.text == "PAID" && !monitor.mission.InProgress, maxFrames: 300));
+        Assert.Single(monitor.mission.rewards);
+        Press("Action");
+        Sell(w);
+        Assert.True(Engine.RunUntil(() => monitor.mission.missionTitle.text == "UNPAID" && !monitor.mission.InProgress, maxFrames: 300));
+        Assert.Empty(monitor.mission.rewards);
+    }
+
+    [Fact]
     public void Job11_FinishTutorialFromLua_TurnsXPOnAndUnlocksMissions()
     {
         GameScenes.Fresh();
@@ -226,7 +247,7 @@ public class ProgressionTests
         return screen;
     }
 
-    // The HUD's end screens (blank art): the monitor with its level and life screens.
+    // The HUD's end screens (blank art): the monitor with its level, life and mission screens.
     static CompleteMonitor Monitor()
     {
         var monitor = Ui<CompleteMonitor>();
@@ -246,6 +267,15 @@ public class ProgressionTests
         life.cgs = new[] { Ui<CanvasGroup>(life) };
         life.messageText = Ui<Text>(life);
         life.costText = Ui<Text>(life);
+        var done = monitor.mission = Screen<MissionComplete>();
+        done.missionImage = Ui<Image>(done).transform;
+        done.missionTitle = Ui<Text>(done);
+        done.cgs = new[] { Ui<CanvasGroup>(done) };
+        done.rewardCG = Ui<CanvasGroup>(done);
+        done.prefabParent = Ui<RectTransform>(done);
+        var slot = Ui<MissionRewardHolder>();
+        (slot.preview, slot.icon, slot.rewardText, slot.cg) = (Ui<Image>(slot), Ui<Image>(slot), Ui<Text>(slot), Ui<CanvasGroup>(slot));
+        done.prefab = slot.gameObject;
         return monitor;
     }
 

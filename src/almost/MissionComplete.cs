@@ -41,9 +41,9 @@ namespace almost
 
             rewardCG.alpha = 0;
 
-            // With no rewards the old slots are kept as they are; rewardCG stays at zero alpha,
-            // which hides them.
-            if (mission.rewards.Count > 0)
+            // The old slots are cleared whenever there are any, so a mission with no rewards
+            // shows none.
+            if (mission.rewards.Count > 0 || rewards.Count > 0)
             {
                 foreach (MissionRewardHolder t in rewards)
                 {
