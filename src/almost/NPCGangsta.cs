@@ -12,8 +12,9 @@ namespace almost
         /// <summary>
         /// Passes the weapon to the behavior tree variable "weapon" at start.
         /// </summary>
-        void Start()
+        protected override void Start()
         {
+            base.Start();
             behaviorTree.SetVariableValue("weapon", weapon);
         }
     }

@@ -16,7 +16,7 @@ namespace almost
             base.Awake();
         }
         // Use this for initialization
-        void Start()
+        protected virtual void Start()
         {
             npcData.group = group;
         }

@@ -9,8 +9,9 @@ namespace almost
     public class NPCSanta : NPCGuide
     {
         public ItemType weapon;
-        void Start()
+        protected override void Start()
         {
+            base.Start();
             behaviorTree.SetVariableValue("weapon", weapon);
         }
 
