@@ -736,18 +736,22 @@ public class DemoVisionFX : MonoBehaviour
                 visions[oldEffect].Amount =  time / changeEffectTime;
             }
 
-            visions[currentEffect].Amount = 1f - (time / changeEffectTime);
+            visions[effectIndex].Amount = 1f - (time / changeEffectTime);
 
             time -= Time.deltaTime;
             yield return null;
         }
 
         // The loop stops once time drops to 0 or below, so the end values are set explicitly here
-        // rather than left at the last fraction.
+        // rather than left at the last fraction. The old effect stays on when it is the one shown
+        // now, as when the current one is picked again or a quick switch went back to it.
         if (oldEffect != -1)
         {
-            visions[oldEffect].enabled = false;
-            visions[oldEffect].Amount = 0f;
+            if (oldEffect != currentEffect)
+            {
+                visions[oldEffect].enabled = false;
+                visions[oldEffect].Amount = 0f;
+            }
         }
         else
         {
@@ -756,7 +760,7 @@ public class DemoVisionFX : MonoBehaviour
             guiShow = true;
         }
 
-        visions[currentEffect].Amount = 1f;
+        visions[effectIndex].Amount = 1f;
     }
 
     /// <summary>
