@@ -47,9 +47,9 @@ namespace almost
             valueType = item.valueType;
 
             icon.sprite = valueType.icon;
-            progressBar.color = valueType.color;
             if (progressBar != null)
             {
+                progressBar.color = valueType.color;
                 progressBar.DOKill();
                 // A maxValue of 0 makes the fill ratio infinite or NaN.
                 progressBar.DOFillAmount((float)value / maxValue, 1);
@@ -68,7 +68,8 @@ namespace almost
             if (valueType != null && valueType.icon != icon.sprite)
             {
                 icon.sprite = valueType.icon;
-                progressBar.color = valueType.color;
+                if (progressBar != null)
+                    progressBar.color = valueType.color;
             }
             if (progressBar != null)
             {
