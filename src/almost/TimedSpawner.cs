@@ -239,10 +239,6 @@ namespace almost
         #endregion
         private void OnDestroy()
         {
-            // A spawner that cannot activate here skips all unregistering, including the handlers
-            // registered in Awake.
-            if (!CanActivate)
-                return;
             EventHandler.UnregisterEvent("OnGameReady", Initialize);
             EventHandler.UnregisterEvent<RandomSpawnLocation>("RegisterSpawnLocation", RegisterSpawnLocation);
             EventHandler.UnregisterEvent<RandomSpawnLocation>("UnregisterSpawnLocation", UnregisterSpawnLocation);
