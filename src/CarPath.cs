@@ -51,10 +51,10 @@ public class CarPath : MonoBehaviour
     public bool GetNextWaypoint(out Vector3 targetPosition)
     {
       
-        waypoint = waypoint.GetNextWaypoint();
         if(waypoint != null)
         {
             targetPosition = waypoint.transform.position;
+            waypoint = waypoint.GetNextWaypoint();
             return true;
         }
         else
